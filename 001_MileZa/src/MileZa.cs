@@ -1,0 +1,704 @@
+using NPOI.SS.UserModel;
+using NPOI.HSSF.UserModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Management;
+using System.Data.OleDb;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using System.ServiceProcess;
+using System.Windows.Threading;
+using System.Windows.Controls.Ribbon;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using Binding = System.Windows.Data.Binding;
+using Button = System.Windows.Controls.Button;
+using CheckBox = System.Windows.Controls.CheckBox;
+using ComboBox = System.Windows.Controls.ComboBox;
+using DataGrid = System.Windows.Controls.DataGrid;
+using GroupBox = System.Windows.Controls.GroupBox;
+using Label = System.Windows.Controls.Label;
+using Orientation = System.Windows.Controls.Orientation;
+using TabControl = System.Windows.Controls.TabControl;
+using TextBox = System.Windows.Controls.TextBox;
+using ToolBar = System.Windows.Controls.ToolBar;
+
+
+
+namespace MileZa
+{
+    public partial class MainForm : Window
+    {
+        /// <summary>
+        /// Assigned in InitializeComponent by the page builders, and null before it runs.
+        /// </summary>
+        internal TabControl tabControl;
+        internal Label labelDaiBan;
+        internal DataGrid dataGridDaiBan;
+
+        internal GroupBox groupBox3;
+        internal Label label;
+        internal TextBox txtRKGYS;
+        internal Button btnGHS;
+        internal Label label_Copy;
+        internal TextBox txtRKLXR;
+        internal Button btnRKLXR;
+        internal Label label_Copy1;
+        internal Button btnRKCK;
+        internal Label label_Copy2;
+        internal TextBox txtRKJSR;
+        internal Label label_Copy3;
+        internal TextBox txtRKYF;
+        internal Label label_Copy4;
+        internal TextBox txtRKFKZH;
+        internal Button btnRKFKZH;
+        internal Label label_Copy5;
+        internal TextBox txtRKZFFS;
+        internal Button btnRKZFFS;
+        internal Label label_Copy6;
+        internal TextBox txtRKBZ;
+        internal Label label_Copy7;
+        internal TextBox txtRuKuRiQi;
+        internal Label label_Copy8;
+        internal TextBox txtDanJuBianHao;
+        internal DatePicker datepicker;
+        internal Label labshenhe;
+        internal Label rukudayinfou;
+        /// <summary>
+        /// The warehouse box is created after the other header controls but is placed in the third
+        /// row of fields, next to its picker button.
+        /// </summary>
+        internal TextBox txtRKCK;
+        internal DataGrid dataGridRuKu;
+        internal ToolBar toolBar;
+        internal Button btnAddMingXi;
+        internal Button btnShanChuMingXi;
+        internal Button btnQingKongMingXi;
+        internal Button btnChaXunKuCun;
+        internal Button btnChaXunShangPinXiangQing;
+
+        internal GroupBox groupBox;
+        internal Label label_Copy9;
+        internal TextBox txtCKRiQi;
+        internal Label label_Copy10;
+        internal TextBox txtDanJuBianHaoChuKu;
+        internal DatePicker datepickerCK;
+        internal Label label_Copy11;
+        internal TextBox txtCKKHM;
+        internal Button btnKH;
+        internal Label label_Copy12;
+        internal TextBox txtCKDH;
+        internal Button btnKHDH;
+        internal Label label_Copy13;
+        internal TextBox txtCKCK;
+        internal Label label_Copy14;
+        internal TextBox txtCKJSR;
+        internal Label label_Copy15;
+        internal TextBox txtCKHJJE;
+        internal Label label_Copy17;
+        internal TextBox txtCKZFFS;
+        internal Button btnCKZFFS;
+        internal Label label_Copy18;
+        internal TextBox txtCKBZ;
+        internal Label labshenheCK;
+        internal Label rukudayinfouCK;
+        internal ToolBar toolBarChuKu;
+        internal Button btnCAddMingXi;
+        internal Button btnCShanChuMingXi;
+        internal Button btnCQingKongMingXi;
+        internal Button btnCChaXunKuCun;
+        internal Button btnCChaXunShangPinXiangQing;
+        internal DataGrid dataGridChuKu;
+
+        internal GroupBox groupBox4;
+        internal Label label1;
+        internal Label label2;
+        internal TextBox txtShuLiangWeiShu;
+        internal TextBox txtJiaGeWeiShu;
+        internal Button btnXGXSWS;
+        internal GroupBox groupBox4_Copy;
+        internal Label label4;
+        internal TextBox txtQZ;
+        internal Button btnSZQZ;
+        internal ComboBox cboxZHGS;
+        internal GroupBox groupBox4_Copy1;
+        internal Label label3;
+        internal TextBox txtCKQZ;
+        internal Button btnSZQZ1;
+        internal ComboBox cboxCKBHGS;
+        internal GroupBox groupBox4_Copy2;
+        internal Label label5;
+        internal Label label6;
+        internal Label label7;
+        internal Label label8;
+        internal Label label9;
+        internal TextBox txtqiyeming;
+        internal TextBox txtdianhua;
+        internal TextBox txtdizhi;
+        internal TextBox txtRKDJSM;
+        internal TextBox txtCKDJSM;
+        internal Button btnSZQYM;
+
+        /// <summary>
+        /// Fully qualified because this file also imports Windows Forms, and several short type
+        /// names are aliased above to their WPF versions.
+        /// </summary>
+        internal System.Windows.Controls.Ribbon.Ribbon ribbon;
+        internal RibbonButton rbsxdb;
+        internal RibbonButton rbshdb;
+        internal RibbonButton rbjjdb;
+        internal RibbonButton rbcgrk;
+        internal RibbonButton rbxzrkd;
+        internal RibbonButton rbbcrkd;
+        internal RibbonButton rbrkcshang;
+        internal RibbonButton rbrkcxia;
+        internal RibbonButton rbdyyl;
+        internal RibbonButton rbdy;
+        internal RibbonButton rkth;
+        internal RibbonButton ckspck;
+        internal RibbonButton ckxzckd;
+        internal RibbonButton ckbcckd;
+        internal RibbonButton ckcshang;
+        internal RibbonButton ckcxia;
+        internal RibbonButton ckdyyl;
+        internal RibbonButton ckdy;
+        internal RibbonButton ckkhth;
+        internal RibbonButton cxrkcx;
+        internal RibbonButton cxckcx;
+        internal RibbonButton rbdysz;
+        internal RibbonButton szgysgl;
+        internal RibbonButton szckgl;
+        internal RibbonButton szspgl;
+        internal RibbonButton szcplbgl;
+        internal RibbonButton szcpdwgl;
+        internal RibbonButton szfkdwgl;
+        internal RibbonButton szzffsgl;
+        internal RibbonButton ckszkhgl;
+        internal RibbonButton ckzffsgl;
+        internal RibbonButton xtszbmgl;
+        internal RibbonButton xtszczygl;
+        internal RibbonButton xtszxtrz;
+        internal RibbonButton xtszztgl;
+        internal RibbonButton xtszbfhh;
+        internal RibbonButton xtszcshsjk;
+        internal RibbonButton xtszjzxkz;
+
+        /// <summary>
+        /// Builds the whole window in code instead of from markup. Loaded is subscribed before the
+        /// window is shown, so Window_Loaded runs once this tree is in place.
+        /// </summary>
+        public void InitializeComponent()
+        {
+            Loaded += Window_Loaded;
+
+            tabControl = new TabControl();
+            tabControl.Items.Add(new TabItem { Header = "待办事项", Content = BuildDaiBanPage() });
+            tabControl.Items.Add(new TabItem { Header = "采购入库", Content = BuildRuKuPage() });
+            tabControl.Items.Add(new TabItem { Header = "商品出库", Content = BuildChuKuPage() });
+            tabControl.Items.Add(new TabItem { Header = "系统设置", Content = BuildSheZhiPage() });
+
+            BuildRibbon();
+
+            Grid root = new Grid();
+            root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            root.RowDefinitions.Add(new RowDefinition());
+            Grid.SetRow(ribbon, 0);
+            Grid.SetRow(tabControl, 1);
+            root.Children.Add(ribbon);
+            root.Children.Add(tabControl);
+            Content = root;
+        }
+
+        private UIElement BuildDaiBanPage()
+        {
+            labelDaiBan = new Label();
+
+            CheckBox ckbSelectedAll = new CheckBox();
+            // Checked and Unchecked fire whenever IsChecked changes, including when code sets it.
+            // Click fires only on a user click, and only after the state has already toggled, so
+            // Checked or Unchecked runs before Click.
+            ckbSelectedAll.Checked += ckbSelectedAll_Checked;
+            ckbSelectedAll.Unchecked += ckbSelectedAll_Unchecked;
+            ckbSelectedAll.Click += CkbSelectedAll_Click;
+
+            dataGridDaiBan = new DataGrid();
+            // The header of this column is the select-all checkbox rather than text. Every row
+            // item must expose an IsSelected property. This grid keeps AutoGenerateColumns at its
+            // default of true, so columns generated from the item properties are appended after
+            // this one.
+            dataGridDaiBan.Columns.Add(new DataGridCheckBoxColumn { Header = ckbSelectedAll, Binding = new Binding("IsSelected") });
+            // The Preview event tunnels, so this handler runs before the grid's own double-click
+            // handling, such as starting a cell edit.
+            dataGridDaiBan.PreviewMouseDoubleClick += DataGridDaiBan_PreviewMouseDoubleClick;
+
+            DockPanel page = new DockPanel();
+            // The label is docked to the top. The grid is added last and fills the remaining
+            // space.
+            DockPanel.SetDock(labelDaiBan, Dock.Top);
+            page.Children.Add(labelDaiBan);
+            page.Children.Add(dataGridDaiBan);
+            return page;
+        }
+
+        private UIElement BuildRuKuPage()
+        {
+            groupBox3 = new GroupBox { Header = "入库单" };
+            label = new Label { Content = "供应商" };
+            txtRKGYS = new TextBox { Width = 120 };
+            btnGHS = new Button { Content = "..." };
+            btnGHS.Click += BtnGHS_Click;
+            label_Copy = new Label { Content = "联系人" };
+            txtRKLXR = new TextBox { Width = 120 };
+            btnRKLXR = new Button { Content = "..." };
+            btnRKLXR.Click += BtnRKLXR_Click;
+            label_Copy1 = new Label { Content = "入库仓库" };
+            btnRKCK = new Button { Content = "..." };
+            btnRKCK.Click += BtnRKCK_Click;
+            label_Copy2 = new Label { Content = "经手人" };
+            txtRKJSR = new TextBox { Width = 120 };
+            label_Copy3 = new Label { Content = "本次应付" };
+            txtRKYF = new TextBox { Width = 120 };
+            label_Copy4 = new Label { Content = "付款账户" };
+            txtRKFKZH = new TextBox { Width = 120 };
+            btnRKFKZH = new Button { Content = "..." };
+            btnRKFKZH.Click += BtnRKFKZH_Click;
+            label_Copy5 = new Label { Content = "支付方式" };
+            txtRKZFFS = new TextBox { Width = 120 };
+            btnRKZFFS = new Button { Content = "..." };
+            btnRKZFFS.Click += BtnRKZFFS_Click;
+            label_Copy6 = new Label { Content = "备注" };
+            txtRKBZ = new TextBox { Width = 240 };
+            label_Copy7 = new Label { Content = "入库日期" };
+            txtRuKuRiQi = new TextBox { Width = 120 };
+            txtRuKuRiQi.TextChanged += TxtRuKuRiQi_TextChanged;
+            label_Copy8 = new Label { Content = "单据编号" };
+            txtDanJuBianHao = new TextBox { Width = 120 };
+            datepicker = new DatePicker();
+            datepicker.CalendarClosed += Datepicker_CalendarClosed;
+            datepicker.CalendarOpened += Datepicker_CalendarOpened;
+            labshenhe = new Label();
+            rukudayinfou = new Label();
+            txtRKCK = new TextBox { Width = 120 };
+
+            // The WrapPanel shows fields in the order they are added here, not the order they were
+            // created. Payment method comes before payment account.
+            WrapPanel fields = new WrapPanel();
+            fields.Children.Add(CreateField(label_Copy7, txtRuKuRiQi, datepicker));
+            fields.Children.Add(CreateField(label_Copy8, txtDanJuBianHao));
+            fields.Children.Add(CreateField(label, txtRKGYS, btnGHS));
+            fields.Children.Add(CreateField(label_Copy, txtRKLXR, btnRKLXR));
+            fields.Children.Add(CreateField(label_Copy1, txtRKCK, btnRKCK));
+            fields.Children.Add(CreateField(label_Copy2, txtRKJSR));
+            fields.Children.Add(CreateField(label_Copy3, txtRKYF));
+            fields.Children.Add(CreateField(label_Copy5, txtRKZFFS, btnRKZFFS));
+            fields.Children.Add(CreateField(label_Copy4, txtRKFKZH, btnRKFKZH));
+            fields.Children.Add(CreateField(label_Copy6, txtRKBZ));
+            // The review-state and print-state labels are created without content, so this pair
+            // shows nothing until it is filled in.
+            fields.Children.Add(CreateField(labshenhe, rukudayinfou));
+            groupBox3.Content = fields;
+
+            // Columns are not generated, so only the eight columns added below appear. A row
+            // property without a column here is not shown.
+            dataGridRuKu = new DataGrid { AutoGenerateColumns = false };
+            // Each handler is attached to the editing TextBox. It fires on every keystroke while
+            // the cell is being edited, not once on commit. The bound property is only written
+            // when the edit commits.
+            dataGridRuKu.Columns.Add(CreateEditColumn("数量", "ShuLiang", ShuLiangChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("单价", "DanJia", DanJiaChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("含税价", "HanShuiJia", HanShuiJiaChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("折扣", "ZheKou", ZheKouChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("税率", "ShuiLv", ShuiLvChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("其他", "Qita", QitaChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("总金额", "ZongJinE", ZongJinEChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("备注", "BeiZhu", BeiZhuChanged));
+            // The cell-level handlers fire on typing. CellEditEnding fires when the edit is
+            // committed or cancelled.
+            dataGridRuKu.CellEditEnding += DataGridRuKu_CellEditEnding;
+            dataGridRuKu.BeginningEdit += DataGridRuKu_BeginningEdit;
+
+            toolBar = new ToolBar();
+            btnAddMingXi = new Button { Content = "添加明细" };
+            btnAddMingXi.Click += BtnAddMingXi_Click;
+            btnShanChuMingXi = new Button { Content = "删除明细" };
+            btnShanChuMingXi.Click += BtnShanChuMingXi_Click;
+            btnQingKongMingXi = new Button { Content = "清空明细" };
+            btnQingKongMingXi.Click += BtnQingKongMingXi_Click;
+            btnChaXunKuCun = new Button { Content = "查询库存" };
+            btnChaXunKuCun.Click += BtnChaXunKuCun_Click;
+            btnChaXunShangPinXiangQing = new Button { Content = "商品详情" };
+            toolBar.Items.Add(btnAddMingXi);
+            toolBar.Items.Add(btnShanChuMingXi);
+            toolBar.Items.Add(btnQingKongMingXi);
+            toolBar.Items.Add(btnChaXunKuCun);
+            toolBar.Items.Add(btnChaXunShangPinXiangQing);
+
+            DockPanel page = new DockPanel();
+            // Both docked to Top in child order, so the header sits above the toolbar. The grid is
+            // added last and fills the remaining height, because LastChildFill defaults to true.
+            DockPanel.SetDock(groupBox3, Dock.Top);
+            DockPanel.SetDock(toolBar, Dock.Top);
+            page.Children.Add(groupBox3);
+            page.Children.Add(toolBar);
+            page.Children.Add(dataGridRuKu);
+            return page;
+        }
+
+        /// <summary>
+        /// Mirrors the inbound page. Unlike the inbound page, the warehouse box here has no picker
+        /// button, and there is an extra total-amount field.
+        /// </summary>
+        private UIElement BuildChuKuPage()
+        {
+            groupBox = new GroupBox { Header = "出库单" };
+            label_Copy9 = new Label { Content = "出库日期" };
+            txtCKRiQi = new TextBox { Width = 120 };
+            // TextChanged fires on every change to the text, including text set from code.
+            txtCKRiQi.TextChanged += TxtCKRiQi_TextChanged;
+            label_Copy10 = new Label { Content = "单据编号" };
+            txtDanJuBianHaoChuKu = new TextBox { Width = 120 };
+            datepickerCK = new DatePicker();
+            datepickerCK.CalendarClosed += DatepickerCK_CalendarClosed;
+            datepickerCK.CalendarOpened += DatepickerCK_CalendarOpened;
+            label_Copy11 = new Label { Content = "客户名" };
+            txtCKKHM = new TextBox { Width = 120 };
+            btnKH = new Button { Content = "..." };
+            btnKH.Click += BtnKH_Click;
+            label_Copy12 = new Label { Content = "电话" };
+            txtCKDH = new TextBox { Width = 120 };
+            btnKHDH = new Button { Content = "..." };
+            btnKHDH.Click += BtnKHDH_Click;
+            label_Copy13 = new Label { Content = "出库仓库" };
+            txtCKCK = new TextBox { Width = 120 };
+            label_Copy14 = new Label { Content = "经手人" };
+            txtCKJSR = new TextBox { Width = 120 };
+            label_Copy15 = new Label { Content = "合计金额" };
+            txtCKHJJE = new TextBox { Width = 120 };
+            label_Copy17 = new Label { Content = "支付方式" };
+            txtCKZFFS = new TextBox { Width = 120 };
+            btnCKZFFS = new Button { Content = "..." };
+            btnCKZFFS.Click += BtnCKZFFS_Click;
+            label_Copy18 = new Label { Content = "备注" };
+            txtCKBZ = new TextBox { Width = 240 };
+            labshenheCK = new Label();
+            rukudayinfouCK = new Label();
+
+            WrapPanel fields = new WrapPanel();
+            fields.Children.Add(CreateField(label_Copy9, txtCKRiQi, datepickerCK));
+            fields.Children.Add(CreateField(label_Copy10, txtDanJuBianHaoChuKu));
+            fields.Children.Add(CreateField(label_Copy11, txtCKKHM, btnKH));
+            fields.Children.Add(CreateField(label_Copy12, txtCKDH, btnKHDH));
+            fields.Children.Add(CreateField(label_Copy13, txtCKCK));
+            fields.Children.Add(CreateField(label_Copy14, txtCKJSR));
+            fields.Children.Add(CreateField(label_Copy15, txtCKHJJE));
+            fields.Children.Add(CreateField(label_Copy17, txtCKZFFS, btnCKZFFS));
+            fields.Children.Add(CreateField(label_Copy18, txtCKBZ));
+            fields.Children.Add(CreateField(labshenheCK, rukudayinfouCK));
+            groupBox.Content = fields;
+
+            toolBarChuKu = new ToolBar();
+            btnCAddMingXi = new Button { Content = "添加明细" };
+            btnCAddMingXi.Click += BtnCAddMingXi_Click;
+            btnCShanChuMingXi = new Button { Content = "删除明细" };
+            btnCShanChuMingXi.Click += BtnCShanChuMingXi_Click;
+            btnCQingKongMingXi = new Button { Content = "清空明细" };
+            btnCQingKongMingXi.Click += BtnCQingKongMingXi_Click;
+            btnCChaXunKuCun = new Button { Content = "查询库存" };
+            btnCChaXunKuCun.Click += BtnCChaXunKuCun_Click;
+            btnCChaXunShangPinXiangQing = new Button { Content = "商品详情" };
+            toolBarChuKu.Items.Add(btnCAddMingXi);
+            toolBarChuKu.Items.Add(btnCShanChuMingXi);
+            toolBarChuKu.Items.Add(btnCQingKongMingXi);
+            toolBarChuKu.Items.Add(btnCChaXunKuCun);
+            toolBarChuKu.Items.Add(btnCChaXunShangPinXiangQing);
+
+            dataGridChuKu = new DataGrid { AutoGenerateColumns = false };
+            dataGridChuKu.Columns.Add(CreateEditColumn("数量", "ShuLiang", ShuLiangChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("单价", "DanJia", DanJiaChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("含税价", "HanShuiJia", HanShuiJiaChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("折扣", "ZheKou", ZheKouChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("税率", "ShuiLv", ShuiLvChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("其他", "Qita", QitaChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("总金额", "ZongJinE", ZongJinEChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("备注", "BeiZhu", BeiZhuChuKuChanged));
+            dataGridChuKu.CellEditEnding += DataGridChuKu_CellEditEnding;
+            dataGridChuKu.BeginningEdit += DataGridChuKu_BeginningEdit;
+
+            DockPanel page = new DockPanel();
+            // Same docking rule as the inbound page: header, then toolbar, then the grid filling
+            // the rest.
+            DockPanel.SetDock(groupBox, Dock.Top);
+            DockPanel.SetDock(toolBarChuKu, Dock.Top);
+            page.Children.Add(groupBox);
+            page.Children.Add(toolBarChuKu);
+            page.Children.Add(dataGridChuKu);
+            return page;
+        }
+
+        private UIElement BuildSheZhiPage()
+        {
+            groupBox4 = new GroupBox { Header = "小数位数" };
+            label1 = new Label { Content = "数量小数位数" };
+            label2 = new Label { Content = "价格小数位数" };
+            txtShuLiangWeiShu = new TextBox { Width = 60 };
+            // TextChanged fires on each keystroke, so the handler sees partial input, such as an
+            // empty box while the old digit is being replaced.
+            txtShuLiangWeiShu.TextChanged += TxtShuLiangWeiShu_TextChanged;
+            txtJiaGeWeiShu = new TextBox { Width = 60 };
+            txtJiaGeWeiShu.TextChanged += TxtJiaGeWeiShu_TextChanged;
+            btnXGXSWS = new Button { Content = "修改" };
+            btnXGXSWS.Click += BtnXGXSWS_Click;
+            StackPanel xiaoShu = new StackPanel();
+            xiaoShu.Children.Add(CreateField(label1, txtShuLiangWeiShu));
+            xiaoShu.Children.Add(CreateField(label2, txtJiaGeWeiShu));
+            xiaoShu.Children.Add(CreateField(btnXGXSWS));
+            groupBox4.Content = xiaoShu;
+
+            groupBox4_Copy = new GroupBox { Header = "入库单号" };
+            label4 = new Label { Content = "单号前缀" };
+            txtQZ = new TextBox { Width = 120 };
+            cboxZHGS = new ComboBox { Width = 160 };
+            btnSZQZ = new Button { Content = "设置" };
+            // This button shares the handler of btnXGXSWS, so any change to BtnXGXSWS_Click also
+            // changes what this button does.
+            btnSZQZ.Click += BtnXGXSWS_Click;
+            groupBox4_Copy.Content = CreateField(label4, txtQZ, cboxZHGS, btnSZQZ);
+
+            groupBox4_Copy1 = new GroupBox { Header = "出库单号" };
+            label3 = new Label { Content = "单号前缀" };
+            txtCKQZ = new TextBox { Width = 120 };
+            cboxCKBHGS = new ComboBox { Width = 160 };
+            btnSZQZ1 = new Button { Content = "设置" };
+            // This button also uses BtnXGXSWS_Click, so three buttons on this page run the same
+            // handler.
+            btnSZQZ1.Click += BtnXGXSWS_Click;
+            groupBox4_Copy1.Content = CreateField(label3, txtCKQZ, cboxCKBHGS, btnSZQZ1);
+
+            groupBox4_Copy2 = new GroupBox { Header = "企业信息" };
+            label5 = new Label { Content = "企业名称" };
+            label6 = new Label { Content = "电话" };
+            label7 = new Label { Content = "地址" };
+            label8 = new Label { Content = "入库单据说明" };
+            label9 = new Label { Content = "出库单据说明" };
+            txtqiyeming = new TextBox { Width = 240 };
+            txtdianhua = new TextBox { Width = 240 };
+            txtdizhi = new TextBox { Width = 240 };
+            txtRKDJSM = new TextBox { Width = 240 };
+            txtCKDJSM = new TextBox { Width = 240 };
+            btnSZQYM = new Button { Content = "设置" };
+            btnSZQYM.Click += BtnSZQYM_Click;
+            StackPanel qiYe = new StackPanel();
+            qiYe.Children.Add(CreateField(label5, txtqiyeming));
+            qiYe.Children.Add(CreateField(label6, txtdianhua));
+            qiYe.Children.Add(CreateField(label7, txtdizhi));
+            qiYe.Children.Add(CreateField(label8, txtRKDJSM));
+            qiYe.Children.Add(CreateField(label9, txtCKDJSM));
+            qiYe.Children.Add(CreateField(btnSZQYM));
+            groupBox4_Copy2.Content = qiYe;
+
+            StackPanel page = new StackPanel();
+            page.Children.Add(groupBox4);
+            page.Children.Add(groupBox4_Copy);
+            page.Children.Add(groupBox4_Copy1);
+            page.Children.Add(groupBox4_Copy2);
+            // The four groups are stacked vertically. The ScrollViewer keeps the lower groups
+            // reachable when the window is shorter than the stack.
+            return new ScrollViewer { Content = page };
+        }
+
+        private void BuildRibbon()
+        {
+            ribbon = new System.Windows.Controls.Ribbon.Ribbon();
+            // SelectionChanged here reports switching between ribbon tabs. It is separate from
+            // tabControl's own selection.
+            ribbon.SelectionChanged += Ribbon_SelectionChanged;
+
+            RibbonApplicationMenu applicationMenu = new RibbonApplicationMenu();
+            // The application menu holds a single exit item.
+            RibbonApplicationMenuItem menuItem = new RibbonApplicationMenuItem { Header = "退出" };
+            menuItem.Click += RibbonApplicationMenuItem_Click;
+            applicationMenu.Items.Add(menuItem);
+            ribbon.ApplicationMenu = applicationMenu;
+
+            RibbonTab daiBanTab = new RibbonTab { Header = "待办" };
+            RibbonGroup daiBanGroup = AddRibbonGroup(daiBanTab, "待办事项");
+            // The handler suffix numbers do not follow the button order. Match a button to its
+            // handler by the argument, not by position.
+            rbsxdb = AddRibbonButton(daiBanGroup, "刷新待办", RibbonButton_Click_2);
+            rbshdb = AddRibbonButton(daiBanGroup, "审核", RibbonButton_Click_3);
+            rbjjdb = AddRibbonButton(daiBanGroup, "拒绝", RibbonButton_Click_4);
+            ribbon.Items.Add(daiBanTab);
+
+            RibbonTab ruKuTab = new RibbonTab { Header = "入库" };
+            RibbonGroup ruKuGroup = AddRibbonGroup(ruKuTab, "入库单");
+            rbcgrk = AddRibbonButton(ruKuGroup, "采购入库", RibbonButton_Click_1);
+            // This button uses the same handler as the purchase-inbound button above, so both
+            // buttons do the same thing.
+            rbxzrkd = AddRibbonButton(ruKuGroup, "新增入库单", RibbonButton_Click_1);
+            rbbcrkd = AddRibbonButton(ruKuGroup, "保存入库单", RibbonButton_Click_5);
+            rbrkcshang = AddRibbonButton(ruKuGroup, "上一单", RibbonButton_Click_6);
+            rbrkcxia = AddRibbonButton(ruKuGroup, "下一单", RibbonButton_Click_7);
+            RibbonGroup ruKuPrintGroup = AddRibbonGroup(ruKuTab, "打印");
+            rbdyyl = AddRibbonButton(ruKuPrintGroup, "打印预览", RibbonButton_Click_11);
+            rbdy = AddRibbonButton(ruKuPrintGroup, "打印", RibbonButton_Click_12);
+            RibbonGroup ruKuReturnGroup = AddRibbonGroup(ruKuTab, "退货");
+            // The inbound return and the customer return buttons share RibbonButton_Click_9.
+            rkth = AddRibbonButton(ruKuReturnGroup, "退货", RibbonButton_Click_9);
+            ribbon.Items.Add(ruKuTab);
+
+            RibbonTab chuKuTab = new RibbonTab { Header = "出库" };
+            RibbonGroup chuKuGroup = AddRibbonGroup(chuKuTab, "出库单");
+            ckspck = AddRibbonButton(chuKuGroup, "商品出库", RibbonButton_Click_14);
+            ckxzckd = AddRibbonButton(chuKuGroup, "新增出库单", RibbonButton_Click_13);
+            ckbcckd = AddRibbonButton(chuKuGroup, "保存出库单", RibbonButton_Click_15);
+            ckcshang = AddRibbonButton(chuKuGroup, "上一单", RibbonButton_Click_16);
+            ckcxia = AddRibbonButton(chuKuGroup, "下一单", RibbonButton_Click_17);
+            RibbonGroup chuKuPrintGroup = AddRibbonGroup(chuKuTab, "打印");
+            ckdyyl = AddRibbonButton(chuKuPrintGroup, "打印预览", RibbonButton_Click_18);
+            ckdy = AddRibbonButton(chuKuPrintGroup, "打印", RibbonButton_Click_19);
+            RibbonGroup chuKuReturnGroup = AddRibbonGroup(chuKuTab, "退货");
+            // Same handler as the inbound return button, so the handler cannot tell the two apart
+            // except by sender.
+            ckkhth = AddRibbonButton(chuKuReturnGroup, "客户退货", RibbonButton_Click_9);
+            ribbon.Items.Add(chuKuTab);
+
+            RibbonTab chaXunTab = new RibbonTab { Header = "查询" };
+            RibbonGroup chaXunGroup = AddRibbonGroup(chaXunTab, "查询");
+            cxrkcx = AddRibbonButton(chaXunGroup, "入库查询", RibbonButton_Click_8);
+            cxckcx = AddRibbonButton(chaXunGroup, "出库查询", RibbonButton_Click_20);
+            ribbon.Items.Add(chaXunTab);
+
+            RibbonTab sheZhiTab = new RibbonTab { Header = "设置" };
+            RibbonGroup printSetGroup = AddRibbonGroup(sheZhiTab, "打印");
+            rbdysz = AddRibbonButton(printSetGroup, "打印设置", RibbonButton_Click_10);
+            RibbonGroup ruKuSetGroup = AddRibbonGroup(sheZhiTab, "入库设置");
+            szgysgl = AddRibbonButton(ruKuSetGroup, "供应商管理", RibbonButton_Click_21);
+            szckgl = AddRibbonButton(ruKuSetGroup, "仓库管理", RibbonButton_Click_22);
+            szspgl = AddRibbonButton(ruKuSetGroup, "商品管理", RibbonButton_Click_23);
+            szcplbgl = AddRibbonButton(ruKuSetGroup, "产品类别管理", RibbonButton_Click_24);
+            szcpdwgl = AddRibbonButton(ruKuSetGroup, "产品单位管理", RibbonButton_Click_25);
+            szfkdwgl = AddRibbonButton(ruKuSetGroup, "付款账户管理", RibbonButton_Click_26);
+            szzffsgl = AddRibbonButton(ruKuSetGroup, "支付方式管理", RibbonButton_Click_27);
+            RibbonGroup chuKuSetGroup = AddRibbonGroup(sheZhiTab, "出库设置");
+            ckszkhgl = AddRibbonButton(chuKuSetGroup, "客户管理", RibbonButton_Click_28);
+            ckzffsgl = AddRibbonButton(chuKuSetGroup, "支付方式管理", RibbonButton_Click_29);
+            RibbonGroup systemGroup = AddRibbonGroup(sheZhiTab, "系统设置");
+            xtszbmgl = AddRibbonButton(systemGroup, "部门管理", RibbonButton_Click_33);
+            xtszczygl = AddRibbonButton(systemGroup, "操作员管理", RibbonButton_Click_32);
+            xtszxtrz = AddRibbonButton(systemGroup, "系统日志", RibbonButton_Click_30);
+            xtszztgl = AddRibbonButton(systemGroup, "账套管理", RibbonButton_Click_31);
+            xtszbfhh = AddRibbonButton(systemGroup, "备份恢复", RibbonButton_Click_34);
+            xtszcshsjk = AddRibbonButton(systemGroup, "初始化数据库", RibbonButton_Click_35);
+            xtszjzxkz = AddRibbonButton(systemGroup, "选项控制", RibbonButton_Click_36);
+            ribbon.Items.Add(sheZhiTab);
+        }
+
+        /// <summary>
+        /// Creates a group, appends it to the tab in call order, and returns it so buttons can be
+        /// added to it.
+        /// </summary>
+        private static RibbonGroup AddRibbonGroup(RibbonTab tab, string header)
+        {
+            RibbonGroup group = new RibbonGroup { Header = header };
+            tab.Items.Add(group);
+            return group;
+        }
+
+        /// <summary>
+        /// Creates a button, wires its Click handler and appends it to the group. The button is
+        /// returned so the caller can keep it in a field.
+        /// </summary>
+        private static RibbonButton AddRibbonButton(RibbonGroup group, string label, RoutedEventHandler click)
+        {
+            RibbonButton button = new RibbonButton { Label = label };
+            button.Click += click;
+            group.Items.Add(button);
+            return button;
+        }
+
+        /// <summary>
+        /// Lays out the given elements left to right with a 4-pixel margin around the row. A WPF
+        /// element can have only one parent, so each element may be passed to only one call.
+        /// </summary>
+        private static StackPanel CreateField(params UIElement[] elements)
+        {
+            StackPanel field = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(4) };
+            foreach (UIElement element in elements)
+            {
+                field.Children.Add(element);
+            }
+            return field;
+        }
+
+        /// <summary>
+        /// Builds a text column whose editing TextBox raises the given TextChanged handler. The
+        /// display TextBlock, shown when the cell is not being edited, raises nothing.
+        /// </summary>
+        private static DataGridTextColumn CreateEditColumn(string header, string path, TextChangedEventHandler changed)
+        {
+            // A new Style is created per column because each one carries its own handler. A shared
+            // Style would route every column to the same method.
+            Style editStyle = new Style(typeof(TextBox));
+            editStyle.Setters.Add(new EventSetter(TextBox.TextChangedEvent, changed));
+            // The path is resolved against each row item. A property missing from the item leaves
+            // the cell empty rather than throwing.
+            return new DataGridTextColumn { Header = header, Binding = new Binding(path), EditingElementStyle = editStyle };
+        }
+
+        /// <summary>
+        /// Paper name and size. Length and width are kept as text, so any arithmetic needs them
+        /// parsed first, and non-numeric text fails at that point.
+        /// </summary>
+        public class MyPaper
+        {
+            public string PaperMing { get; set; }
+            public string Chang { get; set; }
+            public string Kuan { get; set; }
+        }
+        /// <summary>
+        /// Holds a flag and an operator name for a document query.
+        /// </summary>
+        public class ZhangdanChaXunXia
+        {
+            public bool IsCunzai { get; set; }
+            public string JingShouRen { get; set; }
+        }
+    }
+
+    /// <summary>
+    /// Print settings combined with the header fields of an inbound document. Every value is a
+    /// string, so margins and paper size must be parsed before layout. An empty or non-numeric
+    /// value fails at that point.
+    /// </summary>
+    class MyprintC
+    {
+        public string ShangBianJu { get; set; }
+        public string XiaBianJu { get; set; }
+        public string ZuoBianJu { get; set; }
+        public string YouBianJu { get; set; }
+        public string ZhiChangDu { get; set; }
+        public string ZhiKuanDu { get; set; }
+        public string ZhiMing { get; set; }
+        /// <summary>
+        /// The orientation is kept as free text, so the code that reads it decides which values it
+        /// accepts.
+        /// </summary>
+        public string DaYinFangXiang { get; set; }
+        /// <summary>
+        /// The fields from here down correspond to the inbound header boxes: date, number,
+        /// supplier, contact, warehouse, handler, amount payable, payment method, account and
+        /// remark.
+        /// </summary>
+        public string RuKuShiJian { get; set; }
+        public string DanJuBianHao { get; set; }
+        public string GongYingShang { get; set; }
+        public string LianXiRen { get; set; }
+        public string RuKuCangKu { get; set; }
+        public string JingShouRen { get; set; }
+        public string BenCiYingFu { get; set; }
+        public string ZhiFuFangShi { get; set; }
+        public string FuKuanZhangHu { get; set; }
+        public string ZhangDanBeiZhu { get; set; }
+    }
+}

@@ -1,0 +1,42 @@
+using Common.Sqlite.Service.Shared.Models;
+using Microsoft.EntityFrameworkCore;
+using System;
+using System.IO;
+
+namespace Common.Sqlite.Service.Shared
+{
+    public class DBContextService : DbContext
+    {
+        /// <summary>
+        /// The database file sits in the user's Personal folder, and OnConfiguring builds the
+        /// SQLite connection string from this path.
+        /// </summary>
+        public static string ConnStr = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "LogoMaker.db");
+
+        /// <summary>
+        /// This is one shared context, and MigrateAsync always migrates this instance rather than
+        /// the one it is called on.
+        /// </summary>
+        public static DBContextService Instance { get; } = new DBContextService();
+
+
+        public DbSet<UserProduct> UserProduct { get; set; }
+
+
+        public async void MigrateAsync()
+        {
+            await Instance.Database.MigrateAsync();
+        }
+
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
+        {
+            // The folder is created first so SQLite can create the file on first open.
+            if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Personal)))
+                Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+
+            optionsBuilder.UseSqlite($"Data Source={ConnStr}");
+
+            base.OnConfiguring(optionsBuilder);
+        }
+    }
+}

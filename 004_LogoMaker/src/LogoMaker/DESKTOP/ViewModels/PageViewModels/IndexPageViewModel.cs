@@ -1,0 +1,13 @@
+using GalaSoft.MvvmLight;
+
+namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
+{
+    public class IndexPageViewModel : ViewModelBase
+    {
+        public IndexPageViewModel()
+        {
+
+
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using ReactiveUI;
+using RemoveWatermark.ViewModels;
+
+namespace RemoveWatermark.Views
+{
+	/// <summary>
+	/// Interaction logic for HistoryView.xaml
+	/// </summary>
+	public partial class HistoryView : UserControl, IViewFor<HistoryViewModel>, IActivatableView
+	{
+		public static readonly DependencyProperty ViewModelProperty =
+			DependencyProperty.Register("ViewModel", typeof(HistoryViewModel), typeof(HistoryView));
+
+		public HistoryView()
+		{
+			InitializeComponent();
+
+			IDisposable whenActivatedSubscription = null;
+
+			whenActivatedSubscription = this.WhenActivated(
+				d =>
+				{
+					d(this
+						.WhenAnyValue(x => x.ViewModel)
+						.BindTo(this, x => x.DataContext));
+					// Bound once on first activation, so the lists read ViewModel as it was at
+					// that moment.
+					d(this.OneWayBind(ViewModel, v => v.ImgHistorys, v => v.list.ItemsSource));
+					d(this.OneWayBind(ViewModel, v => v.VideoHistorys, v => v.vlist.ItemsSource));
+					// Enables btnClearAll from ClearAllCmd's CanExecute and runs the command on
+					// click.
+					d(this.BindCommand(
+					ViewModel,
+					viewModel => viewModel.ClearAllCmd,
+					view => view.btnClearAll));
+					// Ends the activation hook after one run; the bindings registered through d
+					// are kept.
+					whenActivatedSubscription.Dispose();
+				}
+			);
+		}
+
+		public HistoryViewModel ViewModel
+		{
+			get { return (HistoryViewModel)GetValue(ViewModelProperty); }
+			set { SetValue(ViewModelProperty, value); }
+		}
+
+		object IViewFor.ViewModel
+		{
+			get { return ViewModel; }
+			set { ViewModel = (HistoryViewModel)value; }
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace RemoveWatermark.Views
+{
+	/// <summary>
+	/// Interaction logic for LoadingView.xaml
+	/// </summary>
+	public partial class LoadingView : UserControl
+	{
+		/// <summary>
+		/// Has no view-model wiring; it shows only its markup.
+		/// </summary>
+		public LoadingView()
+		{
+			InitializeComponent();
+		}
+	}
+}

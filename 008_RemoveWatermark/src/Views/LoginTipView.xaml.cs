@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace RemoveWatermark.Views;
+
+/// <summary>
+/// Interaction logic for LoginTipView.xaml
+/// </summary>
+public partial class LoginTipView : UserControl
+{
+	/// <summary>
+	/// Has no view-model wiring; it shows only its markup.
+	/// </summary>
+	public LoginTipView()
+	{
+		InitializeComponent();
+	}
+}
