@@ -55,6 +55,10 @@ class Program
                     {
                         // One of the processes closed after the snapshot of the procesess list was taken. Ignoring.
                     }
+                    catch (NullReferenceException)
+                    {
+                        // No main module can be read (kernel threads on Linux). Ignoring.
+                    }
                 }
             }
 

@@ -223,7 +223,7 @@ namespace UpdateTool
                     {
                         Directory.CreateDirectory(currentdir);
                     }
-                    CopyDirectory(file, desdir);
+                    CopyDirectory(file, currentdir);
                 }
                 else //否则直接copy文件
                 {

@@ -205,7 +205,6 @@ namespace ModelData.Model
 		}
 		
 		[global::System.Data.Linq.Mapping.ColumnAttribute(Name="anchor")]
-        [JsonConverter(typeof(CustomDateTimeConverter))]
         [JsonProperty("anchor")]
 		public string Anchor
 		{

@@ -1,0 +1,48 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+public class ProgramTests
+{
+    // Runs the program's own Main and returns its exit code and what it printed.
+    static (int code, string output) Run(params string[] args)
+    {
+        var main = Assembly.Load("part").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+        var writer = new StringWriter();
+        var old = Console.Out;
+        Console.SetOut(writer);
+        try { return ((int)main.Invoke(null, new object[] { args }), writer.ToString()); }
+        finally { Console.SetOut(old); }
+    }
+
+    static readonly string OwnPath = Process.GetCurrentProcess().MainModule.FileName;
+
+    [Fact]
+    public void OnePidPrintsItsPath()
+    {
+        var (code, output) = Run(Environment.ProcessId.ToString());
+        Assert.Equal(0, code);
+        Assert.Equal(OwnPath, output.Trim());
+    }
+
+    [Fact]
+    public void NoArgumentListsEveryReadableProcess()
+    {
+        var (code, output) = Run();
+        Assert.Equal(0, code);
+        Assert.Contains(Environment.ProcessId + "|" + OwnPath, output.Split(Environment.NewLine));
+    }
+
+    [Theory]
+    [InlineData(1, "1", "2")]
+    [InlineData(2, "abc")]
+    [InlineData(3, "2147483647")]
+    public void ErrorsGiveTheirExitCodes(int expected, params string[] args)
+    {
+        var (code, output) = Run(args);
+        Assert.Equal(expected, code);
+        Assert.Equal("", output);
+    }
+}
