@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using System.Web.UI.WebControls;
 using System.Windows;
 using System.Windows.Forms;
 using HtmlAgilityPack;

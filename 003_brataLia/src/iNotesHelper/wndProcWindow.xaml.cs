@@ -8,7 +8,8 @@ using System.Windows.Threading;
 using iNotesHelper.Properties;
 using Newtonsoft.Json;
 using brataLia;
-using static brataLia.QuickerWndMessage;
+using brataLia.QuickerWndMessage;
+using QuickerWndMessage = brataLia.QuickerWndMessage;
 using Quicker.Public;
 
 namespace iNotesHelper

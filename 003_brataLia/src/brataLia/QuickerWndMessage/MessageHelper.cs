@@ -1,4 +1,4 @@
-using Common;
+using static brataLia.Common;
 using Microsoft.Office.Interop.Word;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,6 +16,7 @@ using brataLia.Word;
 using brataLia.Word.ZoteroField;
 using brataLia.Zotero;
 using DialogResult = System.Windows.Forms.DialogResult;
+using Range = Microsoft.Office.Interop.Word.Range;
 namespace brataLia.QuickerWndMessage
 {
     public class MessageHelper
@@ -938,7 +939,7 @@ return (result)";
                 List<JToken> References = new List<JToken>();
                 foreach (Field field in doc.Fields)
                 {
-                    CurrentZoteroField field2 = new CurrentZoteroField(field, isZotero: true);
+                    CurrentZoteroField field2 = new CurrentZoteroField(field, checkZoteroField: true);
                     if (field2.IsZoteroField())
                     {
                         // Only each citation item's itemData is collected. A field without
@@ -1015,7 +1016,7 @@ return {{
                 Dictionary<string, string> DOIsFromZotero = JSResult?["DOI"]?.ToObject<Dictionary<string, string>>();
                 foreach (Field field in doc.Fields)
                 {
-                    CurrentZoteroField field2 = new CurrentZoteroField(field, isZotero: true);
+                    CurrentZoteroField field2 = new CurrentZoteroField(field, checkZoteroField: true);
                     if (field2.IsZoteroField())
                     {
                         if (field2?.JObjectCoreCitation is JObject coreCitation &&
@@ -1074,7 +1075,7 @@ return {{
                 List<string> uris = new List<string>();
                 foreach (Field field in doc.Fields)
                 {
-                    CurrentZoteroField field2 = new CurrentZoteroField(field, isZotero: true);
+                    CurrentZoteroField field2 = new CurrentZoteroField(field, checkZoteroField: true);
                     if (field2.IsZoteroField())
                     {
                         try

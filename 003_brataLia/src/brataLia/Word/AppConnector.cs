@@ -27,7 +27,7 @@ namespace brataLia.Word
             Exception firstEx = null;
             try
             {
-                Application application = (Application)Marshal.GetActiveObject(ProgID);
+                Application application = (Application)ActiveObject.Get(ProgID);
                 // Throws into the catch below when no instance is running or the instance has no
                 // active document, which moves on to the ROT search.
                 return application.ActiveDocument;

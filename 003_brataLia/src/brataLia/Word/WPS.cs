@@ -14,7 +14,7 @@ namespace brataLia.Word
         {
             // Binds to the already running instance registered under ProgID and throws if none is
             // running.
-            var application = (Application)Marshal.GetActiveObject(ProgID);
+            var application = (Application)ActiveObject.Get(ProgID);
 
             Document document = application.ActiveDocument;
 

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using Microsoft.Office.Interop.Word;
 using Newtonsoft.Json.Linq;
 using Quicker.Public.Extensions;
+using Range = Microsoft.Office.Interop.Word.Range;
 
 namespace brataLia.Word.ZoteroField
 {
