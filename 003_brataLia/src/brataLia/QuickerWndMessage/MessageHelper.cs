@@ -54,8 +54,7 @@ namespace brataLia.QuickerWndMessage
                         return;
                     // 引用频率
                     case "CITATIONFREQSTATISTIC":
-                        CitationFreqStatistic w = new CitationFreqStatistic();
-                        w.Show();
+                        OpenCitationFreqStatistic();
                         return;
 
                     // 退出 
@@ -211,6 +210,15 @@ return uniquekeys.join("" "");     ").ToString();
                 index = 0;
             }
             new iNotesHelper.PrefsWindow(index) { Topmost = true }.Show();
+        }
+
+        /// <summary>
+        /// 窗口类型只在这里出现，分派命令时不必装载 WPF。
+        /// </summary>
+        private static void OpenCitationFreqStatistic()
+        {
+            CitationFreqStatistic w = new CitationFreqStatistic();
+            w.Show();
         }
 
         public static void BiblioLocator()
