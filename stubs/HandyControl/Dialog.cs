@@ -14,6 +14,11 @@ namespace HandyControl.Controls
         private Adorner _adorner;
         private System.Windows.Window _hostWindow;
 
+        public Dialog()
+        {
+            CommandBindings.Add(new System.Windows.Input.CommandBinding(HandyControl.Interactivity.ControlCommands.Close, (s, e) => Close()));
+        }
+
         public bool IsClosed { get; private set; }
 
         internal event EventHandler Closed;
