@@ -760,7 +760,7 @@ namespace MileZa
         /// Matches the exact runtime type only, not subclasses of T, and returns null when it
         /// reaches the top of the visual tree without a match.
         /// </summary>
-        private static DependencyObject VisualUpwardSearch<T>(DependencyObject source)
+        internal static DependencyObject VisualUpwardSearch<T>(DependencyObject source)
         {
             while (source != null && source.GetType() != typeof(T))
                 source = VisualTreeHelper.GetParent(source);

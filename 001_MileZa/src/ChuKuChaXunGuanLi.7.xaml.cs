@@ -1,9 +1,6 @@
-using CPrinting;
 using Npgsql;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using PubilcFuctionUtils;
-using Ribbon;
 using System;
 using System.Management;
 using System.Windows;

@@ -27,7 +27,6 @@ using Microsoft.Win32;
 using Microsoft.VisualBasic;
 using DataTable = System.Data.DataTable;
 using DataColumn = System.Data.DataColumn;
-using GongGong;
 namespace MileZa
 {
     /// <summary>

@@ -524,11 +524,6 @@ namespace MileZa
             }
         }
 
-        public class ZhangdanChaXunXia
-        {
-            public bool IsCunzai { get; set; }
-            public string JingShouRen { get; set; }
-        }
         //从出库数据库查询账单号有无
         public ZhangdanChaXunXia readXiaZhangDanHaoChuKu(string zhangdanbianhao)
         {

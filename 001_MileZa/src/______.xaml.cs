@@ -18,19 +18,6 @@ namespace MileZa
     public partial class ChuKuChaXunGuanLi : Window
     {
         /// <summary>
-        /// Zero-based index of the page shown from chaProductAlls, and the label shows yeShu + 1.
-        /// It stays 0 when paging is off.
-        /// </summary>
-        int yeShu = 0;
-
-        private List<ProductAllChuKu> productAlls;
-
-        /// <summary>
-        /// Pages produced by listFenZu. This is cleared on every query and refilled only when
-        /// paging is checked, so with paging off it stays empty.
-        /// </summary>
-        List<List<ProductAllChuKu>> chaProductAlls;
-        /// <summary>
         /// 接收一个集合来分组,quantity为每组的条目数,返回分割后的各组
         /// </summary>
         /// <param name="list"></param>

@@ -469,7 +469,7 @@ namespace MileZa
         /// </summary>
         private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            DependencyObject cencel = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
+            object cencel = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
             if (cencel != null)
             {
                 if ((dataGrid.SelectedIndex > -1) && (this.dataGrid.Items.Count > 0))
