@@ -22,10 +22,20 @@ namespace Common.Sqlite.Service.Shared
 
         public DbSet<UserProduct> UserProduct { get; set; }
 
+        public DbSet<Sample> Sample { get; set; }
 
+        public DbSet<SampleDetail> SampleDetail { get; set; }
+
+        public DbSet<CommonCopywriting> CommonCopywritings { get; set; }
+
+        private static bool _tablesCreated;
+
+        /// <summary>
+        /// There are no migrations: the tables are made from the model when the file has none.
+        /// </summary>
         public async void MigrateAsync()
         {
-            await Instance.Database.MigrateAsync();
+            await Instance.Database.EnsureCreatedAsync();
         }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
@@ -37,6 +47,14 @@ namespace Common.Sqlite.Service.Shared
             optionsBuilder.UseSqlite($"Data Source={ConnStr}");
 
             base.OnConfiguring(optionsBuilder);
+
+            // The first context to be used makes the tables, so a save works on a new machine.
+            if (!_tablesCreated)
+            {
+                _tablesCreated = true;
+                using (var context = new DBContextService())
+                    context.Database.EnsureCreated();
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Common.Sqlite.Service.Shared.Enums;
 
 namespace Common.Sqlite.Service.Shared.Models
 {
@@ -24,5 +25,18 @@ namespace Common.Sqlite.Service.Shared.Models
         public bool IsEnabled { get; set; } = true;
 
         public bool IsFree { get; set; } = true;
+
+        public int CanvasWidth { get; set; }
+
+        public int CanvasHeight { get; set; }
+
+        public BackgroundType BackgroundType { get; set; }
+
+        /// <summary>
+        /// A colour string such as "#FFFFFFFF", or an image as Base64, as BackgroundType says.
+        /// </summary>
+        public string Background { get; set; }
+
+        public PosterCategory Category { get; set; }
     }
 }

@@ -1,0 +1,10 @@
+namespace Common.Utilities.Enums
+{
+    /// <summary>
+    /// Image formats ImageHandler.GenerateImage can write.
+    /// </summary>
+    public enum ImageType
+    {
+        PNG
+    }
+}
