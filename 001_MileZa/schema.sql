@@ -57,6 +57,9 @@ CREATE TABLE IF NOT EXISTS qiyexinxi (
 );
 CREATE TABLE IF NOT EXISTS zhanghuxinxi (id serial PRIMARY KEY, zhanghao text, beizhu text);
 
+-- 支付方式（ZhiFuFangShi 窗口维护，选中的名称写入单据的 zhifufangshi）
+CREATE TABLE IF NOT EXISTS zhifufangshi (id serial PRIMARY KEY, zhifufangshi text);
+
 -- 账套（zhangtaobianhao 为该账套的数据库名；jiezhuanfou '1' 为已结转）
 CREATE TABLE IF NOT EXISTS zhangtao (
     id serial PRIMARY KEY, zhangtao text, zhangtaobianhao text, jiezhuanfou text DEFAULT '0'

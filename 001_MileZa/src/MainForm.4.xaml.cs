@@ -96,6 +96,8 @@ namespace MileZa
         {
             PrintSet ps = new PrintSet();
             ps.ShowDialog();
+            // 重新读取打印设置，打印时用新的纸张和边距
+            readPrintXinXi();
         }
 
 
@@ -365,7 +367,7 @@ namespace MileZa
                 MainClass.myprintC.ZhiChangDu = mypaper0.Chang;
                 MainClass.myprintC.ZhiKuanDu = mypaper0.Kuan;
                 MainClass.myprintC.ZhiMing = mypaper0.PaperMing;
-                MainClass.WriteIniData("信息", "纸张类型", "A4 2970x2100", System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
+                MainClass.WriteIniData("信息", "纸张类型", mypaper0.PaperMing, System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
                 return;
             }
             MyPaper mypaper = readpaper(zhizhangleixing);

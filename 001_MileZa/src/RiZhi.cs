@@ -3,7 +3,7 @@ namespace MileZa
     /// <summary>
     /// One operation log entry; every field, including ID, is held as text.
     /// </summary>
-    class RiZhi
+    partial class RiZhi
     {
         public string XuHao { get; set; }
         public string CaoZuoRen { get; set; }

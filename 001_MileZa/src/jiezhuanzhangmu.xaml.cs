@@ -73,7 +73,7 @@ namespace MileZa
                 }
             }
         }
-        public void tianjiazhangtao(string zhangtaomingcheng, string zhangtaobianhao)
+        public static void tianjiazhangtao(string zhangtaomingcheng, string zhangtaobianhao)
         {
             try
             {
@@ -127,7 +127,7 @@ namespace MileZa
             {
             }
         }
-        public bool check(string str)
+        public static bool check(string str)
         {
             char[] cc = str.ToCharArray();
             char[] cc2 = new char[] { '!', '@', '#', '$', '%', '^', '&', '*', '(', ')', '（', '）', '<', '>', '?', ':', '"', '{', '}', '~', '-', '[', ']', '|' };

@@ -436,6 +436,21 @@ namespace MileZa
         }
 
 
+        /// <summary>
+        /// 选择打印机，交给报表引擎并记入 config.ini，之后的打印都用它
+        /// </summary>
+        private void BtnPrintP_Click(object sender, RoutedEventArgs e)
+        {
+            PrintDialog pd = new PrintDialog();
+            if (pd.ShowDialog() != true)
+            {
+                return;
+            }
+            Report.Printer.PrinterName = pd.PrintQueue.FullName;
+            MainClass.WriteIniData("信息", "打印机", Report.Printer.PrinterName, System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
+            MainClass.gengxinrizhi("", "设置打印机 " + Report.Printer.PrinterName);
+        }
+
         private void ReportList_FetchRecord()
         {
         }

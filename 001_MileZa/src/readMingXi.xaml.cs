@@ -435,6 +435,26 @@ namespace MileZa
 
 
         /// <summary>
+        /// 打印本入库单：须已审核，打印完成后标记已打印
+        /// </summary>
+        private void BtnDaYin_Click(object sender, RoutedEventArgs e)
+        {
+            string danjubianhao = txtDanJuBianHao.Text;
+            if (!readZhangDanHao(danjubianhao))
+            {
+                MessageBox.Show("单据不存在，不能打印");
+                return;
+            }
+            if (!zhangDanHaoShenHe(danjubianhao))
+            {
+                MessageBox.Show("单据未审核，不能打印");
+                return;
+            }
+            DaYinBaoBiao.dayin(Report, typeof(ProductAll), DaYinBaoBiao.ruKuCanShu(txtRuKuRiQi.Text, danjubianhao, txtRKGYS.Text, txtRKLXR.Text, txtRKCK.Text, txtRKJSR.Text, txtRKYF.Text, txtRKZFFS.Text, txtRKFKZH.Text, txtRKBZ.Text),
+                false, ReportList_FetchRecord, delegate { gengxindayinfou(danjubianhao); chaxunZhangDanHao(danjubianhao); });
+        }
+
+        /// <summary>
         /// Feeds whatever productChaXun holds at print time. If no document was loaded or the load
         /// failed, the report gets no rows.
         /// </summary>

@@ -465,6 +465,20 @@ namespace MileZa
             }
         }
         /// <summary>
+        /// 打印本出库单，打印完成后标记已打印
+        /// </summary>
+        private void BtnDaYin_Click(object sender, RoutedEventArgs e)
+        {
+            string danjubianhao = txtDanJuBianHaoChuKu.Text;
+            if (!readZhangDanHaoChuKu(danjubianhao))
+            {
+                MessageBox.Show("单据不存在，不能打印");
+                return;
+            }
+            DaYinBaoBiao.dayin(Report, typeof(ProductAllChuKu), DaYinBaoBiao.chuKuCanShu(txtCKRiQi.Text, danjubianhao, txtCKKHM.Text, txtCKDH.Text, txtCKCK.Text, txtCKJSR.Text, txtCKHJJE.Text, txtCKZFFS.Text, txtCKBZ.Text),
+                false, ReportList_FetchRecordChuKu, delegate { gengxindayinfouChuKu(danjubianhao); chaxunZhangDanHao(danjubianhao); });
+        }
+        /// <summary>
         /// Supplies report records from the rows loaded by the last chaxunZhangDanHao call. Call it
         /// after loading, or the report is empty or stale.
         /// </summary>
