@@ -565,10 +565,22 @@ namespace MileZa
             }
         }
         /// <summary>
-        /// 把查询结果逐行写入新库的同名表（先清空），并校正id序列
+        /// 把查询结果逐行写入新库的同名表（先清空），并校正id序列；任一库中没有该表时跳过
         /// </summary>
         static void fuzhibiao(NpgsqlConnection yuan, NpgsqlConnection xin, string biao, string sql)
         {
+            // 旧账套中没有的表不复制
+            foreach (NpgsqlConnection conn in new NpgsqlConnection[] { yuan, xin })
+            {
+                using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT to_regclass(@biao) IS NULL;", conn))
+                {
+                    cmd.Parameters.AddWithValue("@biao", biao);
+                    if ((bool)cmd.ExecuteScalar())
+                    {
+                        return;
+                    }
+                }
+            }
             using (NpgsqlCommand qingkong = new NpgsqlCommand("DELETE FROM " + biao + ";", xin))
             {
                 qingkong.ExecuteNonQuery();
