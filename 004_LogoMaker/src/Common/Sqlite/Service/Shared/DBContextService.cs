@@ -56,5 +56,13 @@ namespace Common.Sqlite.Service.Shared
                     context.Database.EnsureCreated();
             }
         }
+
+        /// <summary>
+        /// A layer's Material is abstract; PictureMaterial is the kind that is stored.
+        /// </summary>
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<PictureMaterial>();
+        }
     }
 }
