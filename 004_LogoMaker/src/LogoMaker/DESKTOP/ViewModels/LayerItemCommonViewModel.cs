@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using LogoMaker.DESKTOP.Enums;
 using LogoMaker.DESKTOP.Models;
 using LogoMaker.DESKTOP.Properties;
-using LogoMaker.DESKTOP.Utillties;
 using LogoMaker.DESKTOP.ViewModels.ControlViewModels;
 using LogoMaker.DESKTOP.ViewModels.PageViewModels;
 using LogoMaker.DESKTOP.Views.Controls;

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Ioc;
 using LogoMaker.DESKTOP.Handlers;
-using LogoMaker.DESKTOP.Utillties;
 using LogoMaker.DESKTOP.ViewModels.ControlViewModels;
 using LogoMaker.DESKTOP.ViewModels.PageViewModels;
 using Common.Utilities.Handlers;

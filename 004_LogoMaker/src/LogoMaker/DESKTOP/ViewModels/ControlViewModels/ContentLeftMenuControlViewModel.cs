@@ -6,8 +6,8 @@ using HandyControl.Tools.Extension;
 using LogoMaker.DESKTOP.Enums;
 using LogoMaker.DESKTOP.Models;
 using LogoMaker.DESKTOP.ViewModels.PageViewModels;
-using LogoMaker.DESKTOP.ViewModels.ModalDialogViewModels;
-using LogoMaker.DESKTOP.Views.Controls.InteractiveDialog;
+using LogoMaker.DESKTOP.Views.Controls;
+using static LogoMaker.DESKTOP.Views.Controls.InteractiveDialog;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -19,7 +19,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using Common.Utilities.Handlers;
-using System.Runtime.Remoting.Lifetime;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Markup;
 

@@ -4,7 +4,7 @@ using GalaSoft.MvvmLight.Command;
 using HandyControl.Tools.Extension;
 using LogoMaker.DESKTOP.Enums;
 using LogoMaker.DESKTOP.Views.Controls;
-using LogoMaker.DESKTOP.Views.Controls.InteractiveDialog;
+using static LogoMaker.DESKTOP.Views.Controls.InteractiveDialog;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using LogoMaker.DESKTOP.Common.Utilities.Handlers;
+using Common.Utilities.Handlers;
 using LogoMaker.DESKTOP.Models;
 using System.Windows;
 using System.Windows.Controls;

@@ -139,7 +139,7 @@ namespace LogoMaker.DESKTOP.Views.Pages
             UpdateCursor(isInView);
             if (isInView) //鼠标左键按下时吸取颜色
             {
-                if (e.MessageType == MouseMessages.WM_LBUTTONDOWN)
+                if (e.MessageType == WindowMessage.WM_LBUTTONDOWN)
                 {
                     var brush = new SolidColorBrush(GetColorAt(e.Point.X, e.Point.Y));
                     // Unchecking the button stops the hook after the first pick, so only one

@@ -1,0 +1,12 @@
+namespace LogoMaker.DESKTOP.Enums
+{
+    /// <summary>
+    /// 图层类型
+    /// </summary>
+    public enum DataType
+    {
+        Text,
+        Image,
+        Vector,
+    }
+}
