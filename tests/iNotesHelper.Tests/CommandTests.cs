@@ -1,59 +1,129 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
 using brataLia;
-using brataLia.QuickerWndMessage;
-using Newtonsoft.Json;
+using brataLia.Word.ZoteroField;
+using Microsoft.Office.Interop.Word;
+using Microsoft.Office.Interop.Word.InMemory;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace iNotesHelper.Tests
 {
     public class CommandTests
     {
-        /// <summary>
-        /// CommandPump.Start 要 STA 线程，只有 Windows 有；这里在普通后台线程上跑同一个队列循环。
-        /// </summary>
-        internal static void StartPump()
+        private static string Uri(ZoteroStandIn.ZoteroServer zotero, string title)
         {
-            lock (typeof(CommandTests))
-            {
-                if (_pump != null) return;
-                var loop = typeof(CommandPump).GetMethod("Loop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-                _pump = new Thread(() => loop.Invoke(null, null)) { IsBackground = true };
-                _pump.Start();
-            }
+            return JToken.Parse(zotero.Run($"return Zotero.URI.getItemURI(Object.values(__lib.items).find(i => i.getField('title') == '{title}'));")).ToString();
         }
-        private static Thread _pump;
 
         [Fact]
-        public async Task CommandFromQuickerReachesZoteroAndMalformedIsRefused()
+        public void QuickerCommandReachesZoteroAndUnknownIsDropped()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var http = new HttpListener();
-            http.Prefixes.Add($"http://127.0.0.1:{port}/");
-            http.Start();
-            iNotesHelper.Properties.Settings.Default.ZoteroPort = port;
-            StartPump();
+            using (var zotero = Hosts.StartZotero())
+            {
+                zotero.Run("Zotero.Reader.open(4);");
+                Hosts.Send("{\"CMD\":\"NoSuchCommand\"}", false);
+                Hosts.Send("{\"CMD\":\"openPdfInZoteroNewWindow\"}");
+                Assert.Equal("[null,{\"openInWindow\":true,\"allowDuplicate\":true,\"secondViewState\":null}]",
+                    zotero.Run("return __lib.opened.map(o => o.options);"));
+            }
+        }
 
-            // 与 WndProcWindow 相同：JSON → Message → CommandHandler
-            MessageHelper.CommandHandler(JsonConvert.DeserializeObject<Message>("{\"CMD\":\"NoSuchCommand\"}"));
-            MessageHelper.CommandHandler("{\"CMD\":\"OPENPDFINZOTERONEWWINDOW\"}");
-            MessageHelper.CommandHandler(JsonConvert.DeserializeObject<Message>("{\"CMD\":\"openPdfInZoteroNewWindow\"}"));
+        [Fact]
+        public void InsertedCitationIsReadBackFromTheField()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                WordApplication word = WordApplication.Start("As shown before.\r");
+                word.Document.CustomProperties.Set("ZOTERO_PREF_1", Hosts.Prefs);
+                word.Selection.Start = word.Selection.End = "As shown before".Length;
+                iNotesHelper.Properties.Settings.Default.FastInsert = false;
 
-            var ctx = http.GetContextAsync();
-            Assert.Same(ctx, await Task.WhenAny(ctx, Task.Delay(10000)));
-            string script = new StreamReader((await ctx).Request.InputStream).ReadToEnd();
-            Assert.Contains("openInWindow: true", script);
-            (await ctx).Response.Close();
-            var next = http.GetContextAsync();
-            Assert.NotSame(next, await Task.WhenAny(next, Task.Delay(1000)));
-            http.Stop();
+                Hosts.Send("{\"CMD\":\"INSERTCITATION\"}");
+
+                Field field = word.Document.Fields[1];
+                Assert.Equal("As shown before(Darwin, 1882).\r", word.Document.Text);
+                Assert.Equal(WdFieldType.wdFieldAddin, field.Type);
+                var citation = new CurrentZoteroField(field, true).CoreCitation;
+                Assert.Equal(Uri(zotero, "On the Origin of Species"), citation.citationItems.Single().uris.Single());
+                Assert.Equal("Darwin", citation.citationItems[0].itemData.GetCitationCreator());
+                Assert.Null(word.Document.BuiltInProperties["Author"]);
+            }
+        }
+
+        [Fact]
+        public void ReferenceListIsExtractedIntoZoteroAndLinked()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                string known = "{\"citationItems\":[{\"uris\":[],\"itemData\":{\"id\":1,\"title\":\"Deep learning\",\"DOI\":\"10.1038/nature14539\"}}]}";
+                string unknown = "{\"citationItems\":[{\"uris\":[],\"itemData\":{\"id\":2,\"title\":\"A new paper\",\"DOI\":\"10.9/new\",\"author\":[{\"family\":\"Roe\",\"given\":\"Ann\"}],\"issued\":{\"date-parts\":[[2021]]}}}]}";
+                WordApplication word = WordApplication.Start("x\r");
+                foreach (string json in new[] { unknown, known })
+                {
+                    object type = WdFieldType.wdFieldAddin, text = "ZOTERO_ITEM CSL_CITATION " + json, keep = false;
+                    word.Document.Fields.Add(word.Document.Range(0, 0), ref type, ref text, ref keep);
+                }
+
+                Hosts.Send("{\"CMD\":\"REFERENCEEXTRACTOR\"}");
+
+                var uris = Enumerable.Range(1, 2).Select(i => new CurrentZoteroField(word.Document.Fields[i], true).GetURIs().Single()).ToList();
+                Assert.Equal(Uri(zotero, "Deep learning"), uris[0]);
+                Assert.Equal(Uri(zotero, "A new paper"), uris[1]);
+                Assert.Equal("\"Roe\"", zotero.Run("return Zotero.URI.getURIItem(" + Newtonsoft.Json.JsonConvert.SerializeObject(uris[1]) + ").then(i => i._creators[0].lastName);"));
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckFindsNewerVersionAndVerifiesTheDownload()
+        {
+            byte[] setup = Encoding.ASCII.GetBytes("setup");
+            string manifest = "{\"version\":\"9.9.9.9\",\"url\":\"setup.exe\",\"size\":5,\"sha256\":\"" + Sha256Hex(setup) + "\"}";
+            string host = Hosts.Serve(new Dictionary<string, byte[]> { ["/app/update.json"] = Encoding.UTF8.GetBytes(manifest), ["/app/setup.exe"] = setup });
+            iNotesHelper.Properties.Settings.Default.UpdateUrl = host + "/app/update.json";
+
+            UpdateService.CheckResult r = UpdateService.Check();
+
+            Assert.True(r.HasUpdate, r.Message);
+            Assert.Equal(host + "/app/setup.exe", r.Info.Url);
+            Assert.NotNull(UpdateService.DownloadSetup(r.Info, null, out string error));
+            r.Info.Sha256 = Sha256Hex(new byte[0]);
+            Assert.Null(UpdateService.DownloadSetup(r.Info, null, out error));
+            Assert.StartsWith("SHA-256", error);
+        }
+
+        private static string Sha256Hex(byte[] data)
+        {
+            return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(data));
+        }
+
+        [Fact]
+        public void CitationJsonRoundTripKeepsLocatorsAffixesItemDataAndEditors()
+        {
+            string json = "{\"citationID\":\"a1\",\"properties\":{\"noteIndex\":0},\"citationItems\":[{\"id\":7,\"uris\":[\"u1\"],\"locator\":\"12\",\"label\":\"page\",\"prefix\":\"see \",\"suffix\":\" ff.\","
+                + "\"itemData\":{\"id\":7,\"type\":\"book\",\"title\":\"T\",\"DOI\":\"10.1/x\",\"container-title\":\"C\",\"author\":[{\"family\":\"Smith\"}],\"editor\":[{\"family\":\"Ed\"}],\"issued\":{\"date-parts\":[[\"2020\"]]}}}],"
+                + "\"schema\":\"https://github.com/citation-style-language/schema/raw/master/csl-citation.json\"}";
+            WordApplication word = WordApplication.Start("x\r");
+            object type = WdFieldType.wdFieldAddin, text = "ZOTERO_ITEM CSL_CITATION " + json, keep = false;
+            var field = new CurrentZoteroField(word.Document.Fields.Add(word.Document.Range(0, 0), ref type, ref text, ref keep), true);
+
+            CoreCitation citation = field.CoreCitation;
+            Assert.Equal("Smith", citation.citationItems[0].itemData.GetCitationCreator());
+            field.CoreCitation = citation;
+
+            JObject written = field.JObjectCoreCitation;
+            Assert.True(JToken.DeepEquals(JObject.Parse(json)["citationItems"][0].DeepClone().Value<JObject>(), Without(written["citationItems"][0], "suppress-author")));
+            Assert.Equal("https://github.com/citation-style-language/schema/raw/master/csl-citation.json", (string)written["schema"]);
+        }
+
+        private static JObject Without(JToken item, string name)
+        {
+            var o = (JObject)item.DeepClone();
+            o.Remove(name);
+            ((JObject)o["itemData"])["id"] = 7;
+            return o;
         }
     }
 }

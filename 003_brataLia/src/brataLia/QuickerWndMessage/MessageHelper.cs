@@ -438,7 +438,7 @@ return uniquekeys.join("" "");     ").ToString();
                 if (data == null) { return; }
                 Microsoft.Office.Interop.Word.Fields fields = doc.Fields;
                 Range range = doc.Application.Selection.Range;
-                object type = 17;
+                object type = WdFieldType.wdFieldQuote; // QUOTE "文本" 只显示文本；17 是 AUTHOR 域，会把文本写进文档作者属性
                 // The quoted citation text, padded with spaces, becomes the initial field text and
                 // the visible result.
                 object inText = " \"" + (string)data["inText"] + "\" ";
@@ -668,7 +668,7 @@ return (result)";
                 {
                     Microsoft.Office.Interop.Word.Fields fields = doc.Fields;
                     Range range = doc.Application.Selection.Range;
-                    object type = 17;
+                    object type = WdFieldType.wdFieldQuote; // QUOTE "文本" 只显示文本；17 是 AUTHOR 域，会把文本写进文档作者属性
                     object inText = " \"" + (string)data["inText"] + "\" ";
                     object displayResult = true;
                     Field thisfield = fields.Add(range, ref type, ref inText, ref displayResult);

@@ -13,6 +13,8 @@ namespace brataLia.Word.ZoteroField
 {
     public class Properties
     {
+        [JsonExtensionData]
+        private IDictionary<string, JToken> _other;
         public string custom {get; set;}
         public string formattedCitation {get; set;}
         public string plainCitation {get; set;}
@@ -26,6 +28,8 @@ namespace brataLia.Word.ZoteroField
     }
     public class Issued
     {
+        [JsonExtensionData]
+        private IDictionary<string, JToken> _other;
         [JsonProperty(PropertyName = "date-parts")]
         public List<List<string>> DateParts {get; set;}
         public string GetYear()
@@ -53,18 +57,21 @@ namespace brataLia.Word.ZoteroField
     }
     public class ItemData
     {
+        [JsonExtensionData]
+        private IDictionary<string, JToken> _other;
         public string id {get; set;}
         public string language {get; set;}
         public string title {get; set;}
         [JsonProperty(PropertyName = "editor")]
-        List<AuthorItem> editor {get=>author; set=>author=value; }
+        List<AuthorItem> editor {get; set; }
         public List<AuthorItem> author { get; set; }
         public Issued issued { get; set; }
 
         public string GetCitationCreator()
         {
 
-            var authorItems = author;
+            // 没有作者时（如编著）用编者
+            var authorItems = (author == null || author.Count == 0) ? editor : author;
             if(authorItems == null || authorItems.Count == 0)
             {    
                 if (Regex.IsMatch(title??"", @"[\u4e00-\u9fa5]"))
@@ -108,6 +115,8 @@ namespace brataLia.Word.ZoteroField
     }
     public class CitationItem
     {
+        [JsonExtensionData]
+        private IDictionary<string, JToken> _other;
         public List<string> uris { get; set; }
         public ItemData itemData  { get; set; }
         [JsonProperty(PropertyName = "suppress-author")]
@@ -116,6 +125,8 @@ namespace brataLia.Word.ZoteroField
     }
     public class CoreCitation
     {
+        [JsonExtensionData]
+        private IDictionary<string, JToken> _other;
         public string citationID { get; set; }
         public Properties properties { get; set; }
         public List<CitationItem> citationItems { get; set; }
@@ -244,7 +255,7 @@ namespace brataLia.Word.ZoteroField
             {
                 // Writing rebuilds the whole field code, so changes to the returned object take
                 // effect only when it is assigned back.
-                _field.Code.Text = " ADDIN ZOTERO_ITEM CSL_CITATION " +JsonConvert.SerializeObject(value);
+                _field.Code.Text = " ADDIN ZOTERO_ITEM CSL_CITATION " +JsonConvert.SerializeObject(value, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore });
             }
         }
         public Microsoft.Office.Interop.Word.Field GetField()
