@@ -337,7 +337,6 @@ namespace MileZa
 
         private void RibbonButton_Click_2(object sender, RoutedEventArgs e)
         {
-            MessageBox.Show(rbsxdb.LargeImageSource.ToString());
             if (tabControl.SelectedIndex != 0)
             {
                 tabControl.SelectedIndex = 0;

@@ -224,10 +224,10 @@ namespace MileZa
 
             dataGridDaiBan = new DataGrid();
             // The header of this column is the select-all checkbox rather than text. Every row
-            // item must expose an IsSelected property. This grid keeps AutoGenerateColumns at its
+            // item must expose an XuanZe property. This grid keeps AutoGenerateColumns at its
             // default of true, so columns generated from the item properties are appended after
             // this one.
-            dataGridDaiBan.Columns.Add(new DataGridCheckBoxColumn { Header = ckbSelectedAll, Binding = new Binding("IsSelected") });
+            dataGridDaiBan.Columns.Add(new DataGridCheckBoxColumn { Header = ckbSelectedAll, Binding = new Binding("XuanZe") { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged } });
             // The Preview event tunnels, so this handler runs before the grid's own double-click
             // handling, such as starting a cell edit.
             dataGridDaiBan.PreviewMouseDoubleClick += DataGridDaiBan_PreviewMouseDoubleClick;

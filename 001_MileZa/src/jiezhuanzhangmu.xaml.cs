@@ -169,7 +169,7 @@ namespace MileZa
         private static string GetCharSpellCode(string CnChar)
         {
             long iCnChar;
-            byte[] ZW = System.Text.Encoding.Default.GetBytes(CnChar);
+            byte[] ZW = System.Text.Encoding.GetEncoding("gb2312").GetBytes(CnChar);
 
             //如果是字母，则直接返回
             if (ZW.Length == 1)
