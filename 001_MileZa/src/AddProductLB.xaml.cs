@@ -92,22 +92,6 @@ namespace MileZa
             MainClass.gengxinrizhi("", "添加商品类别" + tianjialeibie);
         }
         /// <summary>
-        /// 添加右击列表名
-        /// </summary>
-        public void tianjiaMenu()
-        {
-            ContextMenu cm = new ContextMenu();
-            MenuItem item = new MenuItem();
-            item.Header = "修改选中类别";
-            item.Click += btEdit_Click;
-            cm.Items.Add(item);
-            MenuItem itemdel = new MenuItem();
-            itemdel.Header = "删除选中类别";
-            itemdel.Click += btDel_Click;
-            cm.Items.Add(itemdel);
-            dataGrid.ContextMenu = cm;
-        }
-        /// <summary>
         /// 修改选中类别名称
         /// </summary>
         private void btEdit_Click(object sender, RoutedEventArgs e)
@@ -177,19 +161,33 @@ namespace MileZa
 
             }
         }
-        private void DataGrid_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        /// <summary>
+        /// 右击：点在行上时选中该行并挂上修改、删除菜单，点在空白处时取消选择
+        /// </summary>
+        public static void youjiancaidan(DataGrid dataGrid, MouseButtonEventArgs e, string mingcheng, RoutedEventHandler xiugai, RoutedEventHandler shanchu)
         {
-            var dObj = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
-            if (dObj != null)
-            {
-                dataGrid.SelectedItem = dObj;
-                tianjiaMenu();
-            }
-            else
+            var dObj = MainClass.GetElementFromPoint(dataGrid, e.GetPosition(dataGrid));
+            if (dObj == null)
             {
                 dataGrid.UnselectAll();
                 dataGrid.ContextMenu = null;
+                return;
             }
+            dataGrid.SelectedItem = dObj;
+            ContextMenu cm = new ContextMenu();
+            MenuItem item = new MenuItem();
+            item.Header = "修改选中" + mingcheng;
+            item.Click += xiugai;
+            cm.Items.Add(item);
+            MenuItem itemdel = new MenuItem();
+            itemdel.Header = "删除选中" + mingcheng;
+            itemdel.Click += shanchu;
+            cm.Items.Add(itemdel);
+            dataGrid.ContextMenu = cm;
+        }
+        private void DataGrid_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            youjiancaidan(dataGrid, e, "类别", btEdit_Click, btDel_Click);
         }
         private void DataGrid_PreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {

@@ -89,22 +89,6 @@ namespace MileZa
             dataGrid.SelectedIndex = zhiFuFangShiCs.FindIndex(x => x.ZhiFuFangShiMing.Equals(tianjiazhifu));
             MainClass.gengxinrizhi("", "添加支付方式" + tianjiazhifu);
         }
-        /// <summary>
-        /// 添加右击列表名
-        /// </summary>
-        public void tianjiaMenu()
-        {
-            ContextMenu cm = new ContextMenu();
-            MenuItem item = new MenuItem();
-            item.Header = "修改选中支付方式";
-            item.Click += btEdit_Click;
-            cm.Items.Add(item);
-            MenuItem itemdel = new MenuItem();
-            itemdel.Header = "删除选中支付方式";
-            itemdel.Click += btDel_Click;
-            cm.Items.Add(itemdel);
-            dataGrid.ContextMenu = cm;
-        }
         private void btEdit_Click(object sender, RoutedEventArgs e)
         {
             if (dataGrid.SelectedIndex < 0)
@@ -139,17 +123,7 @@ namespace MileZa
         }
         private void DataGrid_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var dObj = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
-            if (dObj != null)
-            {
-                dataGrid.SelectedItem = dObj;
-                tianjiaMenu();
-            }
-            else
-            {
-                dataGrid.UnselectAll();
-                dataGrid.ContextMenu = null;
-            }
+            AddProductLB.youjiancaidan(dataGrid, e, "支付方式", btEdit_Click, btDel_Click);
         }
         private void DataGrid_PreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
