@@ -1,10 +1,8 @@
 using System;
-using PosterProduction.Helpers;
 using PosterProduction.Handlers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using PosterProduction.View;
 using PosterProduction.ViewModels;
 using GalaSoft.MvvmLight.Ioc;
 

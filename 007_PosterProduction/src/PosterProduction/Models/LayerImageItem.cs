@@ -1,4 +1,4 @@
-using PosterProduction.Common.Utilities.Handlers;
+using Common.Utilities.Handlers;
 using PosterProduction.Enums;
 using System;
 using System.Collections.Generic;

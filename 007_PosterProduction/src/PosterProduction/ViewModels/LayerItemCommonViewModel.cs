@@ -10,7 +10,6 @@ using HandyControl.Controls;
 using HandyControl.Tools.Extension;
 using PosterProduction.Enums;
 using PosterProduction.Models;
-using PosterProduction.Models.LayerItems;
 using PosterProduction.ViewModels.ControlViewModels;
 using PosterProduction.ViewModels.PageViewModels;
 using PosterProduction.Views.Controls;

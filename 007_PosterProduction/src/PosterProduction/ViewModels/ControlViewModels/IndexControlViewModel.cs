@@ -40,7 +40,7 @@ namespace PosterProduction.ViewModels.ControlViewModels
                 _currentIndex = value;
                 // Fires the reload and returns at once; the load finishes later on a pool thread.
                 TemplateMenuInitializationAsync(value);
-                RaisePropertyChanged(nameof(_currentIndex));
+                RaisePropertyChanged(nameof(CurrentIndex));
             }
         }
         public RelayCommand<string> MaterialClickedEventCommand { get; private set; }
@@ -211,7 +211,7 @@ namespace PosterProduction.ViewModels.ControlViewModels
         /// </summary>
         private async void DialogTipAsync()
         {
-            var InteractiveDialogModel = await HandyControl.Tools.Extension.DialogExtension.Initialize<InteractiveDialogViewModel>(HandyControl.Controls.Dialog.Show<Views.Controls.InteractiveDialog.InteractiveDialog>(), model =>
+            var InteractiveDialogModel = await HandyControl.Tools.Extension.DialogExtension.Initialize<InteractiveDialogViewModel>(HandyControl.Controls.Dialog.Show<Views.Controls.InteractiveDialog>(), model =>
             {
                 model.Title = Application.Current.Resources[nameof(Resources.InteractiveDialog_ButtonContext_FileOpenFailed_Text)].ToString();
                 model.InteractionType = Enums.InteractionTypes.MessageTip;

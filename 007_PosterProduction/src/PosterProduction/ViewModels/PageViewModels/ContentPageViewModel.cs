@@ -180,7 +180,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                 _currentLayerItem = value;
                 // Every selection change sends a ("ContentPage", false) message to the page's
                 // listeners.
-                Messenger.Default.Send(new Tuple<string, bool>("ContentPage", false));
+                Messenger.Default.Send(new ValueTuple<string, bool>("ContentPage", false));
                 RaisePropertyChanged("CurrentLayerItem");
                 RaisePropertyChanged("CurrentLayerItemIndex");
             }
@@ -330,6 +330,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                 12, 14, 16, 18, 20, 24, 28, 32, 36, 40, 44, 48, 54, 60,
                 64, 72, 80, 88, 96, 104, 120, 144, 200, 250, 300, 350, 400, 500, 600
             };
+            RaisePropertyChanged("FontSizeCollection");
 
             //加载模板
             if (CurrentMaterial != null)
@@ -1165,6 +1166,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                     new ContentFontFamily{Describe="SourceHanSansCN-Normal", FontName="思源黑体 CN Normal" },
                     new ContentFontFamily{Describe="SourceHanSansCN-Regular", FontName="思源黑体 CN Regular" },
                 };
+                RaisePropertyChanged("FontfamilyCollection");
             });
 
         }

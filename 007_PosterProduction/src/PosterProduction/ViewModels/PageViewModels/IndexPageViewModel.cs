@@ -1,7 +1,6 @@
 using Common.Utilities.Handlers;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using PosterProduction.Core;
 using PosterProduction.DrawTools;
 using PosterProduction.ViewModels.ControlViewModels;
 using PosterProduction.Views.Pages;

@@ -1,0 +1,11 @@
+namespace PosterProduction.Enums
+{
+    /// <summary>
+    /// 图层数据类型
+    /// </summary>
+    public enum DataType
+    {
+        Image,
+        Vector
+    }
+}
