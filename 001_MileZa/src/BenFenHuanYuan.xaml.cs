@@ -19,12 +19,20 @@ namespace MileZa
             labZhangTao.Content = "当前账套: " + MainClass.softZhangTao + " (" + MainClass.serverDatabase + ")";
         }
         /// <summary>
-        /// 数据库工具的公共参数：与程序连接同一台服务器
+        /// 数据库工具的公共参数：与程序连接同一台服务器，密码经 PGPASSWORD 交给工具进程
         /// </summary>
         public static string lianjiecanshu()
         {
             NpgsqlConnectionStringBuilder lianjie = new NpgsqlConnectionStringBuilder(MainClass.connString);
+            System.Environment.SetEnvironmentVariable("PGPASSWORD", lianjie.Password);
             return " --host \"" + lianjie.Host + "\" --port " + lianjie.Port + " --username \"" + lianjie.Username + "\" --no-password ";
+        }
+        /// <summary>
+        /// 与 createdb 同在程序目录的 pgsql\bin 下
+        /// </summary>
+        static string gongju(string mingcheng)
+        {
+            return "\"" + System.Windows.Forms.Application.StartupPath + "\\pgsql\\bin\\" + mingcheng + ".exe\"";
         }
         private void BtnBeiFen_Click(object sender, RoutedEventArgs e)
         {
@@ -39,8 +47,7 @@ namespace MileZa
             {
                 File.Delete(dlg.FileName);
             }
-            //注，与 createdb 同在 pgsql\bin 下
-            MainClass.RunCmd(System.Windows.Forms.Application.StartupPath + "\\pgsql\\bin\\pg_dump.exe" + lianjiecanshu() + "--format=c --file \"" + dlg.FileName + "\" \"" + MainClass.serverDatabase + "\"");
+            MainClass.RunCmd(gongju("pg_dump") + lianjiecanshu() + "--format=c --file \"" + dlg.FileName + "\" \"" + MainClass.serverDatabase + "\"");
             if (File.Exists(dlg.FileName) && new FileInfo(dlg.FileName).Length > 0)
             {
                 MainClass.gengxinrizhi("", "备份账套" + MainClass.serverDatabase + "到" + dlg.FileName);
@@ -64,7 +71,7 @@ namespace MileZa
                 return;
             }
             // --clean --if-exists：先删除库中同名对象再按备份重建
-            MainClass.RunCmd(System.Windows.Forms.Application.StartupPath + "\\pgsql\\bin\\pg_restore.exe" + lianjiecanshu() + "--clean --if-exists --dbname \"" + MainClass.serverDatabase + "\" \"" + dlg.FileName + "\"");
+            MainClass.RunCmd(gongju("pg_restore") + lianjiecanshu() + "--clean --if-exists --dbname \"" + MainClass.serverDatabase + "\" \"" + dlg.FileName + "\"");
             MainClass.gengxinrizhi("", "恢复账套" + MainClass.serverDatabase + "自" + dlg.FileName);
             MessageBox.Show("恢复完成");
         }
