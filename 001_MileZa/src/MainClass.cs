@@ -207,12 +207,12 @@ namespace MileZa
 
         #region 公用方法
         /// <summary>
-        /// 时间文本（yyyy/MM/dd HH:mm）是否在开始和结束时间之间（含两端），无法解析时返回false
+        /// 时间文本是否在开始和结束时间之间（含两端），无法解析时返回false（解析同单据日期输入框的校验）
         /// </summary>
         public static bool DateTimeBiJiao(string shijian, DateTime kaishi, DateTime jieshu)
         {
             DateTime dt;
-            if (!DateTime.TryParseExact(shijian.Trim(), "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dt))
+            if (!DateTime.TryParse(shijian.Trim(), out dt))
             {
                 return false;
             }

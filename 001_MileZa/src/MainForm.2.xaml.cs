@@ -314,6 +314,37 @@ namespace MileZa
             MainClass.gengxinrizhi("", "修改小数位数" + shuliangweishu + " " + jiageweishu);
         }
         #endregion
+        #region 系统设置 - 单号前缀与格式（入库单号为设置第1行，出库单号为第2行）
+        private void BtnSZQZ_Click(object sender, RoutedEventArgs e)
+        {
+            bool ruku = sender == btnSZQZ;
+            string qianzhui = ruku ? txtQZ.Text.Trim() : txtCKQZ.Text.Trim();
+            string geshi = ruku ? cboxZHGS.Text : cboxCKBHGS.Text;
+            if (geshi.Equals(""))
+            {
+                MessageBox.Show("请选择单号格式");
+                return;
+            }
+            // 中缀换成新格式下的当前日期，后缀接着原来的编号，已用过的单号不会重复
+            string zhongzhui = DateTime.Now.ToString(geshi.Contains("年月日") ? "yyyyMMdd" : geshi.Contains("年月") ? "yyyyMM" : "yyyy");
+            using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
+            {
+                conn.Open();
+                using (NpgsqlCommand cmd = new NpgsqlCommand("UPDATE " + MainClass.softSystemSet + " set qianzhui=@qianzhui,zhangdanbianhaogeshi=@geshi,zhongzhui=@zhongzhui where id=@id;", conn))
+                {
+                    cmd.Parameters.AddWithValue("@qianzhui", qianzhui);
+                    cmd.Parameters.AddWithValue("@geshi", geshi);
+                    cmd.Parameters.AddWithValue("@zhongzhui", zhongzhui);
+                    cmd.Parameters.AddWithValue("@id", ruku ? 1 : 2);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            //重新读取设置和单号
+            systemset();
+            readZhangDanBianHaoChuKu();
+            MainClass.gengxinrizhi("", "修改单号前缀和格式" + qianzhui + " " + geshi);
+        }
+        #endregion
         #region  位数设置小数位数
         private void TxtShuLiangWeiShu_TextChanged(object sender, TextChangedEventArgs e)
         {

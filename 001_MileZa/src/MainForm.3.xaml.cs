@@ -871,6 +871,23 @@ namespace MileZa
             readZhangDanBianHaoChuKu();
         }
 
+        //采购退货：退货单占用入库单号，关闭后重新读取入库单号
+        private void RibbonButton_Click_37(object sender, RoutedEventArgs e)
+        {
+            if (MainClass.jieZhuanFou)
+            {
+                MessageBox.Show("此账套已结转，不允许此操作");
+                return;
+            }
+            if (tabControl.SelectedIndex != 1)
+            {
+                tabControl.SelectedIndex = 1;
+            }
+            ChaXunGuanLi chaXunGuanLi = new ChaXunGuanLi("采购退货");
+            chaXunGuanLi.ShowDialog();
+            readZhangDanBianHao();
+        }
+
         private void BtnShanChuMingXi_Click(object sender, RoutedEventArgs e)
         {
             if(this.dataGridRuKu.Items.Count == 0)

@@ -460,9 +460,7 @@ namespace MileZa
             txtQZ = new TextBox { Width = 120 };
             cboxZHGS = new ComboBox { Width = 160 };
             btnSZQZ = new Button { Content = "设置" };
-            // This button shares the handler of btnXGXSWS, so any change to BtnXGXSWS_Click also
-            // changes what this button does.
-            btnSZQZ.Click += BtnXGXSWS_Click;
+            btnSZQZ.Click += BtnSZQZ_Click;
             groupBox4_Copy.Content = CreateField(label4, txtQZ, cboxZHGS, btnSZQZ);
 
             groupBox4_Copy1 = new GroupBox { Header = "出库单号" };
@@ -470,9 +468,7 @@ namespace MileZa
             txtCKQZ = new TextBox { Width = 120 };
             cboxCKBHGS = new ComboBox { Width = 160 };
             btnSZQZ1 = new Button { Content = "设置" };
-            // This button also uses BtnXGXSWS_Click, so three buttons on this page run the same
-            // handler.
-            btnSZQZ1.Click += BtnXGXSWS_Click;
+            btnSZQZ1.Click += BtnSZQZ_Click;
             groupBox4_Copy1.Content = CreateField(label3, txtCKQZ, cboxCKBHGS, btnSZQZ1);
 
             groupBox4_Copy2 = new GroupBox { Header = "企业信息" };
@@ -543,8 +539,7 @@ namespace MileZa
             rbdyyl = AddRibbonButton(ruKuPrintGroup, "打印预览", RibbonButton_Click_11);
             rbdy = AddRibbonButton(ruKuPrintGroup, "打印", RibbonButton_Click_12);
             RibbonGroup ruKuReturnGroup = AddRibbonGroup(ruKuTab, "退货");
-            // The inbound return and the customer return buttons share RibbonButton_Click_9.
-            rkth = AddRibbonButton(ruKuReturnGroup, "退货", RibbonButton_Click_9);
+            rkth = AddRibbonButton(ruKuReturnGroup, "退货", RibbonButton_Click_37);
             ribbon.Items.Add(ruKuTab);
 
             RibbonTab chuKuTab = new RibbonTab { Header = "出库" };
@@ -558,8 +553,6 @@ namespace MileZa
             ckdyyl = AddRibbonButton(chuKuPrintGroup, "打印预览", RibbonButton_Click_18);
             ckdy = AddRibbonButton(chuKuPrintGroup, "打印", RibbonButton_Click_19);
             RibbonGroup chuKuReturnGroup = AddRibbonGroup(chuKuTab, "退货");
-            // Same handler as the inbound return button, so the handler cannot tell the two apart
-            // except by sender.
             ckkhth = AddRibbonButton(chuKuReturnGroup, "客户退货", RibbonButton_Click_9);
             ribbon.Items.Add(chuKuTab);
 
