@@ -350,23 +350,7 @@ namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
 
                                         if (userProduct is not null)
                                         {
-                                            // Looks for an existing entry with the same path,
-                                            // ignoring case, so saving to the same path again
-                                            // updates that entry and does not add a second one.
-                                            UserProduct userProductEntity = DBContextService.Instance.UserProduct.ToList()
-                                               .FirstOrDefault(item => item.AbsoluteDirectory.ToLower().Equals(userProduct.AbsoluteDirectory.ToLower()));
-
-                                            if (userProductEntity is not null)
-                                            {
-                                                userProductEntity.Base64 = userProduct.Base64;
-                                                DBContextService.Instance.UserProduct.Update(userProductEntity);
-                                            }
-                                            else
-                                            {
-                                                DBContextService.Instance.UserProduct.Add(userProduct);
-                                            }
-
-                                            DBContextService.Instance.SaveChangesAsync();
+                                            SaveUserProduct(userProduct);
                                         }
                                     }
                                 }
@@ -384,6 +368,32 @@ namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
                         }
                     }
                 });
+        }
+
+        /// <summary>
+        /// 保存到最近使用的资源中
+        /// </summary>
+        /// <param name="userProduct">作品记录</param>
+        internal static void SaveUserProduct(UserProduct userProduct)
+        {
+            // Looks for an existing entry with the same path,
+            // ignoring case, so saving to the same path again
+            // updates that entry and does not add a second one.
+            UserProduct userProductEntity = DBContextService.Instance.UserProduct.ToList()
+               .FirstOrDefault(item => item.AbsoluteDirectory.ToLower().Equals(userProduct.AbsoluteDirectory.ToLower()));
+
+            if (userProductEntity is not null)
+            {
+                userProductEntity.Base64 = userProduct.Base64;
+                DBContextService.Instance.UserProduct.Update(userProductEntity);
+            }
+            else
+            {
+                DBContextService.Instance.UserProduct.Add(userProduct);
+            }
+
+            // Waited for, so a failure reaches the caller's catch and the shared context is free for the next save.
+            DBContextService.Instance.SaveChanges();
         }
 
         /// <summary>
