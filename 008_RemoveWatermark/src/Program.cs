@@ -18,7 +18,7 @@ namespace RemoveWatermark
             Unosquare.FFME.Library.EnableWpfMultiThreadedVideo = !System.Diagnostics.Debugger.IsAttached;
             // FFMpegCore uses the same FFmpeg folder as FFME, so one set of binaries serves both
             // libraries.
-            FFMpegCore.FFMpegOptions.Configure(new FFMpegCore.FFMpegOptions { RootDirectory = Unosquare.FFME.Library.FFmpegDirectory, TempDirectory = "/tmp" });
+            FFMpegCore.GlobalFFOptions.Configure(new FFMpegCore.FFOptions { BinaryFolder = Unosquare.FFME.Library.FFmpegDirectory, TemporaryFilesFolder = "/tmp" });
 
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             // This must be created before AppVm, which takes it as its argument.

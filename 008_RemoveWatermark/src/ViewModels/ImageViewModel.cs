@@ -1108,9 +1108,8 @@ namespace RemoveWatermark.ViewModels
                     using (var mask = new Mat(System.IO.Path.Combine(imgdata.ProjectDir, "make.png"), ImreadModes.Grayscale))
                     {
 
-                        using (var dst = src.EmptyClone())
+                        using (var dst = ImgUtil.Inpaint(src, mask))
                         {
-                            Cv2.Inpaint(src, mask, dst, 1, InpaintMethod.Telea);
                             if (!Directory.Exists(outdir))
                             {
                                 Directory.CreateDirectory(outdir);
@@ -1197,7 +1196,7 @@ namespace RemoveWatermark.ViewModels
                     }
                 }
             }
-            list.Sort();
+            list = list.OrderBy(s => int.TryParse(s, out var n) ? n : int.MaxValue).ThenBy(s => s, StringComparer.Ordinal).ToList();
             string xax = string.Empty;
             // Looks for the first missing number. If "1" and "2" exist, the loop ends with "3". If
             // "1" is missing, there is no suffix.

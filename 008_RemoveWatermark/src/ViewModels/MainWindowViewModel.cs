@@ -3,7 +3,6 @@ using System.Reactive;
 using ReactiveUI;
 using Splat;
 using RemoveWatermark.Views;
-using RemoveWatermark.Services;
 
 
 namespace RemoveWatermark.ViewModels

@@ -687,8 +687,8 @@ namespace RemoveWatermark.ViewModels
         }
         /// <summary>
         /// Builds "&lt;name&gt; -副本&lt;n&gt;&lt;ext&gt;" and picks the first free copy number. The
-        /// bare name stands for 1, so the numbers go "", "(2)", "(3)". Existing copies are compared
-        /// as strings after Sort, which is ordinal-like, so "10" sorts before "2".
+        /// bare name stands for 1, so the numbers go "", "(2)", "(3)". Existing copy numbers are
+        /// sorted as numbers, so "10" comes after "2".
         /// </summary>
         private static string GetName(string name)
         {
@@ -721,7 +721,7 @@ namespace RemoveWatermark.ViewModels
                 }
             }
 
-            list.Sort();
+            list = list.OrderBy(s => int.TryParse(s, out var n) ? n : int.MaxValue).ThenBy(s => s, StringComparer.Ordinal).ToList();
             var no = string.Empty;
             for (int i = 0; i < list.Count; i++)
             {

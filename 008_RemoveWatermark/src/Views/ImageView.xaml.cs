@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ReactiveUI;
@@ -26,6 +27,8 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 				d(this
 					 .WhenAnyValue(x => x.ViewModel)
 					 .BindTo(this, x => x.DataContext));
+				// 加载图片后自动适应窗口
+				d(MessageBus.Current.Listen<string>().Where(x => x == "zoomauto").Subscribe(_ => ZoomAuto(this, null)));
 				whenActivatedSubscription.Dispose();
 			}
 		);

@@ -9,7 +9,7 @@ namespace RemoveWatermark.Views
 	public partial class LoadingView : UserControl
 	{
 		/// <summary>
-		/// Has no view-model wiring; it shows only its markup.
+		/// Has no view-model wiring; the markup creates its view model.
 		/// </summary>
 		public LoadingView()
 		{
