@@ -34,12 +34,12 @@ namespace brataLia.QuickerActions
 
         private void SharedAction_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://getquicker.net/Sharedaction?code=63f1098a-4e71-4166-f180-08db0605c661");
+            Process.Start(new ProcessStartInfo("https://getquicker.net/Sharedaction?code=63f1098a-4e71-4166-f180-08db0605c661") { UseShellExecute = true });
         }
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            Process.Start(e.Uri.AbsoluteUri);
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             // Marks the navigation handled so WPF does not also navigate.
             e.Handled = true;
         }
