@@ -25,6 +25,7 @@ namespace iNotesHelper.Tests
             {
                 zotero.Run("Zotero.Reader.open(4);");
                 Hosts.Send("{\"CMD\":\"NoSuchCommand\"}", false);
+                brataLia.QuickerWndMessage.MessageHelper.CommandHandler("{\"CMD\":\"OPENPDFINZOTERONEWWINDOW\"}");
                 Hosts.Send("{\"CMD\":\"openPdfInZoteroNewWindow\"}");
                 Assert.Equal("[null,{\"openInWindow\":true,\"allowDuplicate\":true,\"secondViewState\":null}]",
                     zotero.Run("return __lib.opened.map(o => o.options);"));
