@@ -126,10 +126,11 @@ namespace LogoMaker.DESKTOP.ViewModels
         /// </summary>
         private async void InitFontCollectionAsync()
         {
+            // 在界面线程清空：绑定中的集合不能在其他线程变更
+            FontfamilyCollection?.Clear();
+
             await Task.Run(() =>
             {
-                FontfamilyCollection?.Clear();
-
                 InstalledFontCollection installedFontCollection = new InstalledFontCollection();
 
                 FontfamilyCollection = new ObservableCollection<FontFamily>(installedFontCollection.Families);
