@@ -312,7 +312,7 @@ namespace PosterProduction.DrawTools
                             }
                             else
                             {
-                                SelectDrawTool.ItemRect = new Rect(originalRect.X, point.Y, originalRect.Width, originalRect.Height - offsetY);
+                                SelectDrawTool.ItemRect = new Rect(originalRect.X, originalRect.Y + offsetY, originalRect.Width, originalRect.Height - offsetY);
                             }
                             break;
                         case MousePosition.Right:

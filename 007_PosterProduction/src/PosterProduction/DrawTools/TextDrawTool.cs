@@ -151,6 +151,8 @@ namespace PosterProduction.DrawTools
                 LineHeight = LineHeight
             };
             formattedText.SetFontFamily(FontFamily);
+            formattedText.SetFontWeight(IsBold ? FontWeights.Bold : FontWeights.Normal);
+            formattedText.SetFontStyle(IsItalic ? FontStyles.Italic : FontStyles.Normal);
             if (IsUnderLine)
             {
                 formattedText.SetTextDecorations(TextDecorations.Underline);
@@ -187,6 +189,8 @@ namespace PosterProduction.DrawTools
                     LineHeight = LineHeight
                 };
                 formattedText.SetFontFamily(FontFamily);
+                formattedText.SetFontWeight(IsBold ? FontWeights.Bold : FontWeights.Normal);
+                formattedText.SetFontStyle(IsItalic ? FontStyles.Italic : FontStyles.Normal);
                 if (IsUnderLine)
                 {
                     formattedText.SetTextDecorations(TextDecorations.Underline);
@@ -315,6 +319,7 @@ namespace PosterProduction.DrawTools
             if (string.IsNullOrWhiteSpace(TextBox.Text))
             {
                 drawingCanvas.DeleteVisual(this);
+                drawingCanvas.DeleteWorkingDrawTool(this);
             }
             else
             {
@@ -341,6 +346,8 @@ namespace PosterProduction.DrawTools
                 TextAlignment = TextAlignment.Center
             };
             formattedText.SetFontFamily(FontFamily);
+            formattedText.SetFontWeight(IsBold ? FontWeights.Bold : FontWeights.Normal);
+            formattedText.SetFontStyle(IsItalic ? FontStyles.Italic : FontStyles.Normal);
             if (IsUnderLine)
             {
                 formattedText.SetTextDecorations(TextDecorations.Underline);

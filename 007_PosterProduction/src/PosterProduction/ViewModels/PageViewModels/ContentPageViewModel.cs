@@ -805,6 +805,13 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                         // file bytes, which LoadTemplate reads back through
                                                         // Base64ToImage.
                                                         background = ImageToBase64(imageBrush.ImageSource.ToString().Substring(f, imageBrush.ImageSource.ToString().Length - f));
+                                                        // 模板自带的背景不是文件，按PNG编码保存
+                                                        if (background == null && imageBrush.ImageSource is BitmapSource bitmapSource)
+                                                        {
+                                                            using var backgroundStream = new MemoryStream();
+                                                            ImageHandler.GenerateImage(bitmapSource, ImageType.PNG, backgroundStream);
+                                                            background = Convert.ToBase64String(backgroundStream.ToArray());
+                                                        }
                                                         backgroundType = BackgroundType.Image;
                                                     }
 
