@@ -574,6 +574,7 @@ namespace PosterProduction.DrawTools
                 DeleteWorkingDrawTool(SelectDrawTool);
                 DeleteVisual(SelectDrawTool as Visual);
                 SaveHistory();
+                SelectDrawTool = null;
             }
         }
 
