@@ -25,15 +25,17 @@ namespace RemoveWatermark
         public static ICommand GetMouseUp(DependencyObject o) => (ICommand)o.GetValue(MouseUpProperty);
         public static void SetMouseUp(DependencyObject o, ICommand v) => o.SetValue(MouseUpProperty, v);
 
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<UIElement, System.Collections.Generic.HashSet<string>> hooked = new();
+
         /// <summary>
-        /// 第一次设置命令时挂上事件；事件发生时执行当时绑定的命令
+        /// 第一次设置命令时挂上事件（每个控件每个事件只挂一次）；事件发生时执行当时绑定的命令
         /// </summary>
         private static DependencyProperty Register(string name, System.Action<UIElement, System.Action<UIElement, System.EventArgs>> hook)
         {
             DependencyProperty property = null;
             property = DependencyProperty.RegisterAttached(name, typeof(ICommand), typeof(EventCommands), new PropertyMetadata(null, (d, e) =>
             {
-                if (d is UIElement element && e.OldValue == null)
+                if (d is UIElement element && hooked.GetOrCreateValue(element).Add(name))
                 {
                     hook(element, (s, args) =>
                     {

@@ -41,44 +41,48 @@ namespace Unosquare.FFME
 
         public MediaPlaybackState MediaState { get; private set; } = MediaPlaybackState.Close;
 
+        /// <summary>
+        /// Opens the media and shows its first frame; may be called from any thread.
+        /// </summary>
         public Task Open(Uri uri)
         {
-            var opened = new TaskCompletionSource<bool>();
-            RoutedEventHandler onOpened = null;
-            onOpened = (s, e) => { player.MediaOpened -= onOpened; opened.TrySetResult(true); };
-            player.MediaOpened += onOpened;
-            player.Source = uri;
-            // Pausing at the start shows the first frame.
-            player.Pause();
-            IsOpen = true;
-            MediaState = MediaPlaybackState.Pause;
+            var opened = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Dispatcher.Invoke(() =>
+            {
+                RoutedEventHandler onOpened = null;
+                EventHandler<ExceptionRoutedEventArgs> onFailed = null;
+                onOpened = (s, e) => { player.MediaOpened -= onOpened; player.MediaFailed -= onFailed; opened.TrySetResult(true); };
+                onFailed = (s, e) => { player.MediaOpened -= onOpened; player.MediaFailed -= onFailed; opened.TrySetException(e.ErrorException); };
+                player.MediaOpened += onOpened;
+                player.MediaFailed += onFailed;
+                player.Source = uri;
+                // Pausing at the start shows the first frame.
+                player.Pause();
+                IsOpen = true;
+                MediaState = MediaPlaybackState.Pause;
+            });
             return opened.Task;
         }
 
-        public Task Play()
-        {
-            player.Play();
-            MediaState = MediaPlaybackState.Play;
-            return Task.CompletedTask;
-        }
+        public Task Play() => Run(MediaPlaybackState.Play, player.Play);
 
-        public Task Pause()
-        {
-            player.Pause();
-            MediaState = MediaPlaybackState.Pause;
-            return Task.CompletedTask;
-        }
+        public Task Pause() => Run(MediaPlaybackState.Pause, player.Pause);
 
-        public Task Stop()
-        {
-            player.Stop();
-            MediaState = MediaPlaybackState.Stop;
-            return Task.CompletedTask;
-        }
+        public Task Stop() => Run(MediaPlaybackState.Stop, player.Stop);
 
         public Task Seek(TimeSpan position)
         {
-            player.Position = position;
+            Dispatcher.Invoke(() => player.Position = position);
+            return Task.CompletedTask;
+        }
+
+        private Task Run(MediaPlaybackState state, Action action)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                action();
+                MediaState = state;
+            });
             return Task.CompletedTask;
         }
     }

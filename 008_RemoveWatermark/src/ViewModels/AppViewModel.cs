@@ -129,7 +129,7 @@ namespace RemoveWatermark.ViewModels
                         return;
                     }
 
-                    Process.Start(vm.PaymentQrUrl);
+                    Process.Start(new ProcessStartInfo(vm.PaymentQrUrl) { UseShellExecute = true });
                     HandyControl.Controls.MessageBox.Info("请在支付成功后点击确定重新获取会员信息。\n", null);
 
                     // Polling stops after 120 seconds (1000 * 120 ms) or on the first positive
@@ -178,10 +178,10 @@ namespace RemoveWatermark.ViewModels
                     HostScreen.Router.Navigate.Execute(new FeedbackViewModel(HostScreen));
                     break;
                 case "联系客服":
-                    Process.Start("http://wpa.qq.com/msgrd?v=3&uin=123456789&site=qq&menu=yes");
+                    Process.Start(new ProcessStartInfo("http://wpa.qq.com/msgrd?v=3&uin=123456789&site=qq&menu=yes") { UseShellExecute = true });
                     break;
                 case "关于我们":
-                    Process.Start("http://www.watermarktool.example/");
+                    Process.Start(new ProcessStartInfo("http://www.watermarktool.example/") { UseShellExecute = true });
                     break;
             }
         }

@@ -111,7 +111,7 @@ namespace RemoveWatermark.ViewModels
             if (File.Exists(path))
             {
                 // A path whose file no longer exists is ignored instead of throwing.
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
         }
         public ReactiveCommand<string, Unit> OpenFolderCmd { get; }

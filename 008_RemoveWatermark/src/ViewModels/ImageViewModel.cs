@@ -901,7 +901,7 @@ namespace RemoveWatermark.ViewModels
             {
                 return;
             }
-            System.Diagnostics.Process.Start(path);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(path) { UseShellExecute = true });
         }
 
         #region 处理

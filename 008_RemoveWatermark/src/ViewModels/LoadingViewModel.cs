@@ -99,7 +99,7 @@ namespace RemoveWatermark.ViewModels
                 // The file is opened only if it still exists; the dialog closes either way.
                 if (File.Exists(ImgFileName))
                 {
-                    Process.Start(ImgFileName);
+                    Process.Start(new ProcessStartInfo(ImgFileName) { UseShellExecute = true });
                 }
                 Result = "close";
             });

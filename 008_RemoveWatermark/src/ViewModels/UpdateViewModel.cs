@@ -50,7 +50,7 @@ namespace RemoveWatermark.ViewModels
                     && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                 {
                     // Opens the address with the system's default handler.
-                    Process.Start(uri.AbsoluteUri);
+                    Process.Start(new ProcessStartInfo(uri.AbsoluteUri) { UseShellExecute = true });
                 }
             });
         }

@@ -425,7 +425,7 @@ namespace RemoveWatermark.ViewModels
         {
             try
             {
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
             catch (Exception e)
             {
