@@ -100,6 +100,13 @@ namespace PosterProduction.Views.Pages
 				{
 					var solidColorBrush = new SolidColorBrush(GetColorAt(e.Point.X,e.Point.Y));
 					PART_ButtonDropper.IsChecked = false;
+					// Text selected on the canvas takes the colour, as the colour picker gives it.
+					if (drawCanvas.SelectDrawTool is TextDrawTool textDrawTool)
+					{
+						textDrawTool.ForeColor = solidColorBrush;
+						textDrawTool.Selected();
+						drawCanvas.SaveHistory();
+					}
 
 					var instance = SimpleIoc.Default.GetInstance<ContentPageViewModel>();
 					if (instance.CurrentLayerItem is not null)
