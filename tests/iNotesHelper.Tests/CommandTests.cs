@@ -78,6 +78,35 @@ namespace iNotesHelper.Tests
         }
 
         [Fact]
+        public void NoteLinkThroughTheLocalServerLeadsBackToZotero()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                int port = Hosts.FreePort();
+                iNotesHelper.Properties.Settings.Default.StartServer = true;
+                iNotesHelper.Properties.Settings.Default.Port = port;
+                brataLia.Zotero.ZoteroLinkServer.Start(port);
+                try
+                {
+                    string url = brataLia.Zotero.AnnotationManager.GetCurrentAnnotation("Library - Zotero").URL;
+                    string prefix = $"http://localhost:{port}/Zotero/select/library/";
+                    Assert.StartsWith(prefix, url);
+                    using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler() { AllowAutoRedirect = false }))
+                    {
+                        var resp = http.GetAsync(url).Result;
+                        Assert.Equal(System.Net.HttpStatusCode.Redirect, resp.StatusCode);
+                        Assert.Equal("zotero://select/library/" + url.Substring(prefix.Length), resp.Headers.Location.OriginalString);
+                    }
+                }
+                finally
+                {
+                    brataLia.Zotero.ZoteroLinkServer.Stop();
+                    iNotesHelper.Properties.Settings.Default.StartServer = false;
+                }
+            }
+        }
+
+        [Fact]
         public void UpdateCheckFindsNewerVersionAndVerifiesTheDownload()
         {
             byte[] setup = Encoding.ASCII.GetBytes("setup");

@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Interop;
 using brataLia;
+using brataLia.Zotero;
+using iNotesHelper.Properties;
 
 namespace iNotesHelper
 {
@@ -20,6 +22,12 @@ namespace iNotesHelper
                 return;
             }
             CommandPump.Start();
+            // 笔记里 http://localhost:{Port}/Zotero/… 链接的转发服务；端口被占用时只记日志，其余功能照常
+            if (Settings.Default.StartServer)
+            {
+                try { ZoteroLinkServer.Start(Settings.Default.Port); }
+                catch (System.Exception ex) { AppLog.Exception(ex, "转发服务"); }
+            }
             // 只需要窗口句柄（Quicker 按窗口标题 FindWindow），窗口本身不显示
             _wndProcWindow = new WndProcWindow();
             new WindowInteropHelper(_wndProcWindow).EnsureHandle();
@@ -30,6 +38,7 @@ namespace iNotesHelper
         private void Application_Exit(object sender, ExitEventArgs e)
         {
             CommandPump.Stop();
+            ZoteroLinkServer.Stop();
         }
     }
 }
