@@ -14,9 +14,9 @@ PGDATA=$(mktemp -d /tmp/enterprise-pg.XXXXXX)
 PORT=${MILEZA_TEST_PORT:-54329}
 as_pg() { if [ "$(id -u)" = 0 ]; then su postgres -s /bin/bash -c "$*"; else bash -c "$*"; fi; }
 [ "$(id -u)" = 0 ] && chown postgres "$PGDATA"
-as_pg "'$PGBIN/initdb' -D '$PGDATA' -U postgres --auth=trust -E UTF8" >/dev/null
-as_pg "'$PGBIN/pg_ctl' -D '$PGDATA' -o \"-p $PORT -k '$PGDATA' -c listen_addresses=127.0.0.1\" -l '$PGDATA/log' -w start" >/dev/null
 trap 'as_pg "\"$PGBIN/pg_ctl\" -D \"$PGDATA\" -m fast stop" >/dev/null 2>&1; rm -rf "$PGDATA"' EXIT
+as_pg "'$PGBIN/initdb' -D '$PGDATA' -U postgres --auth=trust -E UTF8 --locale=C.UTF-8" >/dev/null
+as_pg "'$PGBIN/pg_ctl' -D '$PGDATA' -o \"-p $PORT -k '$PGDATA' -c listen_addresses=127.0.0.1\" -l '$PGDATA/log' -w start" >/dev/null
 export MILEZA_TEST_PG="Host=127.0.0.1;Port=$PORT;Username=postgres;Password=postgres"
 export PATH="$PGBIN:$PATH"
 dotnet build Enterprise.sln
