@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 public class ProgramTests
@@ -30,9 +31,17 @@ public class ProgramTests
     [Fact]
     public void NoArgumentListsEveryReadableProcess()
     {
-        var (code, output) = Run();
-        Assert.Equal(0, code);
-        Assert.Contains(Environment.ProcessId + "|" + OwnPath, output.Split(Environment.NewLine));
+        // A finished child nobody waits for has no main module (as kernel threads); processes after it are still listed.
+        using var holder = Process.Start("sh", new[] { "-c", "sleep 0 & exec sleep 30" });
+        Thread.Sleep(300);
+        using var after = Process.Start("sleep", "30");
+        try
+        {
+            var (code, output) = Run();
+            Assert.Equal(0, code);
+            Assert.Contains(after.Id + "|" + after.MainModule.FileName, output.Split(Environment.NewLine));
+        }
+        finally { holder.Kill(); after.Kill(); }
     }
 
     [Theory]
