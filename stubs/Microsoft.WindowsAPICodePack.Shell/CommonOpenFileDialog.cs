@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog: hands on to the WPF open-folder and open-file dialogs.
+// Stand-in for Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog: hands on to the WPF open-folder dialog.
 using System;
 
 namespace Microsoft.WindowsAPICodePack.Dialogs
@@ -19,25 +19,18 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public string InitialDirectory { get; set; }
 
         /// <summary>
-        /// The chosen folder (folder picker) or file.
+        /// The chosen folder.
         /// </summary>
         public string FileName { get; private set; }
 
+        /// <summary>
+        /// Callers use it only as a folder picker (IsFolderPicker = true).
+        /// </summary>
         public CommonFileDialogResult ShowDialog()
         {
-            bool? picked;
-            if (IsFolderPicker)
-            {
-                var dialog = new Microsoft.Win32.OpenFolderDialog { Title = Title, InitialDirectory = InitialDirectory };
-                picked = dialog.ShowDialog();
-                FileName = dialog.FolderName;
-            }
-            else
-            {
-                var dialog = new Microsoft.Win32.OpenFileDialog { Title = Title, InitialDirectory = InitialDirectory };
-                picked = dialog.ShowDialog();
-                FileName = dialog.FileName;
-            }
+            var dialog = new Microsoft.Win32.OpenFolderDialog { Title = Title, InitialDirectory = InitialDirectory };
+            var picked = dialog.ShowDialog();
+            FileName = dialog.FolderName;
             return picked == true ? CommonFileDialogResult.Ok : CommonFileDialogResult.Cancel;
         }
 
