@@ -774,20 +774,9 @@ namespace PosterProduction.ViewModels.PageViewModels
 
                                             if (userProduct != null)
                                             {
-                                                // Paths are compared case-insensitively, so
-                                                // "Out\A.png" and "out\a.png" count as the same
-                                                // product. When a match exists, only its image
-                                                // Base64 is replaced. No new Sample or SampleDetail
-                                                // rows are written for it.
-                                                var existUserProduction = DBContextService.Instance.UserProduct.ToList().FirstOrDefault(item => item.AbsoluteDirectory.ToLower().Equals(userProduct.AbsoluteDirectory.ToLower()));
-                                                if (existUserProduction != null)
+                                                // 模板与图层只在首次保存该路径时生成
+                                                SaveUserProduct(userProduct, () =>
                                                 {
-                                                    existUserProduction.Base64 = userProduct.Base64;
-                                                }
-                                                else
-                                                {
-                                                    DBContextService.Instance.UserProduct.Add(userProduct);
-
                                                     // White is the default background, used when the
                                                     // brush is neither a solid colour nor an image.
                                                     var background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255)).ToString();
@@ -825,7 +814,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                         BackgroundType = backgroundType
                                                     };
 
-                                                    DBContextService.Instance.Sample.Add(sample);
+                                                    var sampleDetails = new List<SampleDetail>();
 
                                                     // LayerIndex is the tool's position in
                                                     // workingDrawTools. LoadTemplate sorts by LayerIndex
@@ -835,7 +824,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                     {
                                                         if (CurrentCanvas.workingDrawTools[i] is ImageDrawTool imageDrawTool)
                                                         {
-                                                            DBContextService.Instance.SampleDetail.Add(new SampleDetail
+                                                            sampleDetails.Add(new SampleDetail
                                                             {
                                                                 SampleDetailID = productId,
                                                                 LayerIndex = i,
@@ -851,7 +840,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                         }
                                                         else if (CurrentCanvas.workingDrawTools[i] is TextDrawTool textDrawTool)
                                                         {
-                                                            DBContextService.Instance.SampleDetail.Add(new SampleDetail
+                                                            sampleDetails.Add(new SampleDetail
                                                             {
                                                                 SampleDetailID = productId,
                                                                 LayerIndex = i,
@@ -873,9 +862,8 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                             });
                                                         }
                                                     }
-                                                }
-
-                                                DBContextService.Instance.SaveChangesAsync();
+                                                    return (sample, sampleDetails);
+                                                });
                                             }
                                         }
                                     });
@@ -897,6 +885,35 @@ namespace PosterProduction.ViewModels.PageViewModels
 
                 }
             });
+        }
+
+        /// <summary>
+        /// 写入数据库，以便展示已保存的图片（同一路径只更新图片）
+        /// </summary>
+        /// <param name="userProduct">作品记录</param>
+        /// <param name="createTemplate">首次保存时生成可再编辑的模板及其图层</param>
+        internal static void SaveUserProduct(UserProduct userProduct, Func<(Sample, List<SampleDetail>)> createTemplate)
+        {
+            // Paths are compared case-insensitively, so
+            // "Out\A.png" and "out\a.png" count as the same
+            // product. When a match exists, only its image
+            // Base64 is replaced. No new Sample or SampleDetail
+            // rows are written for it.
+            var existUserProduction = DBContextService.Instance.UserProduct.ToList().FirstOrDefault(item => item.AbsoluteDirectory.ToLower().Equals(userProduct.AbsoluteDirectory.ToLower()));
+            if (existUserProduction != null)
+            {
+                existUserProduction.Base64 = userProduct.Base64;
+            }
+            else
+            {
+                DBContextService.Instance.UserProduct.Add(userProduct);
+                var (sample, sampleDetails) = createTemplate();
+                DBContextService.Instance.Sample.Add(sample);
+                DBContextService.Instance.SampleDetail.AddRange(sampleDetails);
+            }
+
+            // Waited for, so a failure reaches the caller's catch and the shared context is free for the next save.
+            DBContextService.Instance.SaveChanges();
         }
 
         /// <summary>
