@@ -106,6 +106,78 @@ namespace iNotesHelper.Tests
             }
         }
 
+        /// <summary>文档 "See (Darwin, 1882).\r"，光标在 Zotero 引用域里，引用库中的 Darwin 1882</summary>
+        private static WordApplication DocCitingDarwin(ZoteroStandIn.ZoteroServer zotero)
+        {
+            WordApplication word = WordApplication.Start("See .\r");
+            word.Document.CustomProperties.Set("ZOTERO_PREF_1", Hosts.Prefs);
+            string json = "{\"citationItems\":[{\"uris\":[" + Newtonsoft.Json.JsonConvert.SerializeObject(Uri(zotero, "On the Origin of Species"))
+                + "],\"itemData\":{\"id\":1,\"title\":\"On the Origin of Species\",\"author\":[{\"family\":\"Darwin\",\"given\":\"Charles\"}],\"issued\":{\"date-parts\":[[\"1882\"]]}}}],\"properties\":{}}";
+            object type = WdFieldType.wdFieldAddin, text = "ZOTERO_ITEM CSL_CITATION " + json, keep = false;
+            Field field = word.Document.Fields.Add(word.Document.Range(4, 4), ref type, ref text, ref keep);
+            field.Result.Text = "(Darwin, 1882)";
+            word.Selection.Start = word.Selection.End = field.Result.Start + 1;
+            return word;
+        }
+
+        [Fact]
+        public void BibliographyAddedLocatedAndCodesRemoved()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                WordApplication word = DocCitingDarwin(zotero);
+
+                Hosts.Send("{\"CMD\":\"ADDBIBLIOGRAPHY\"}");
+                Assert.Equal("See (Darwin, 1882).\r\rDarwin, C. (1882). On the Origin of Species. Nature.", word.Document.Text);
+
+                Hosts.Send("{\"CMD\":\"BIBLIOLOCATOR\"}");
+                string selected = word.Selection.Range.Text;
+                Assert.EndsWith("\u0014Darwin, C. (1882). On the Origin of Species. Nature.\u0015", selected);
+                Assert.DoesNotContain("See", selected);
+
+                Hosts.Send("{\"CMD\":\"REMOVECODES\"}");
+                Assert.Equal(0, word.Document.Fields.Count);
+                Assert.Equal("See (Darwin, 1882).\r\rDarwin, C. (1882). On the Origin of Species. Nature.", word.Document.Text);
+            }
+        }
+
+        [Fact]
+        public void CitationTextToggledToCustomAndBack()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                WordApplication word = DocCitingDarwin(zotero);
+                iNotesHelper.Properties.Settings.Default.isChineseDoc = false;
+
+                Hosts.Send("{\"CMD\":\"CONVERTINCITATIONTEXT\"}");
+                Assert.Equal("See Darwin (1882).\r", word.Document.Text);
+
+                Hosts.Send("{\"CMD\":\"CONVERTINCITATIONTEXT\"}");
+                Assert.Equal("See (Darwin, 1882).\r", word.Document.Text);
+            }
+        }
+
+        [Fact]
+        public void CitedItemsShownArchivedAndGivenImpactFactors()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                DocCitingDarwin(zotero);
+                zotero.Run("__lib.selectedIDs = [];");
+
+                Hosts.Send("{\"CMD\":\"VIEWITEM\"}");
+                Assert.Equal("[\"On the Origin of Species\"]", zotero.Run("return Zotero.getActiveZoteroPane().getSelectedItems().map(i => i.getField('title'));"));
+
+                Hosts.Send("{\"CMD\":\"LITERATUREARCHIVING\"}");
+                Assert.Equal("[\"On the Origin of Species\"]", zotero.Run("return Object.values(__lib.collections).find(c => c.name == '【【【CURRENT】】】').getChildItems().map(i => i.getField('title'));"));
+
+                iNotesHelper.Properties.Settings.Default.IFsUrl = Hosts.Serve(new Dictionary<string, byte[]> { ["/ifs.html"] = Encoding.UTF8.GetBytes(
+                    "<table><tr><th>Journal</th><th>ISSN</th><th>IF</th></tr><tr><td>Nature</td><td>0028-0836</td><td>50.5</td></tr></table>") }) + "/ifs.html";
+                Hosts.Send("{\"CMD\":\"UPDATEZOTEROIFS\"}");
+                Assert.Equal("\"IF: 50.5\"", zotero.Run("return Zotero.getActiveZoteroPane().getSelectedItems()[0].getField('extra');"));
+            }
+        }
+
         [Fact]
         public void UpdateCheckFindsNewerVersionAndVerifiesTheDownload()
         {
