@@ -290,10 +290,13 @@ namespace PosterProduction.DrawTools
                 }
             }
             // Elements are drawn in list order, so later ones cover earlier ones.
+            // Like the background, one canvas unit becomes one pixel whatever the Dpi.
+            dc.PushTransform(new ScaleTransform(dpi.Px2WpfX, dpi.Px2WpfY));
             foreach (IDrawTool drawTool in this.workingDrawTools)
             {
                 drawTool.Draw(dc);
             }
+            dc.Pop();
             // The context must be closed before the visual can be rendered.
             dc.Close();
             return dv_return;
