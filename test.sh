@@ -6,7 +6,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 # PostgreSQL for 001's tests; GTK 3, which OpenCV's native library for 008's tests links.
-if ! ls /usr/lib/postgresql/*/bin/initdb >/dev/null 2>&1 || ! ldconfig -p | grep -q libgtk-3.so.0; then
+if ! ls /usr/lib/postgresql/*/bin/initdb >/dev/null 2>&1 || ! ldconfig -p | grep libgtk-3.so.0 >/dev/null; then
   apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q postgresql postgresql-client libgtk-3-0
 fi
 PGBIN=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
