@@ -101,6 +101,27 @@ namespace RemoveWatermark
         }
 
         /// <summary>
+        /// 记录
+        /// </summary>
+        internal static void AddRecord(Imgdata idata)
+        {
+            // Keeps one record per source file: an existing entry with the same FileName is
+            // replaced. The database file "l.db" is opened relative to the current directory, and
+            // CreateDate has a unique index.
+            idata.CreateDate = DateTime.Now;
+            using var db = new LiteDatabase("l.db");
+            var col = db.GetCollection<Imgdata>("Imgdata");
+            col.EnsureIndex(x => x.CreateDate, true);
+
+            var dd = col.FindOne(o => o.FileName == idata.FileName);
+            if (dd != null)
+            {
+                col.Delete(dd.Id);
+            }
+            col.Insert(idata);
+        }
+
+        /// <summary>
         /// The snapshot name is the source stem plus a time stamp, e.g. "make.png" at 14:03:07.123
         /// becomes "make140307123.png". The stem prefix later decides whether undo restores img or
         /// make.png.

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using LiteDB;
 using OpenCvSharp;
 using RemoveWatermark.Util;
 using RemoveWatermark.ViewModels;
@@ -37,6 +39,27 @@ namespace RemoveWatermark.Tests
             var name = (string)getName.Invoke(null, new object[] { Path.Combine(dir, "a.mp4") });
 
             Assert.Equal(Path.Combine(dir, "a -副本(11).mp4"), name);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void TheHistoryKeepsOneRecordPerSourceImage()
+        {
+            var dir = Directory.CreateTempSubdirectory("rw").FullName;
+            var cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+
+            Imgdata.AddRecord(new Imgdata { FileName = "a.png", ProjectDir = dir });
+            Imgdata.AddRecord(new Imgdata { FileName = "b.png", ProjectDir = dir });
+            Imgdata.AddRecord(new Imgdata { FileName = "a.png", ProjectDir = dir, OutFile = "a -副本.png" });
+
+            using (var db = new LiteDatabase("l.db"))
+            {
+                var rows = db.GetCollection<Imgdata>("Imgdata").FindAll().OrderBy(o => o.CreateDate).ToList();
+                Assert.Equal(new[] { "b.png", "a.png" }, rows.Select(o => o.FileName));
+                Assert.Equal("a -副本.png", rows[1].OutFile);
+            }
+            Directory.SetCurrentDirectory(cwd);
             Directory.Delete(dir, true);
         }
 

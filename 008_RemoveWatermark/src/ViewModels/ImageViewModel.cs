@@ -1133,7 +1133,7 @@ namespace RemoveWatermark.ViewModels
                                 // The mask is spent once applied. Removing it means the image
                                 // needs a new mask before it can be processed again.
                                 File.Delete(Path.Combine(imgdata.ProjectDir, "make.png"));
-                                AddRecord(imgdata);
+                                Imgdata.AddRecord(imgdata);
                                 // The free-use counter only grows while PackDay is below 1.
                                 if (UserConfig.Instance.PackDay < 1)
                                 {
@@ -1217,27 +1217,6 @@ namespace RemoveWatermark.ViewModels
                 xax = $"({xax})";
             }
             return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(name), $"{ newName}{ xax}{ fileExName}");
-        }
-
-        /// <summary>
-        /// 记录
-        /// </summary>
-        private void AddRecord(Imgdata idata)
-        {
-            // Keeps one record per source file: an existing entry with the same FileName is
-            // replaced. The database file "l.db" is opened relative to the current directory, and
-            // CreateDate has a unique index.
-            idata.CreateDate = DateTime.Now;
-            using var db = new LiteDatabase("l.db");
-            var col = db.GetCollection<Imgdata>("Imgdata");
-            col.EnsureIndex(x => x.CreateDate, true);
-
-            var dd = col.FindOne(o => o.FileName == idata.FileName);
-            if (dd != null)
-            {
-                col.Delete(dd.Id);
-            }
-            col.Insert(idata);
         }
 
         #endregion
