@@ -33,6 +33,8 @@ namespace MileZa
         public static string softAdmin = "admin";
         // 当前账套已结转时为true，禁止修改
         public static bool jieZhuanFou = false;
+        // 主账套数据库名：登录时从这里读账套列表
+        public static string zhuZhangTaoKu = "";
         #endregion
 
         #region 表名
@@ -378,6 +380,7 @@ namespace MileZa
         public static List<ZhangTaoXinXi> readZhangTaoLieBiao()
         {
             string zhuku = new NpgsqlConnectionStringBuilder(connString).Database;
+            zhuZhangTaoKu = zhuku;
             try
             {
                 using (NpgsqlConnection conn = new NpgsqlConnection(connString))
@@ -562,6 +565,43 @@ namespace MileZa
                 // 期初库存：有剩余库存的入库明细及其单据头
                 fuzhibiao(yuan, xin, softRuKuTable, "SELECT * FROM " + softRuKuTable + " WHERE danjubianhao in (SELECT danjubianhao FROM " + softRuKuTable +
                     " WHERE danjuxuhao<>'0' and (CASE WHEN kucun ~ '^-?[0-9]+(\\.[0-9]+)?$' THEN kucun::numeric ELSE 0 END)>0) ORDER BY id;");
+            }
+            // 新账套登记在当前账套的列表中，结转标记在原账套的列表中：都记入主账套数据库
+            dengJiZhuZhangTao(serverDatabase);
+            dengJiZhuZhangTao(yuanDatabase);
+        }
+        /// <summary>
+        /// 把指定账套数据库的账套列表记入主账套数据库（登录读的列表）：补上没有的账套，带上已结转标记
+        /// </summary>
+        public static void dengJiZhuZhangTao(string database)
+        {
+            List<string[]> zhangtaos = new List<string[]>();
+            using (NpgsqlConnection conn = new NpgsqlConnection(lianjie(database)))
+            {
+                conn.Open();
+                using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT zhangtao,zhangtaobianhao,jiezhuanfou FROM " + softZhangTaoBiao + " ORDER BY id ASC;", conn))
+                using (NpgsqlDataReader dr = cmd.ExecuteReader())
+                {
+                    while (dr.Read())
+                    {
+                        zhangtaos.Add(new string[] { dr[0].ToString(), dr[1].ToString(), dr[2].ToString() });
+                    }
+                }
+            }
+            using (NpgsqlConnection zhu = new NpgsqlConnection(lianjie(zhuZhangTaoKu)))
+            {
+                zhu.Open();
+                foreach (string[] zt in zhangtaos)
+                {
+                    using (NpgsqlCommand cmd = new NpgsqlCommand("insert into " + softZhangTaoBiao + " (zhangtao,zhangtaobianhao,jiezhuanfou) SELECT @zhangtao,@zhangtaobianhao,'0' WHERE NOT EXISTS (SELECT 1 FROM " + softZhangTaoBiao +
+                        " WHERE zhangtaobianhao=@zhangtaobianhao); update " + softZhangTaoBiao + " set jiezhuanfou='1' where zhangtaobianhao=@zhangtaobianhao and @jiezhuanfou='1';", zhu))
+                    {
+                        cmd.Parameters.AddWithValue("@zhangtao", zt[0]);
+                        cmd.Parameters.AddWithValue("@zhangtaobianhao", zt[1]);
+                        cmd.Parameters.AddWithValue("@jiezhuanfou", zt[2]);
+                        cmd.ExecuteNonQuery();
+                    }
+                }
             }
         }
         /// <summary>

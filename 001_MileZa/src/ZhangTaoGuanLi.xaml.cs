@@ -20,7 +20,7 @@ namespace MileZa
             readZhangTao();
         }
         /// <summary>
-        /// 读取账套列表
+        /// 读取账套列表（主账套数据库中的，即登录时可选的账套）
         /// </summary>
         public void readZhangTao()
         {
@@ -28,7 +28,7 @@ namespace MileZa
             zhangTaoCs.Clear();
             try
             {
-                using (NpgsqlConnection cn = new NpgsqlConnection(MainClass.connString))
+                using (NpgsqlConnection cn = new NpgsqlConnection(MainClass.lianjie(MainClass.zhuZhangTaoKu)))
                 {
                     cn.Open();
                     using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT * FROM " + MainClass.softZhangTaoBiao + " ORDER BY id ASC;", cn))
@@ -80,6 +80,7 @@ namespace MileZa
             JieZhuanZhangMu.tianjiazhangtao(zhangtao, bianhao);
             try
             {
+                MainClass.dengJiZhuZhangTao(MainClass.serverDatabase);
                 MainClass.chuShiHuaZhiDing(bianhao);
             }
             catch

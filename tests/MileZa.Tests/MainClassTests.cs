@@ -46,9 +46,11 @@ namespace MileZa.Tests
         [Fact]
         public void Jiezhuan_CarriesMasterDataAndOpenStockAndMarksTheOldSet()
         {
+            using (ShuJuKu zhu = ShuJuKu.ChuShiHua())
             using (ShuJuKu xin = new ShuJuKu())
             using (ShuJuKu yuan = ShuJuKu.ChuShiHua())
             {
+                MainClass.zhuZhangTaoKu = zhu.Name;    // the login reads the list from here
                 yuan.Exec("INSERT INTO zhangtao (zhangtao,zhangtaobianhao) VALUES ('旧账套','" + yuan.Name + "'),('新账套','" + xin.Name + "')");
                 yuan.Exec("INSERT INTO cangku (cangkumingcheng) VALUES ('一号库')");
                 yuan.Exec("INSERT INTO shangpinmingtree (shangpinming,dengji) VALUES ('食品','0')");
@@ -60,6 +62,7 @@ namespace MileZa.Tests
                 Assert.Equal("1", yuan.Scalar("SELECT jiezhuanfou FROM zhangtao WHERE zhangtaobianhao='" + yuan.Name + "'"));
                 Assert.Equal("一号库", xin.Scalar("SELECT cangkumingcheng FROM cangku"));
                 Assert.Equal(2L, xin.Scalar("SELECT count(*) FROM zhangtao"));
+                Assert.Equal("1,0", zhu.Scalar("SELECT string_agg(jiezhuanfou, ',' ORDER BY id) FROM zhangtao"));
                 Assert.Equal(1L, xin.Scalar("SELECT count(*) FROM adminuser WHERE username='admin'"));
                 Assert.Equal(3L, xin.Scalar("SELECT count(*) FROM ruku WHERE danjubianhao='RK1'"));
                 Assert.Equal(0L, xin.Scalar("SELECT count(*) FROM ruku WHERE danjubianhao='RK2'"));
