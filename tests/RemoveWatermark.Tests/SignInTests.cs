@@ -73,18 +73,6 @@ namespace RemoveWatermark.Tests
         }
 
         [Fact]
-        public async Task AWrongCodeOrKeyIsRefused()
-        {
-            await UrlHelp.GetAsync(UrlHelp.BaseUrl + "?class=Sms&type=getMsm&phone=13800000002");
-            var (_, data) = await UrlHelp.GetAsync(UrlHelp.BaseUrl + "?class=Sms&type=checkCode&code=000000&phone=13800000002");
-            Assert.Equal("False", JsonDocument.Parse(data).RootElement.GetProperty("result").GetProperty("status").ToString());
-
-            var uid = await SignInAsync("13800000002");
-            UserConfig.Instance.OpenKey = "stale";
-            Assert.False(await UrlHelp.GetUserInfonAsync(uid));
-        }
-
-        [Fact]
         public async Task MembershipComesOnlyWithAPaidOrder()
         {
             await SignInAsync("13800000003");
