@@ -1,4 +1,4 @@
-// Stand-in for the Grid++Report 6 report engine (COM type library gregn6Lib): only the detail recordset, which holds the rows appended to it.
+// Stand-in for the Grid++Report 6 report engine (COM type library gregn6Lib): recordset, parameters and printer settings; preview and print fetch the records and print reports its end, nothing is rendered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
