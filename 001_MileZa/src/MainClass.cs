@@ -20,6 +20,87 @@ namespace MileZa
     /// </summary>
     static class MainClass
     {
+        #region 打印状态
+        /// <summary>
+        /// 更新打印次数
+        /// </summary>
+        /// <param name="danjubianhao"></param>
+        public static void gengxindayinfou(string danjubianhao)
+        {
+            // Marks every row sharing this danjubianhao as 已打印, not just one line. Errors are
+            // swallowed without notice.
+            try
+            {
+                using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
+                {
+                    conn.Open();
+                    string sql;
+                    sql = sql = "UPDATE " + MainClass.softRuKuTable + " set dayinfou=@dayinfou where danjubianhao=@danjubianhao;";
+                    try
+                    {
+                        using (var cmd = new NpgsqlCommand(sql, conn))
+                        {
+                            cmd.Parameters.AddWithValue("@danjubianhao", danjubianhao);
+                            cmd.Parameters.AddWithValue("@dayinfou", "已打印");
+                            using (NpgsqlDataReader dr = cmd.ExecuteReader())
+                            {
+                                return;
+                            }
+                        }
+                    }
+                    catch
+                    {
+                        return;
+                    }
+
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        //更新打印状态 账单号
+        public static void gengxindayinfouChuKu(string danjubianhao)
+        {
+            try
+            {
+                using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
+                {
+                    conn.Open();//打开连接
+                    //Sqlcommand执行参数化请求
+                    string sql1;
+                    // This marks every row with this slip number, header and items alike, as
+                    // printed.
+                    sql1 = sql1 = "UPDATE " + MainClass.softChuKuTable + " set dayinfou=@dayinfou where danjubianhao=@danjubianhao;";
+
+                    try
+                    {
+                        using (NpgsqlCommand cmd = new NpgsqlCommand(sql1, conn))
+                        {
+                            cmd.Parameters.AddWithValue("@danjubianhao", danjubianhao);
+                            cmd.Parameters.AddWithValue("@dayinfou", "已打印");
+                            // The UPDATE runs as soon as the command executes. The reader is only
+                            // opened and closed again.
+                            using (NpgsqlDataReader reader = cmd.ExecuteReader())
+                            {
+                                return;
+                            }
+                        }
+                    }
+                    catch
+                    {
+                        return;
+                    }
+                }
+            }
+            catch
+            {
+
+            }
+        }
+        #endregion
+
         #region 连接与登录
         // 当前账套数据库的连接字符串，登录时设置
         public static string connString = "";

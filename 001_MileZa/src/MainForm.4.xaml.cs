@@ -151,44 +151,7 @@ namespace MileZa
         }
 
 
-        /// <summary>
-        /// 更新打印次数
-        /// </summary>
-        /// <param name="danjubianhao"></param>
-        public void gengxindayinfou(string danjubianhao)
-        {
-            // Marks every row sharing this danjubianhao as 已打印, not just one line. Errors are
-            // swallowed without notice.
-            try
-            {
-                using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
-                {
-                    conn.Open();
-                    string sql;
-                    sql = sql = "UPDATE " + MainClass.softRuKuTable + " set dayinfou=@dayinfou where danjubianhao=@danjubianhao;";
-                    try
-                    {
-                        using (var cmd = new NpgsqlCommand(sql, conn))
-                        {
-                            cmd.Parameters.AddWithValue("@danjubianhao", danjubianhao);
-                            cmd.Parameters.AddWithValue("@dayinfou", "已打印");
-                            using (NpgsqlDataReader dr = cmd.ExecuteReader())
-                            {
-                                return;
-                            }
-                        }
-                    }
-                    catch
-                    {
-                        return;
-                    }
 
-                }
-            }
-            catch
-            {
-            }
-        }
 
 
 

@@ -663,45 +663,7 @@ namespace MileZa
 
 
 
-        //更新打印状态 账单号
-        public void gengxindayinfouChuKu(string danjubianhao)
-        {
-            try
-            {
-                using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
-                {
-                    conn.Open();//打开连接
-                    //Sqlcommand执行参数化请求
-                    string sql1;
-                    // This marks every row with this slip number, header and items alike, as
-                    // printed.
-                    sql1 = sql1 = "UPDATE " + MainClass.softChuKuTable + " set dayinfou=@dayinfou where danjubianhao=@danjubianhao;";
 
-                    try
-                    {
-                        using (NpgsqlCommand cmd = new NpgsqlCommand(sql1, conn))
-                        {
-                            cmd.Parameters.AddWithValue("@danjubianhao", danjubianhao);
-                            cmd.Parameters.AddWithValue("@dayinfou", "已打印");
-                            // The UPDATE runs as soon as the command executes. The reader is only
-                            // opened and closed again.
-                            using (NpgsqlDataReader reader = cmd.ExecuteReader())
-                            {
-                                return;
-                            }
-                        }
-                    }
-                    catch
-                    {
-                        return;
-                    }
-                }
-            }
-            catch
-            {
-
-            }
-        }
 
 
 

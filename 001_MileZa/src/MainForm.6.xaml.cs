@@ -47,7 +47,7 @@ namespace MileZa
             }
             chaxunZhangDanHao(danjubianhao);
             DaYinBaoBiao.dayin(Report, typeof(ProductAll), DaYinBaoBiao.ruKuCanShu(txtRuKuRiQi.Text, danjubianhao, txtRKGYS.Text, txtRKLXR.Text, txtRKCK.Text, txtRKJSR.Text, txtRKYF.Text, txtRKZFFS.Text, txtRKFKZH.Text, txtRKBZ.Text),
-                yulan, ReportList_FetchRecord, delegate { gengxindayinfou(danjubianhao); chaxunZhangDanHao(danjubianhao); });
+                yulan, ReportList_FetchRecord, delegate { MainClass.gengxindayinfou(danjubianhao); chaxunZhangDanHao(danjubianhao); });
         }
         /// <summary>
         /// 打印当前出库单：须已保存；明细按库中重新读取，打印完成后标记已打印
@@ -66,7 +66,7 @@ namespace MileZa
             }
             chaxunZhangDanHaoChuKu(danjubianhao);
             DaYinBaoBiao.dayin(Report, typeof(ProductAllChuKu), DaYinBaoBiao.chuKuCanShu(txtCKRiQi.Text, danjubianhao, txtCKKHM.Text, txtCKDH.Text, txtCKCK.Text, txtCKJSR.Text, txtCKHJJE.Text, txtCKZFFS.Text, txtCKBZ.Text),
-                yulan, ReportList_FetchRecordChuKu, delegate { gengxindayinfouChuKu(danjubianhao); chaxunZhangDanHaoChuKu(danjubianhao); });
+                yulan, ReportList_FetchRecordChuKu, delegate { MainClass.gengxindayinfouChuKu(danjubianhao); chaxunZhangDanHaoChuKu(danjubianhao); });
         }
         #endregion
     }

@@ -48,11 +48,14 @@ namespace MileZa.Tests
                 }
                 Dictionary<string, string> canshu = DaYinBaoBiao.ruKuCanShu("2026/01/02 10:00", "RK1", "供应商甲", "", "一号库", "admin", "120", "现金", "", "");
 
-                DaYinBaoBiao.dayin(report, typeof(ProductAll), canshu, true, qushu, () => yidayin++);
+                string yidayinHang = "SELECT count(*) FROM ruku WHERE dayinfou='已打印'";
+                DaYinBaoBiao.dayin(report, typeof(ProductAll), canshu, true, qushu, () => { yidayin++; MainClass.gengxindayinfou("RK1"); });
                 Assert.Equal(0, yidayin);
-                DaYinBaoBiao.dayin(report, typeof(ProductAll), canshu, false, qushu, () => yidayin++);
+                Assert.Equal(0L, db.Scalar(yidayinHang));
+                DaYinBaoBiao.dayin(report, typeof(ProductAll), canshu, false, qushu, () => { yidayin++; MainClass.gengxindayinfou("RK1"); });
 
                 Assert.Equal(1, yidayin);
+                Assert.Equal(3L, db.Scalar(yidayinHang));
                 int ming = report.Recordset.Fields.Cast<IGRField>().ToList().FindIndex(f => f.Name == "ShangPinMingCheng");
                 Assert.Equal(new object[] { "苹果", "梨" }, report.Recordset.Rows.Select(r => r[ming]));
                 Assert.Equal("RK1", report.Parameters.Single(p => p.Name == "DanJuBianHao").AsString);
