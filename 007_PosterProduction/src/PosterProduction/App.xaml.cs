@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using System.Windows;
 using Common.Sqlite.Service.Shared;
-using GalaSoft.MvvmLight.Ioc;
-using PosterProduction.Handlers;
-using PosterProduction.ViewModels;
 
 namespace PosterProduction
 {
@@ -18,9 +15,14 @@ namespace PosterProduction
             base.OnStartup(e);
             // 本程序的作品与文案存放在 文档\PosterProduction.db
             DBContextService.ConnStr = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PosterProduction.db");
-            // 主窗口视图模型订阅语言切换后，按保存的设置切换语言
-            SimpleIoc.Default.GetInstance<MainWindowViewModel>();
-            SettingHandler.Instance.Language = PosterProduction.Properties.Settings.Default.Language;
+            // 按保存的语言加载语言字典
+            foreach (ResourceDictionary dictionary in Resources.MergedDictionaries)
+            {
+                if (dictionary.Source?.OriginalString.Contains("/Languages/Language.") == true)
+                {
+                    dictionary.Source = new Uri($"pack://application:,,,/PosterProduction;component/Languages/Language.{PosterProduction.Properties.Settings.Default.Language}.xaml");
+                }
+            }
         }
     }
 }
