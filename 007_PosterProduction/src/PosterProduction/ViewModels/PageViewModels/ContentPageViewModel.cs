@@ -243,7 +243,7 @@ namespace PosterProduction.ViewModels.PageViewModels
         /// <summary>
         /// 吸色笔
         /// </summary>
-        public RelayCommand<string> DropperButtonCheckedChangedEventCommand { get; private set; }
+        public RelayCommand<bool> DropperButtonCheckedChangedEventCommand { get; private set; }
 
         /// <summary>
         /// 图层上下移动
@@ -263,7 +263,7 @@ namespace PosterProduction.ViewModels.PageViewModels
             FontFamilyChangeCommand = new RelayCommand(FontFamilyChange);
             SaveButtonClickedCommand = new RelayCommand(SaveButtonClicked);
             HorizontalButtonClickedCommand = new RelayCommand<string>(HorizontalButtonClicked);
-            DropperButtonCheckedChangedEventCommand = new RelayCommand<string>(DropperButtonCheckedChangedEvent);
+            DropperButtonCheckedChangedEventCommand = new RelayCommand<bool>(isChecked => DropperButtonCheckedChangedEvent(isChecked.ToString()));
             LayerItemIndexChangedEventCommand = new RelayCommand<string>(LayerItemIndexChangedEvent);
 
             //监听图画集合变化
