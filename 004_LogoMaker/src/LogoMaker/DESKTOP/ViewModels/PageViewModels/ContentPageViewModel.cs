@@ -155,7 +155,7 @@ namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
         public RelayCommand<DependencyObject> SaveButtonClickedCommand { get; private set; }
         public RelayCommand UnloadedEventCommand { get; private set; }
         public RelayCommand<string> HorizontalButtonClickedCommand { get; private set; }
-        public RelayCommand<string> DropperButtonCheckedChangedEventCommand { get; private set; }
+        public RelayCommand<bool> DropperButtonCheckedChangedEventCommand { get; private set; }
         public RelayCommand<string> LayerItemIndexChangedEventCommand { get; private set; }
 
         #endregion
@@ -167,7 +167,7 @@ namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
             UnloadedEventCommand = new RelayCommand(UnloadedEvent);
             SaveButtonClickedCommand = new RelayCommand<DependencyObject>(SaveButtonClicked);
             HorizontalButtonClickedCommand = new RelayCommand<string>(HorizontalButtonClicked);
-            DropperButtonCheckedChangedEventCommand = new RelayCommand<string>(DropperButtonCheckedChangedEvent);
+            DropperButtonCheckedChangedEventCommand = new RelayCommand<bool>(isChecked => DropperButtonCheckedChangedEvent(isChecked.ToString()));
             LayerItemIndexChangedEventCommand = new RelayCommand<string>(LayerItemIndexChangedEvent);
             LayerDataObservableCollection.CollectionChanged += LayerDataObservableCollection_CollectionChanged;
 
