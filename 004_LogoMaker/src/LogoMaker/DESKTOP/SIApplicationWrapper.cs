@@ -20,5 +20,13 @@ namespace LogoMaker.DESKTOP
             base.OnStartup(eventArgs);
             return false;
         }
+
+        /// <summary>
+        /// 后续启动由管道监听线程传入，转到 WPF 应用的线程上处理
+        /// </summary>
+        protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(() => base.OnStartupNextInstance(eventArgs));
+        }
     }
 }
