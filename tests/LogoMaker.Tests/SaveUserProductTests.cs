@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Common.Sqlite.Service.Shared;
 using Common.Sqlite.Service.Shared.Models;
+using LogoMaker.DESKTOP.ViewModels.ControlViewModels;
 using LogoMaker.DESKTOP.ViewModels.PageViewModels;
 using Xunit;
 
@@ -32,6 +33,20 @@ namespace LogoMaker.Tests
                 Assert.Single(saved);
                 Assert.Equal("BBBB", saved[0].Base64);
             }
+        }
+
+        [Fact]
+        public void MyWorksListsTheSavedDesignsNewestFirst()
+        {
+            // The older design is stored first, so the list is in time order only if it is sorted.
+            ContentPageViewModel.SaveUserProduct(new UserProduct { FileName = "older", CreateTime = new DateTime(2024, 1, 1), AbsoluteDirectory = "/out/older.png", Base64 = "AAAA" });
+            ContentPageViewModel.SaveUserProduct(new UserProduct { FileName = "newer", CreateTime = new DateTime(2024, 2, 1), AbsoluteDirectory = "/out/newer.png", Base64 = "BBBB" });
+
+            var users = new UsersControlViewModel();
+            users.LoadedCommand.Execute(null);
+            var works = users.UserProductObservableCollection.Where(p => p.FileName != "logo").ToList();
+            Assert.Equal(new[] { "/out/newer.png", "/out/older.png" }, works.Select(p => p.AbsoluteDirectory));
+            Assert.Equal("BBBB", works[0].Base64);
         }
     }
 }
