@@ -652,6 +652,21 @@ namespace MileZa
             dengJiZhuZhangTao(yuanDatabase);
         }
         /// <summary>
+        /// 账套管理中添加的账套：建表，同结转一样带上当前账套的账套列表，建好后才记入主账套数据库
+        /// </summary>
+        public static void jianLiZhangTao(string xinDatabase)
+        {
+            chuShiHuaZhiDing(xinDatabase);
+            using (NpgsqlConnection yuan = new NpgsqlConnection(lianjie(serverDatabase)))
+            using (NpgsqlConnection xin = new NpgsqlConnection(lianjie(xinDatabase)))
+            {
+                yuan.Open();
+                xin.Open();
+                fuzhibiao(yuan, xin, softZhangTaoBiao, "SELECT * FROM " + softZhangTaoBiao + ";");
+            }
+            dengJiZhuZhangTao(serverDatabase);
+        }
+        /// <summary>
         /// 把指定账套数据库的账套列表记入主账套数据库（登录读的列表）：补上没有的账套，带上已结转标记
         /// </summary>
         public static void dengJiZhuZhangTao(string database)

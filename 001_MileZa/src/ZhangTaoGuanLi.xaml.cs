@@ -80,8 +80,7 @@ namespace MileZa
             JieZhuanZhangMu.tianjiazhangtao(zhangtao, bianhao);
             try
             {
-                MainClass.dengJiZhuZhangTao(MainClass.serverDatabase);
-                MainClass.chuShiHuaZhiDing(bianhao);
+                MainClass.jianLiZhangTao(bianhao);
             }
             catch
             {

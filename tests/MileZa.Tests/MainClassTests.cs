@@ -71,6 +71,25 @@ namespace MileZa.Tests
         }
 
         [Fact]
+        public void JianLiZhangTao_ASetAddedInZhangTaoGuanLi_IsLockedInTheLoginListOnceCarriedForward()
+        {
+            using (ShuJuKu b = new ShuJuKu())
+            using (ShuJuKu c = new ShuJuKu())
+            using (ShuJuKu zhu = ShuJuKu.ChuShiHua())    // logged in to the main set
+            {
+                MainClass.readZhangTaoLieBiao();
+                // 账套管理: tianjiazhangtao registers the set in the current set's list and creates its database
+                zhu.Exec("INSERT INTO zhangtao (zhangtao,zhangtaobianhao) VALUES ('账套B','" + b.Name + "')");
+                MainClass.jianLiZhangTao(b.Name);
+                // 选项控制: 结转选中账套 B into C
+                zhu.Exec("INSERT INTO zhangtao (zhangtao,zhangtaobianhao) VALUES ('账套C','" + c.Name + "')");
+                MainClass.jiezhuan(b.Name, c.Name);
+
+                Assert.True(MainClass.readZhangTaoLieBiao().Find(z => z.ZhangTaoBianHao == b.Name).JieZhuanFou);
+            }
+        }
+
+        [Fact]
         public void YanZhengDengLu_AcceptsOnlyTheRightPasswordOfAnEnabledUser()
         {
             using (ShuJuKu db = ShuJuKu.ChuShiHua())
