@@ -308,9 +308,9 @@ namespace MileZa
             dataGridRuKu.Columns.Add(CreateEditColumn("数量", "ShuLiang", ShuLiangChanged));
             dataGridRuKu.Columns.Add(CreateEditColumn("单价", "DanJia", DanJiaChanged));
             dataGridRuKu.Columns.Add(CreateEditColumn("含税价", "HanShuiJia", HanShuiJiaChanged));
-            dataGridRuKu.Columns.Add(CreateEditColumn("折扣", "ZheKou", ZheKouChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("折扣", "ZheKouLv", ZheKouChanged));
             dataGridRuKu.Columns.Add(CreateEditColumn("税率", "ShuiLv", ShuiLvChanged));
-            dataGridRuKu.Columns.Add(CreateEditColumn("其他", "Qita", QitaChanged));
+            dataGridRuKu.Columns.Add(CreateEditColumn("其他", "QiTaFeiYong", QitaChanged));
             dataGridRuKu.Columns.Add(CreateEditColumn("总金额", "ZongJinE", ZongJinEChanged));
             dataGridRuKu.Columns.Add(CreateEditColumn("备注", "BeiZhu", BeiZhuChanged));
             // The cell-level handlers fire on typing. CellEditEnding fires when the edit is
@@ -417,9 +417,9 @@ namespace MileZa
             dataGridChuKu.Columns.Add(CreateEditColumn("数量", "ShuLiang", ShuLiangChuKuChanged));
             dataGridChuKu.Columns.Add(CreateEditColumn("单价", "DanJia", DanJiaChuKuChanged));
             dataGridChuKu.Columns.Add(CreateEditColumn("含税价", "HanShuiJia", HanShuiJiaChuKuChanged));
-            dataGridChuKu.Columns.Add(CreateEditColumn("折扣", "ZheKou", ZheKouChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("折扣", "ZheKouLv", ZheKouChuKuChanged));
             dataGridChuKu.Columns.Add(CreateEditColumn("税率", "ShuiLv", ShuiLvChuKuChanged));
-            dataGridChuKu.Columns.Add(CreateEditColumn("其他", "Qita", QitaChuKuChanged));
+            dataGridChuKu.Columns.Add(CreateEditColumn("其他", "QiTaFeiYong", QitaChuKuChanged));
             dataGridChuKu.Columns.Add(CreateEditColumn("总金额", "ZongJinE", ZongJinEChuKuChanged));
             dataGridChuKu.Columns.Add(CreateEditColumn("备注", "BeiZhu", BeiZhuChuKuChanged));
             dataGridChuKu.CellEditEnding += DataGridChuKu_CellEditEnding;
