@@ -568,13 +568,13 @@ namespace MileZa
                     float hanshuidanjia5 = float.Parse(zhi);
                     float liang5 = float.Parse(productAlls[i].ZheKouLv) * 0.01f;//折扣率
                     float shuilv5 = float.Parse(productAlls[i].ShuiLv) * 0.01f;//税率
-                    // The net price is taken as tax-inclusive price times (1 - rate), and the tax
-                    // below uses the tax-inclusive price. HanShuiJia itself stays as the caller
-                    // stored it.
-                    float danjia5 = hanshuidanjia5 * (1 - shuilv5);
+                    // The net price is the tax-inclusive price divided by (1 + rate), and the tax
+                    // below uses the net price, as in the other cases. HanShuiJia itself stays as
+                    // the caller stored it.
+                    float danjia5 = hanshuidanjia5 / (1 + shuilv5);
                     productAlls[i].DanJia = string.Format(geshi5, danjia5);
                     float shuliang5 = float.Parse(productAlls[i].ShuLiang);
-                    float shuie5 = hanshuidanjia5 * liang5 * shuilv5 * shuliang5;
+                    float shuie5 = danjia5 * liang5 * shuilv5 * shuliang5;
                     productAlls[i].ShuiE = string.Format(geshi5, shuie5);
                     float qita5 = float.Parse(productAlls[i].QiTaFeiYong);
                     float zongjine5 = liang5 * float.Parse(productAlls[i].DanJia) * shuliang5 + float.Parse(productAlls[i].ShuiE) + qita5;

@@ -536,10 +536,10 @@ namespace MileZa
                         float hanShuiJia = float.Parse(zhi);
                         float zheKou = float.Parse(this.productAllChuKu[i].ZheKouLv) * 0.01f;
                         float shuiLv = float.Parse(this.productAllChuKu[i].ShuiLv) * 0.01f;
-                        float danJia = hanShuiJia * (1 - shuiLv);
+                        float danJia = hanShuiJia / (1 + shuiLv);
                         this.productAllChuKu[i].DanJia = string.Format(strDouble, danJia);
                         float shuL = float.Parse(this.productAllChuKu[i].ShuLiang);
-                        float shuiE = hanShuiJia * zheKou * shuiLv * shuL;
+                        float shuiE = danJia * zheKou * shuiLv * shuL;
                         this.productAllChuKu[i].ShuiE = string.Format(strDouble, shuiE);
                         var qiTa = float.Parse(this.productAllChuKu[i].QiTaFeiYong);
                         float zongJinE = zheKou * float.Parse(this.productAllChuKu[i].DanJia) * shuL + float.Parse(this.productAllChuKu[i].ShuiE) + qiTa;
