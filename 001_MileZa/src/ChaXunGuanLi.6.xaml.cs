@@ -101,7 +101,7 @@ namespace MileZa
             string zhongZui = string.Empty;
             string houZui = string.Empty;
             SystemSet ss = new SystemSet();
-            ss = MainClass.readsystemset();
+            ss = readsystemset();
             // The clock is read once, so the format, the comparison and the new stamp all use the
             // same instant.
             DateTime time = System.DateTime.Now;

@@ -476,7 +476,7 @@ namespace MileZa
 
             SystemSet ss = new SystemSet();
 
-            ss = MainClass.readsystemset();
+            ss = readsystemset();
 
             // readsystemset returns null on any read error or when the stored period is ahead of
             // the clock; an empty number is returned in that case.
