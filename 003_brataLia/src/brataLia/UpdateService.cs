@@ -394,18 +394,7 @@ namespace brataLia
                         return;
                     }
                     // 短暂延迟让安装器先启动，再退出 WPF 应用以便覆盖文件
-                    Task.Delay(3000).ContinueWith(_ =>
-                    {
-                        try
-                        {
-                            if (System.Windows.Application.Current != null)
-                            {
-                                System.Windows.Application.Current.Shutdown();
-                            }
-                        }
-                        catch
-                        { }
-                    });
+                    Task.Delay(3000).ContinueWith(_ => QuickerWndMessage.MessageHelper.Shutdown());
                 }
                 catch (Exception ex)
                 {
