@@ -952,7 +952,7 @@ return (result)";
                     {
                         // Only each citation item's itemData is collected. A field without
                         // parsable citation JSON contributes nothing.
-                        References.AddRange(field2?.JObjectCoreCitation?.SelectTokens("citationItems[*].itemData"));
+                        References.AddRange(field2?.JObjectCoreCitation?.SelectTokens("citationItems[*].itemData") ?? Enumerable.Empty<JToken>());
                     }
                 }
 
