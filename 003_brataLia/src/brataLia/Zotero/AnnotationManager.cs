@@ -288,9 +288,10 @@ return Result;";
                     imgHtmlPath = img_html_path;
                 }
 
-                // Only the HTML format carries content. The plain-text formats get an empty
-                // string.
-                ClipboardHelper.CopyToClipboard(GetHMLText(ann, Settings.Default,imgHtmlPath), "");
+                // The HTML format always carries the note. The plain-text formats carry it too in
+                // Markdown mode, for editors that paste plain text only; in HTML mode they are empty.
+                string note = GetHMLText(ann, Settings.Default,imgHtmlPath);
+                ClipboardHelper.CopyToClipboard(note, Settings.Default.NoteType == "HTML" ? "" : note);
 
                 var handle = Win.GetFirstWindowByProcessNameAndClassName(Settings.Default.ProcessName, Settings.Default.ClassName);
                 // Zero means no window with that process name and class was found.
