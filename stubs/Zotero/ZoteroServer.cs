@@ -1,6 +1,7 @@
 // Stand-in for the Zotero desktop program: runs the scripts posted to its local HTTP port against an
 // in-memory library (zotero-api.js), and carries out the word-processor integration commands on the
-// running Word found by its ProgID, as Zotero's Word plug-in would.
+// running Word found by its ProgID, as Zotero's Word plug-in would. Like the debug-bridge plug-in it
+// runs a script only for a request carrying "Authorization: Bearer <token>" with its own token.
 using System;
 using System.IO;
 using System.Net;
@@ -21,10 +22,13 @@ namespace ZoteroStandIn
         private readonly HttpListener _http = new HttpListener();
         private readonly Engine _js = new Engine();
         private readonly object _gate = new object();
+        private readonly string _token;
 
-        /// <summary>Starts answering on http://127.0.0.1:port/; annotation images are written under cacheDir.</summary>
-        public ZoteroServer(int port, string cacheDir)
+        /// <summary>Starts answering on http://127.0.0.1:port/; annotation images are written under cacheDir;
+        /// token is the plug-in's preference debug-bridge.token (empty: not configured).</summary>
+        public ZoteroServer(int port, string cacheDir, string token)
         {
+            _token = token ?? "";
             using (var reader = new StreamReader(typeof(ZoteroServer).Assembly.GetManifestResourceStream("zotero-api.js")))
             {
                 _js.SetValue("__integration", new Action<string, string>(Integration));
@@ -65,8 +69,13 @@ namespace ZoteroStandIn
                 string answer;
                 if (ctx.Request.HttpMethod == "POST" && ctx.Request.Url.AbsolutePath == "/debug-bridge/execute")
                 {
-                    try { answer = Run(body); ctx.Response.StatusCode = 200; }
-                    catch (Exception ex) { answer = ex.Message; ctx.Response.StatusCode = 500; }
+                    if (_token.Length == 0) { answer = "token not configured"; ctx.Response.StatusCode = 500; }
+                    else if (ctx.Request.Headers["Authorization"] != "Bearer " + _token) { answer = "Unauthorized"; ctx.Response.StatusCode = 401; }
+                    else
+                    {
+                        try { answer = Run(body); ctx.Response.StatusCode = 200; }
+                        catch (Exception ex) { answer = ex.Message; ctx.Response.StatusCode = 500; }
+                    }
                 }
                 else
                 {

@@ -33,6 +33,24 @@ namespace iNotesHelper.Tests
         }
 
         [Fact]
+        public void ZoteroRunsScriptsOnlyWithItsToken()
+        {
+            using (var zotero = Hosts.StartZotero())
+            {
+                string token = iNotesHelper.Properties.Settings.Default.ZoteroToken;
+                foreach (string wrong in new[] { "", "not-" + token })
+                {
+                    iNotesHelper.Properties.Settings.Default.ZoteroToken = wrong;
+                    Assert.Contains("Unauthorized", Assert.Throws<Exception>(() => brataLia.Zotero.JSRunner.RunJsCode("__lib.ran = true;")).Message);
+                }
+                Assert.Equal("", zotero.Run("return __lib.ran;"));
+
+                iNotesHelper.Properties.Settings.Default.ZoteroToken = token;
+                Assert.Equal(2, (int)brataLia.Zotero.JSRunner.RunJsCode("return 1 + 1;"));
+            }
+        }
+
+        [Fact]
         public void InsertedCitationIsReadBackFromTheField()
         {
             using (var zotero = Hosts.StartZotero())

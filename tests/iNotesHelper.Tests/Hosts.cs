@@ -17,7 +17,7 @@ using ZoteroStandIn;
 namespace iNotesHelper.Tests
 {
     /// <summary>
-    /// 本机的宿主替身：Zotero（端口由设置 ZoteroPort 指向）、内存里的 Word 文档，以及命令队列。
+    /// 本机的宿主替身：Zotero（端口由设置 ZoteroPort 指向，令牌与设置 ZoteroToken 相同）、内存里的 Word 文档，以及命令队列。
     /// </summary>
     internal static class Hosts
     {
@@ -38,7 +38,8 @@ namespace iNotesHelper.Tests
         {
             int port = FreePort();
             iNotesHelper.Properties.Settings.Default.ZoteroPort = port;
-            return new ZoteroServer(port, Path.Combine(Path.GetTempPath(), "zotero-standin-" + port));
+            iNotesHelper.Properties.Settings.Default.ZoteroToken = "token-" + port;
+            return new ZoteroServer(port, Path.Combine(Path.GetTempPath(), "zotero-standin-" + port), "token-" + port);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -8,6 +9,7 @@ namespace brataLia.Zotero
     /// <summary>
     /// 在 Zotero 内执行特权 JS，返回脚本 return 的值（JSON）。
     /// 脚本经本机 Zotero 的 HTTP 服务（端口见设置 ZoteroPort）的 debug-bridge 端点执行，
+    /// 请求带 Authorization: Bearer 设置 ZoteroToken（与 Zotero 首选项 debug-bridge.token 相同），
     /// 脚本体按 async function 执行，可用顶层 await 与 return。
     /// </summary>
     public static class JSRunner
@@ -24,7 +26,9 @@ namespace brataLia.Zotero
             HttpResponseMessage resp;
             try
             {
-                resp = Client.PostAsync(Url, new StringContent(code, Encoding.UTF8, "application/javascript")).GetAwaiter().GetResult();
+                var req = new HttpRequestMessage(HttpMethod.Post, Url) { Content = new StringContent(code, Encoding.UTF8, "application/javascript") };
+                req.Headers.Authorization = new AuthenticationHeaderValue("Bearer", iNotesHelper.Properties.Settings.Default.ZoteroToken);
+                resp = Client.SendAsync(req).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {

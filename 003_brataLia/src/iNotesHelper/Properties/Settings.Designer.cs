@@ -167,6 +167,14 @@ namespace iNotesHelper.Properties
 
         [System.Configuration.UserScopedSetting]
         [System.Configuration.DefaultSettingValue("")]
+        public string ZoteroToken
+        {
+            get { return (string)this["ZoteroToken"]; }
+            set { this["ZoteroToken"] = value; }
+        }
+
+        [System.Configuration.UserScopedSetting]
+        [System.Configuration.DefaultSettingValue("")]
         public string IFsUrl
         {
             get { return (string)this["IFsUrl"]; }
