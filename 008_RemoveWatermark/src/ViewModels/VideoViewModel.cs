@@ -509,11 +509,19 @@ namespace RemoveWatermark.ViewModels
                 {
                     // CustomPath is always passed as the output folder, whatever SavePathType is
                     // set to.
-                    Inpaint(CurImgdata, CustomPath);
+                    var result = Inpaint(CurImgdata, CustomPath);
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        vm.DUIType = DUIType.Suc;
-                        vm.ImgFileName = CurImgdata.OutFile;
+                        if (string.IsNullOrEmpty(result))
+                        {
+                            vm.DUIType = DUIType.Suc;
+                            vm.ImgFileName = CurImgdata.OutFile;
+                        }
+                        else
+                        {
+                            vm.DUIType = DUIType.Error;
+                            Growl.Error(result, "gm");
+                        }
                     });
                 }
                 catch
@@ -614,7 +622,17 @@ namespace RemoveWatermark.ViewModels
                         idata.State = false;
                         Application.Current.Dispatcher.Invoke(() => { CurImgdata = idata; });
                         await Task.Delay(500);
-                        Inpaint(idata, CustomPath);
+                        var result = Inpaint(idata, CustomPath);
+                        // The first failed clip ends the batch and is reported.
+                        if (!string.IsNullOrEmpty(result))
+                        {
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                vm.DUIType = DUIType.Error;
+                                Growl.Error(result, "gm");
+                            });
+                            return;
+                        }
                         // Num is set off the UI thread here, unlike DUIType.
                         vm.Num += 1;
                     }
@@ -637,8 +655,8 @@ namespace RemoveWatermark.ViewModels
 
         /// <summary>
         /// Runs ffmpeg synchronously. It returns an empty string on success and the exception
-        /// message on failure, and failures are not rethrown, so callers' catch blocks never see
-        /// ffmpeg errors. State is set to true in both cases.
+        /// message on failure, which the callers report; failures are not rethrown. State is set
+        /// to true in both cases.
         /// </summary>
         private string Inpaint(VideoData vdata, string outdir)
         {

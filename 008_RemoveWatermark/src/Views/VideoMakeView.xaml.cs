@@ -36,7 +36,7 @@ namespace RemoveWatermark.Views
         }
 
         /// <summary>
-        /// 水印区域取所有笔迹的外接矩形，限制在画面以内
+        /// 水印区域取所有笔迹的外接矩形，限制在画面以内且不贴边（ffmpeg 的 delogo 拒绝贴边的区域）
         /// </summary>
         private void SetLogoRect()
         {
@@ -45,8 +45,8 @@ namespace RemoveWatermark.Views
                 return;
             }
             var r = vm.Logo.Strokes.GetBounds();
-            var x = Math.Max(0, (int)r.Left);
-            var y = Math.Max(0, (int)r.Top);
+            var x = Math.Clamp((int)r.Left, 1, vm.W - 2);
+            var y = Math.Clamp((int)r.Top, 1, vm.H - 2);
             vm.Logo.X = x;
             vm.Logo.Y = y;
             vm.Logo.W = Math.Max(1, Math.Min(vm.W - 1, (int)Math.Ceiling(r.Right)) - x);
