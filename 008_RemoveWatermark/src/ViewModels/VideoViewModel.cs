@@ -507,9 +507,8 @@ namespace RemoveWatermark.ViewModels
             {
                 try
                 {
-                    // CustomPath is always passed as the output folder, whatever SavePathType is
-                    // set to.
-                    var result = Inpaint(CurImgdata, CustomPath);
+                    // With SavePathType.Source the result goes beside the source video.
+                    var result = Inpaint(CurImgdata, SavePathType == SavePathType.Source ? Path.GetDirectoryName(CurImgdata.FileName) : CustomPath);
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         if (string.IsNullOrEmpty(result))
@@ -622,7 +621,7 @@ namespace RemoveWatermark.ViewModels
                         idata.State = false;
                         Application.Current.Dispatcher.Invoke(() => { CurImgdata = idata; });
                         await Task.Delay(500);
-                        var result = Inpaint(idata, CustomPath);
+                        var result = Inpaint(idata, SavePathType == SavePathType.Source ? Path.GetDirectoryName(idata.FileName) : CustomPath);
                         // The first failed clip ends the batch and is reported.
                         if (!string.IsNullOrEmpty(result))
                         {
