@@ -18,16 +18,14 @@ namespace RemoveWatermark.Views
 		{
 			InitializeComponent();
 
-			IDisposable whenActivatedSubscription = null;
-
-			whenActivatedSubscription = this.WhenActivated(
+			this.WhenActivated(
 				d =>
 				{
 					d(this
 						.WhenAnyValue(x => x.ViewModel)
 						.BindTo(this, x => x.DataContext));
-					// Bound once on first activation, so the lists read ViewModel as it was at
-					// that moment.
+					// Bound on each activation, so the lists read ViewModel as it was at that
+					// moment; the bindings registered through d last until deactivation.
 					d(this.OneWayBind(ViewModel, v => v.ImgHistorys, v => v.list.ItemsSource));
 					d(this.OneWayBind(ViewModel, v => v.VideoHistorys, v => v.vlist.ItemsSource));
 					// Enables btnClearAll from ClearAllCmd's CanExecute and runs the command on
@@ -36,9 +34,6 @@ namespace RemoveWatermark.Views
 					ViewModel,
 					viewModel => viewModel.ClearAllCmd,
 					view => view.btnClearAll));
-					// Ends the activation hook after one run; the bindings registered through d
-					// are kept.
-					whenActivatedSubscription.Dispose();
 				}
 			);
 		}

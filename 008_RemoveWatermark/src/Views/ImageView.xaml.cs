@@ -19,9 +19,7 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 	{
 		InitializeComponent();
 
-		IDisposable whenActivatedSubscription = null;
-
-		whenActivatedSubscription = this.WhenActivated(
+		this.WhenActivated(
 			d =>
 			{
 				d(this
@@ -29,7 +27,6 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 					 .BindTo(this, x => x.DataContext));
 				// 加载图片后自动适应窗口
 				d(MessageBus.Current.Listen<string>().Where(x => x == "zoomauto").Subscribe(_ => ZoomAuto(this, null)));
-				whenActivatedSubscription.Dispose();
 			}
 		);
 	}
