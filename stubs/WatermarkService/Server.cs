@@ -59,7 +59,7 @@ namespace WatermarkService
 
         public string BaseUrl { get; }
 
-        /// <summary>Version the upgrade call announces.</summary>
+        /// <summary>Version the upgrade call serves to a caller that sends an older one.</summary>
         public string LatestVersion { get; set; } = "1.0.0.0";
 
         public List<Dictionary<string, string>> Feedbacks { get; } = new();
@@ -170,6 +170,8 @@ namespace WatermarkService
                 case "System&LoginStatistics":
                     return new { success = true };
                 case "System&Upgrade":
+                    if (!Version.TryParse(q["version"], out var sent) || sent >= Version.Parse(LatestVersion))
+                        return new { success = false, msg = "no newer version" };
                     return new { success = true, necessary = false, version = LatestVersion, url = $"{root}/download" };
                 case "System&GetMemberPrice":
                     return new { success = true, result = Packages.Select(p => new { p.id, p.name, total_price = p.price }) };
