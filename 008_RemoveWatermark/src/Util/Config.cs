@@ -88,6 +88,11 @@ namespace RemoveWatermark.Util
             set => SetProperty(ref customPath, value);
         }
 
+        /// <summary>
+        /// 输出文件夹：选源文件夹时为源文件所在文件夹，否则为自定义路径
+        /// </summary>
+        public string OutDir(string fileName) => SavePathType == SavePathType.Source ? Path.GetDirectoryName(fileName) : CustomPath;
+
         [JsonIgnore]
         public string Version => Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "1.0.0.0";
 

@@ -956,7 +956,7 @@ namespace RemoveWatermark.ViewModels
             }
 
             this.CurImgdata.State = false;
-            var result = Inpaint(CurImgdata, SavePathType == SavePathType.Source ? Path.GetDirectoryName(CurImgdata.FileName) : CustomPath);
+            var result = Inpaint(CurImgdata, Config.Instance.OutDir(CurImgdata.FileName));
             if (string.IsNullOrEmpty(result))
             {
                 var userCtrl = Dialog.Show<LoadingView>().Initialize<LoadingViewModel>((vm) =>
@@ -1071,7 +1071,7 @@ namespace RemoveWatermark.ViewModels
                         // current before the work on it starts.
                         await Task.Delay(500);
 
-                        Inpaint(item, SavePathType == SavePathType.Source ? Path.GetDirectoryName(item.FileName) : CustomPath);
+                        Inpaint(item, Config.Instance.OutDir(item.FileName));
                         vm.Num += 1;
                     }
                     System.Windows.Application.Current.Dispatcher.Invoke(() =>

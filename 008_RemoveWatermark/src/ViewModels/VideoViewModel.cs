@@ -508,7 +508,7 @@ namespace RemoveWatermark.ViewModels
                 try
                 {
                     // With SavePathType.Source the result goes beside the source video.
-                    var result = Inpaint(CurImgdata, SavePathType == SavePathType.Source ? Path.GetDirectoryName(CurImgdata.FileName) : CustomPath);
+                    var result = Inpaint(CurImgdata, Config.Instance.OutDir(CurImgdata.FileName));
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         if (string.IsNullOrEmpty(result))
@@ -621,7 +621,7 @@ namespace RemoveWatermark.ViewModels
                         idata.State = false;
                         Application.Current.Dispatcher.Invoke(() => { CurImgdata = idata; });
                         await Task.Delay(500);
-                        var result = Inpaint(idata, SavePathType == SavePathType.Source ? Path.GetDirectoryName(idata.FileName) : CustomPath);
+                        var result = Inpaint(idata, Config.Instance.OutDir(idata.FileName));
                         // The first failed clip ends the batch and is reported.
                         if (!string.IsNullOrEmpty(result))
                         {
