@@ -294,15 +294,14 @@ namespace MileZa
         private void DataGrid_PreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
             var row_cencel = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
-            // readBuMen makes XuHao equal to the row's position plus one, so XuHao - 1 is its
-            // index in the grid. This holds only while the grid shows the rows in list order.
+            // The item under the pointer is selected directly, so this holds in any sort order.
             if (row_cencel != null)
             {
                 //转换键值
                 int g = int.Parse(((BuMen)(row_cencel)).XuHao);
                 if (g > 0)
                 {
-                    (this.dataGrid.ItemContainerGenerator.ContainerFromIndex(g - 1) as DataGridRow).IsSelected = true;
+                    dataGrid.SelectedItem = row_cencel;
                     if ((dataGrid.SelectedIndex > -1) && (this.dataGrid.Items.Count > 0))
                     {
                         tianjiaMenu();
