@@ -283,12 +283,12 @@ namespace MileZa
                   {
                         MainClass.WriteIniData("信息", "入库查询开始时间", dateEditKS.Text.Trim(), System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
                   }
-                  else
+                  else if (!dateEditKS.IsKeyboardFocusWithin)
                   {
 
-                        // This runs on every text change, so any edit that does not parse,
-                        // including a half-typed one, shows this message and replaces the text
-                        // with the current time.
+                        // While the user is typing in the box, text that does not parse is
+                        // simply not saved; otherwise it shows this message and replaces the
+                        // text with the current time.
                         MessageBox.Show("日期格式不正确");
                         // Assigning the replacement raises this handler again; that value parses,
                         // so it is the one saved.
@@ -303,7 +303,7 @@ namespace MileZa
                   {
                         MainClass.WriteIniData("信息", "入库查询结束时间", dateEditJS.Text.Trim(), System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
                   }
-                  else
+                  else if (!dateEditJS.IsKeyboardFocusWithin)
                   {
 
                         MessageBox.Show("日期格式不正确");
