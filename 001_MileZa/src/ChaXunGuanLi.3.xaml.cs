@@ -22,7 +22,7 @@ namespace MileZa
             // Fills productAlls with stock-receipt rows for the date range, numbered from 1 in id
             // order. The list is cleared first, so each call replaces the previous result. Rows
             // for which MainClass.DateTimeBiJiao returns false are skipped. An exception from the
-            // query or reading ends the method with no message, and any rows already added stay in
+            // query or reading ends the method with an error message, and any rows already added stay in
             // the list.
             productAlls.Clear();
             // Only this fixed column name is put into the SQL text. The user's text always goes in
@@ -71,7 +71,7 @@ namespace MileZa
                         // PostgreSQL "~*", a case-insensitive regular-expression match on any part
                         // of the value. In that mode, characters such as "." or "*" in tiaojian
                         // act as pattern symbols. An invalid pattern makes the server fail the
-                        // query, which the catch below turns into an empty or partial list.
+                        // query, which the catch below reports with an error message.
                         if (checkJingQue.IsChecked == true)
                         {
                             if (MainClass.dengLu.UserName.Equals(MainClass.softAdmin))
@@ -445,15 +445,17 @@ namespace MileZa
                         // that passed the filters.
                         return;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("查询失败：" + ex.Message);
                         return;
                     }
                 }
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
 
         }
