@@ -168,7 +168,7 @@ namespace MileZa
             }
             // This is the column the numeric bounds are tested against. It is read only when
             // checkdayu or checkxiaoyu is ticked. Unmatched text falls back to danjubianhao, and
-            // then the first row whose danjubianhao does not parse as a float ends the whole load.
+            // then every row whose danjubianhao does not parse as a float is skipped.
             string tiaojianzhi2 = "danjubianhao";
             if (comboBoxTiaoJianXiang.Text.Equals("本次应付"))
             {
@@ -352,8 +352,8 @@ namespace MileZa
                             {
                                 // Characters such as ".", "(", "*" and "[" in tiaojian act as
                                 // regular-expression syntax. An invalid pattern makes the server
-                                // raise an error, and the inner catch turns that into a silent
-                                // return with an empty list.
+                                // raise an error, and the inner catch shows that error and
+                                // returns with an empty list.
                                 sql = @"select * from " + MainClass.softRuKuTable + " where " + tiaojianzhi + " ~* @tiaojian ORDER BY id ASC;";
                             }
                             else
@@ -372,8 +372,8 @@ namespace MileZa
                             }
                         }
                     }
-                    // This catch returns silently on any error from building, running or reading
-                    // the query. Rows added before the error stay in productAlls.
+                    // This catch shows a message and returns on any error from building, running
+                    // or reading the query. Rows added before the error stay in productAlls.
                     try
                     {
                         using (NpgsqlCommand myCommand = new NpgsqlCommand(sql, myConnection))
@@ -462,17 +462,17 @@ namespace MileZa
                                                                 {
                                                                     float dayuZhi;
                                                                     // If the tiaojianzhi2 value does not parse as a
-                                                                    // float, the whole load ends with no message and the
-                                                                    // rows already added stay. A null value reads as ""
+                                                                    // float, this row is skipped with no message and
+                                                                    // later rows are still read. A null value reads as ""
                                                                     // and fails the same way.
                                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                        return;
+                                                                        continue;
 
                                                                     // This parses the same column again, so xiaoyuZhi
                                                                     // always equals dayuZhi.
                                                                     float xiaoyuZhi;
                                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                        return;
+                                                                        continue;
 
                                                                     // float keeps about seven significant digits. A
                                                                     // stored "16777217" parses as 16777216, so bounds on
@@ -559,7 +559,7 @@ namespace MileZa
                                                                     // and stops 9.99.
                                                                     float dayuZhi;
                                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                        return;
+                                                                        continue;
                                                                     if (dayuZhi >= txtdayuf)
                                                                     {
                                                                         ProductAll pd = new ProductAll();
@@ -623,7 +623,7 @@ namespace MileZa
                                                                     // and stops 50.01.
                                                                     float xiaoyuZhi;
                                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                        return;
+                                                                        continue;
                                                                     if (xiaoyuZhi <= txtxiaoyuf)
                                                                     {
                                                                         ProductAll pd = new ProductAll();
@@ -685,7 +685,7 @@ namespace MileZa
                                                                 {
                                                                     // With no bound ticked, tiaojianzhi2 is never read,
                                                                     // so a comboBoxTiaoJianXiang text that matches no
-                                                                    // label cannot end the load on this path.
+                                                                    // label cannot cause rows to be skipped on this path.
                                                                     ProductAll pd = new ProductAll();
                                                                     pd.XuHao = tianjiashu + "";
                                                                     pd.RuKuShiJian = dr["rukushijian"].ToString();
@@ -751,11 +751,11 @@ namespace MileZa
                                                             {
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                                 {
@@ -823,10 +823,10 @@ namespace MileZa
                                                             else if (bjdayu)
                                                             {
                                                                 // Lower bound only, inclusive, with the same rule
-                                                                // that a failed parse ends the load.
+                                                                // that a failed parse skips the row.
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (dayuZhi >= txtdayuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -889,7 +889,7 @@ namespace MileZa
                                                                 // Upper bound only, inclusive.
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (xiaoyuZhi <= txtxiaoyuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -1039,11 +1039,11 @@ namespace MileZa
                                                             {
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                                 {
@@ -1109,7 +1109,7 @@ namespace MileZa
                                                                 // Lower bound only, inclusive.
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (dayuZhi >= txtdayuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -1172,7 +1172,7 @@ namespace MileZa
                                                                 // Upper bound only, inclusive.
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (xiaoyuZhi <= txtxiaoyuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -1298,11 +1298,11 @@ namespace MileZa
                                                         {
                                                             float dayuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                return;
+                                                                continue;
 
                                                             float xiaoyuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                return;
+                                                                continue;
 
                                                             if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                             {
@@ -1370,7 +1370,7 @@ namespace MileZa
                                                             // Lower bound only, inclusive.
                                                             float dayuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                return;
+                                                                continue;
                                                             if (dayuZhi >= txtdayuf)
                                                             {
                                                                 ProductAll pd = new ProductAll();
@@ -1433,7 +1433,7 @@ namespace MileZa
                                                             // Upper bound only, inclusive.
                                                             float xiaoyuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                return;
+                                                                continue;
                                                             if (xiaoyuZhi <= txtxiaoyuf)
                                                             {
                                                                 ProductAll pd = new ProductAll();
@@ -1591,11 +1591,11 @@ namespace MileZa
                                                             {
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
 
                                                                 if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                                 {
@@ -1660,7 +1660,7 @@ namespace MileZa
                                                                 // Lower bound only, inclusive.
                                                                 float dayuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (dayuZhi >= txtdayuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -1722,7 +1722,7 @@ namespace MileZa
                                                                 // Upper bound only, inclusive.
                                                                 float xiaoyuZhi;
                                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                    return;
+                                                                    continue;
                                                                 if (xiaoyuZhi <= txtxiaoyuf)
                                                                 {
                                                                     ProductAll pd = new ProductAll();
@@ -1845,11 +1845,11 @@ namespace MileZa
                                                         {
                                                             float dayuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                return;
+                                                                continue;
 
                                                             float xiaoyuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                return;
+                                                                continue;
 
                                                             if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                             {
@@ -1916,7 +1916,7 @@ namespace MileZa
                                                             // Lower bound only, inclusive.
                                                             float dayuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                                return;
+                                                                continue;
                                                             if (dayuZhi >= txtdayuf)
                                                             {
                                                                 ProductAll pd = new ProductAll();
@@ -1978,7 +1978,7 @@ namespace MileZa
                                                             // Upper bound only, inclusive.
                                                             float xiaoyuZhi;
                                                             if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                                return;
+                                                                continue;
                                                             if (xiaoyuZhi <= txtxiaoyuf)
                                                             {
                                                                 ProductAll pd = new ProductAll();
@@ -2105,11 +2105,11 @@ namespace MileZa
                                                     {
                                                         float dayuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                            return;
+                                                            continue;
 
                                                         float xiaoyuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                            return;
+                                                            continue;
 
                                                         if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                         {
@@ -2180,11 +2180,11 @@ namespace MileZa
                                                     else if (bjdayu)
                                                     {
                                                         // Lower bound only, inclusive. A line row whose
-                                                        // tiaojianzhi2 value does not parse ends the load,
+                                                        // tiaojianzhi2 value does not parse is skipped,
                                                         // the same as for "0" rows.
                                                         float dayuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                            return;
+                                                            continue;
                                                         if (dayuZhi >= txtdayuf)
                                                         {
                                                             ProductAll pd = new ProductAll();
@@ -2246,7 +2246,7 @@ namespace MileZa
                                                         // Upper bound only, inclusive.
                                                         float xiaoyuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                            return;
+                                                            continue;
                                                         if (xiaoyuZhi <= txtxiaoyuf)
                                                         {
                                                             ProductAll pd = new ProductAll();
@@ -2390,11 +2390,11 @@ namespace MileZa
                                                     {
                                                         float dayuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                            return;
+                                                            continue;
 
                                                         float xiaoyuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                            return;
+                                                            continue;
 
                                                         if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                         {
@@ -2459,7 +2459,7 @@ namespace MileZa
                                                         // Lower bound only, inclusive.
                                                         float dayuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                            return;
+                                                            continue;
                                                         if (dayuZhi >= txtdayuf)
                                                         {
                                                             ProductAll pd = new ProductAll();
@@ -2521,7 +2521,7 @@ namespace MileZa
                                                         // Upper bound only, inclusive.
                                                         float xiaoyuZhi;
                                                         if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                            return;
+                                                            continue;
                                                         if (xiaoyuZhi <= txtxiaoyuf)
                                                         {
                                                             ProductAll pd = new ProductAll();
@@ -2644,11 +2644,11 @@ namespace MileZa
                                                 {
                                                     float dayuZhi;
                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                        return;
+                                                        continue;
 
                                                     float xiaoyuZhi;
                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                        return;
+                                                        continue;
 
                                                     if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                     {
@@ -2714,7 +2714,7 @@ namespace MileZa
                                                     // Lower bound only, inclusive.
                                                     float dayuZhi;
                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                        return;
+                                                        continue;
                                                     if (dayuZhi >= txtdayuf)
                                                     {
                                                         ProductAll pd = new ProductAll();
@@ -2776,7 +2776,7 @@ namespace MileZa
                                                     // Upper bound only, inclusive.
                                                     float xiaoyuZhi;
                                                     if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                        return;
+                                                        continue;
                                                     if (xiaoyuZhi <= txtxiaoyuf)
                                                     {
                                                         ProductAll pd = new ProductAll();
@@ -2902,11 +2902,11 @@ namespace MileZa
                                             {
                                                 float dayuZhi;
                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                    return;
+                                                    continue;
 
                                                 float xiaoyuZhi;
                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                    return;
+                                                    continue;
 
                                                 if (dayuZhi >= txtdayuf && xiaoyuZhi <= txtxiaoyuf)
                                                 {
@@ -2973,10 +2973,10 @@ namespace MileZa
                                             else if (bjdayu)
                                             {
                                                 // Lower bound only, inclusive. A value that does not
-                                                // parse ends the load.
+                                                // parse skips this row.
                                                 float dayuZhi;
                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out dayuZhi))
-                                                    return;
+                                                    continue;
                                                 if (dayuZhi >= txtdayuf)
                                                 {
                                                     ProductAll pd = new ProductAll();
@@ -3038,7 +3038,7 @@ namespace MileZa
                                                 // Upper bound only, inclusive.
                                                 float xiaoyuZhi;
                                                 if (!float.TryParse(dr[tiaojianzhi2].ToString(), out xiaoyuZhi))
-                                                    return;
+                                                    continue;
                                                 if (xiaoyuZhi <= txtxiaoyuf)
                                                 {
                                                     ProductAll pd = new ProductAll();
@@ -3162,11 +3162,12 @@ namespace MileZa
                         // return inside the loop.
                         return;
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // Any query or read error ends the call here without a message.
+                        // Any query or read error ends the call here after showing its message.
                         // productAlls keeps whatever was added before the error, which is nothing
                         // if the query itself failed.
+                        MessageBox.Show("查询失败：" + ex.Message);
                         return;
                     }
                 }
