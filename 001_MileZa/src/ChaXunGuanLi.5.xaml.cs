@@ -23,7 +23,7 @@ namespace MileZa
         private List<List<ProductAll>> listFenZu(List<ProductAll> list, int quantity)
         {
             List<List<ProductAll>> reslist = new List<List<ProductAll>>();
-            if (quantity == 0)
+            if (quantity <= 0)
             {
                 return reslist;
             }
@@ -308,7 +308,7 @@ namespace MileZa
         private void BtnZhiDing_Click(object sender, RoutedEventArgs e)
         {
             int zhiDingYe = int.Parse(txtZhiDingYe.Text.Trim());
-            if (txtZhiDingYe.Text.Trim().Equals("0"))
+            if (zhiDingYe == 0)
             {
                 MessageBox.Show("跳转页不能为0");
                 return;
@@ -318,7 +318,7 @@ namespace MileZa
             {
                 // The upper bound is the page count, and a request for exactly that count shows
                 // the last page.
-                if (zhiDingYe <= chaProductAlls.Count)
+                if (zhiDingYe > 0 && zhiDingYe <= chaProductAlls.Count)
                 {
                     if (chaProductAlls.Count > 0)
                     {
