@@ -851,7 +851,8 @@ namespace MileZa
             // return.
             chaProductAlls.Clear();
             // 判断
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 System.Windows.MessageBox.Show("分页显示条目数不能为0");
                 return;
