@@ -158,8 +158,8 @@ namespace MileZa
                 isZheKou = false;
             }
             // Column that the 大于 and 小于 bounds are checked against. Only the labels listed here
-            // select a column. Any other text leaves it at danjubianhao, and then the first row
-            // whose danjubianhao does not parse as a number ends the search (see the parse checks
+            // select a column. Any other text leaves it at danjubianhao, and then every row
+            // whose danjubianhao does not parse as a number is skipped (see the parse checks
             // in the loop).
             String tiaojianxiang = "danjubianhao";
             if (comboBoxTiaoJianXiang.Text.Equals("本次应付"))
@@ -341,7 +341,7 @@ namespace MileZa
                             // "12" matches "RK120" and "a012b", and "abc" also matches "ABC".
                             // Characters such as ".", "+", "(" and "[" keep their regex meaning. A
                             // malformed pattern such as a lone "(" makes the server raise an
-                            // error, the catch at the end swallows it, and the list stays empty.
+                            // error, the catch below shows it in a message, and the list stays empty.
                             if (this.Title.Equals("出库查询"))
                             {
                                 sql = "select * from " + MainClass.softRuKuTable + " where " + tiaojian1 + " ~* @tiaojian ORDER BY id ASC;";
@@ -360,7 +360,7 @@ namespace MileZa
 
                     }
                     // Errors from running the command or reading any row end the search in the
-                    // empty catch below, with no message. productAlls keeps whatever rows were
+                    // catch below, which shows a message. productAlls keeps whatever rows were
                     // added before the error.
                     try
                     {
@@ -426,13 +426,11 @@ namespace MileZa
                                                             {
                                                                 // The bound column is read as text and parsed as a
                                                                 // float. A value that does not parse, including an
-                                                                // empty or DBNull cell, returns from the whole
-                                                                // method, not just this row. Later rows are never
-                                                                // examined, the rows already added stay in
-                                                                // productAlls, and no message is shown.
+                                                                // empty or DBNull cell, skips this row only. Later
+                                                                // rows are still examined.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // This parses the same column a second time, so
                                                                 // intxiaoyu always equals intdayu. The two names
@@ -440,7 +438,7 @@ namespace MileZa
                                                                 // uses.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
 
                                                                 // Both ends are inclusive. With 大于 10 and 小于 20, the
@@ -524,9 +522,9 @@ namespace MileZa
                                                                 // bound, so 大于 10 keeps 10 and anything above it.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    // As in the range case, an unparsable value ends the
-                                                                    // whole search, not just this row.
-                                                                    return;
+                                                                    // As in the range case, an unparsable value skips
+                                                                    // this row only.
+                                                                    continue;
                                                                 }
                                                                 // Inclusive lower bound only. The 小于 box is
                                                                 // unchecked, so floatxiaoyu is not consulted.
@@ -590,9 +588,9 @@ namespace MileZa
                                                                 // including negative values.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    // An unparsable value here also stops the search for
-                                                                    // all remaining rows.
-                                                                    return;
+                                                                    // An unparsable value here also skips only this
+                                                                    // row.
+                                                                    continue;
                                                                 }
                                                                 // Inclusive upper bound only. floatdayu is 0 here
                                                                 // and not consulted.
@@ -716,17 +714,17 @@ namespace MileZa
                                                             if (isdayu && isxiaoyu)
                                                             {
                                                                 // Same parse rule as the other range branches: one
-                                                                // bad value in the bound column returns from the
-                                                                // method.
+                                                                // bad value in the bound column skips that
+                                                                // row.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Same column parsed again, so this value equals
                                                                 // intdayu.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Closed range, both ends included. 大于 5 with 小于 5
                                                                 // keeps only rows whose value is exactly 5.
@@ -793,9 +791,9 @@ namespace MileZa
                                                                 // bound.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    // Stops the whole method on the first non-numeric
-                                                                    // value, with no message.
-                                                                    return;
+                                                                    // Skips this row when its value is not numeric,
+                                                                    // with no message.
+                                                                    continue;
                                                                 }
                                                                 // Inclusive, as in every bound check in this method.
                                                                 if (intdayu >= floatdayu)
@@ -859,9 +857,9 @@ namespace MileZa
                                                                 // exceed the bound.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    // An empty or non-numeric cell ends the search here,
+                                                                    // An empty or non-numeric cell skips this row here,
                                                                     // as in the other bound branches.
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Inclusive upper bound: 小于 0 keeps zero and
                                                                 // negative values.
@@ -988,18 +986,18 @@ namespace MileZa
                                                         {
                                                             if (isdayu && isxiaoyu)
                                                             {
-                                                                // Same parse rule: the first value that is not a
-                                                                // float ends the method and keeps the rows added so
-                                                                // far.
+                                                                // Same parse rule: a value that is not a
+                                                                // float skips its row, and later rows are still
+                                                                // examined.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Parses the same column again, so this value equals
                                                                 // intdayu.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Closed range, inclusive at both ends, compared as
                                                                 // floats after current-culture parsing.
@@ -1064,9 +1062,9 @@ namespace MileZa
                                                                 // least the bound.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                                 {
-                                                                    // Returns from the whole method, so later rows of
-                                                                    // any category are not examined.
-                                                                    return;
+                                                                    // Skips only this row; later rows of any
+                                                                    // category are still examined.
+                                                                    continue;
                                                                 }
                                                                 // Inclusive lower bound: a value equal to 大于 is
                                                                 // kept.
@@ -1131,9 +1129,9 @@ namespace MileZa
                                                                 // the bound.
                                                                 if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                                 {
-                                                                    // An unparsable value returns immediately, leaving
-                                                                    // productAlls partly filled.
-                                                                    return;
+                                                                    // An unparsable value skips this row only, and
+                                                                    // the search goes on.
+                                                                    continue;
                                                                 }
                                                                 // Inclusive upper bound: a value equal to 小于 is
                                                                 // kept.
@@ -1256,17 +1254,17 @@ namespace MileZa
                                                         // and bound filters apply.
                                                         if (isdayu && isxiaoyu)
                                                         {
-                                                            // Even with no checkbox filter, one non-numeric
-                                                            // value in the bound column ends the whole search.
+                                                            // Even with no checkbox filter, a non-numeric
+                                                            // value in the bound column skips that row.
                                                             if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Same column parsed twice, so both values are
                                                             // equal.
                                                             if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Closed range, both ends included, as in the other
                                                             // three range branches.
@@ -1331,9 +1329,9 @@ namespace MileZa
                                                             // least the bound.
                                                             if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
                                                             {
-                                                                // The first unparsable value ends the method, as
+                                                                // An unparsable value skips this row, as
                                                                 // elsewhere.
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive lower bound.
                                                             if (intdayu >= floatdayu)
@@ -1395,9 +1393,9 @@ namespace MileZa
                                                             // most the bound.
                                                             if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
                                                             {
-                                                                // Ends the method on the first value that does not
+                                                                // Skips a row whose value does not
                                                                 // parse as a float.
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive upper bound.
                                                             if (intxiaoyu <= floatxiaoyu)
@@ -1520,8 +1518,9 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("查询失败：" + ex.Message);
                     }
                 }
             }
