@@ -843,7 +843,7 @@ namespace MileZa
         /// <summary>
         /// Sets kucun to shengyushuliang and replaces xiangxibeizhu on every row of voucher
         /// danjubianhao with line danjuxuhao. If no row matches, nothing changes. Errors are
-        /// swallowed without notice.
+        /// reported to the user in a message box.
         /// </summary>
         public void gengxindayinfou(string danjubianhao, string danjuxuhao, string shengyushuliang,string xiangxibeizhu)
         {
@@ -873,14 +873,16 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
                         return;
                     }
                 }
             }
             catch (Exception ex)
             {
+                System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
                 return;
             }
         }

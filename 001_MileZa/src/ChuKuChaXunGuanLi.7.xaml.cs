@@ -655,7 +655,8 @@ namespace MileZa
         /// <summary>
         /// Writes the remaining quantity into kucun and replaces xiangxibeizhu on inbound rows
         /// matching both document number and line number; dayinfou is not written. Every matching
-        /// row is updated, and no match changes nothing without any error. Failures are swallowed.
+        /// row is updated, and no match changes nothing without any error. Failures are reported
+        /// to the user in a message box.
         /// </summary>
         public void gengxindayinfou(string danjubianhao, string danjuxuhao, string shengyushuliang, string xiangxibeizhu)
         {
@@ -682,14 +683,16 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
                         return;
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
             }
         }
         /// <summary>
