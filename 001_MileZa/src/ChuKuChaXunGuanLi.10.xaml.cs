@@ -229,8 +229,7 @@ namespace MileZa
             // row passes the date check.
             try
             {
-                // One connection is made per call. The using disposes it on every exit, including
-                // the returns inside the read loop.
+                // One connection is made per call. The using disposes it on every exit.
                 using (Npgsql.NpgsqlConnection npgsqlConnection = new Npgsql.NpgsqlConnection(MainClass.connString))
                 {
                     // The connection is opened before the statement is chosen. If it fails, the
@@ -378,16 +377,14 @@ namespace MileZa
                                                             if (flag2 && flag3)
                                                             {
                                                                 float num4;
-                                                                // If the chosen numeric column does not parse, the
-                                                                // whole load ends at this row. A DBNull reads as ""
-                                                                // here and also fails. The using blocks close the
-                                                                // reader, command and connection. Rows added so far
-                                                                // stay in productAlls, and no message is shown. Only
+                                                                // If the chosen numeric column does not parse, this
+                                                                // row is skipped and reading goes on. A DBNull reads
+                                                                // as "" here and also fails. No message is shown. Only
                                                                 // rows that already passed the date, category and
                                                                 // status checks reach this parse.
                                                                 if (!float.TryParse(npgsqlDataReader[text].ToString(), out num4))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 float num5;
                                                                 // num5 is read from the same column as num4, so both
@@ -395,7 +392,7 @@ namespace MileZa
                                                                 // lower <= value <= upper on a single number.
                                                                 if (!float.TryParse(npgsqlDataReader[text].ToString(), out num5))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Both bounds are inclusive. With a lower bound of
                                                                 // 10 and an upper bound of 20, the values 10, 15 and
@@ -457,11 +454,11 @@ namespace MileZa
                                                             {
                                                                 float num6;
                                                                 // Only the lower bound is active, so a value above
-                                                                // any size passes. A value that does not parse still
-                                                                // ends the load.
+                                                                // any size passes. A value that does not parse is
+                                                                // skipped.
                                                                 if (!float.TryParse(npgsqlDataReader[text].ToString(), out num6))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // The lower bound is inclusive. With a bound of 10,
                                                                 // a value of exactly 10 is kept and 9.99 is dropped.
@@ -513,7 +510,7 @@ namespace MileZa
                                                                 // it passes, negatives included.
                                                                 if (!float.TryParse(npgsqlDataReader[text].ToString(), out num7))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // The upper bound is inclusive. With a bound of 5,
                                                                 // the value 5 is kept and 5.01 is dropped.
@@ -612,19 +609,18 @@ namespace MileZa
                                                         if (flag2 && flag3)
                                                         {
                                                             float num8;
-                                                            // A parse failure here ends the load the same way as
-                                                            // in the first branch. Rows already added remain in
-                                                            // the list.
+                                                            // A parse failure here skips the row the same way as
+                                                            // in the first branch.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num8))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float num9;
                                                             // num9 re-reads the column that num8 came from, so
                                                             // the range test below is on one value.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num9))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive on both ends, as in the first branch.
                                                             // For example, bounds 1 and 1 keep only values equal
@@ -674,10 +670,10 @@ namespace MileZa
                                                         {
                                                             float num10;
                                                             // Lower bound only. An empty value from DBNull fails
-                                                            // to parse and ends the load.
+                                                            // to parse and the row is skipped.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num10))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (num10 >= num)
                                                             {
@@ -724,10 +720,10 @@ namespace MileZa
                                                         {
                                                             float num11;
                                                             // Upper bound only. An empty value from DBNull fails
-                                                            // to parse and ends the load.
+                                                            // to parse and the row is skipped.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num11))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (num11 <= num2)
                                                             {
@@ -824,17 +820,17 @@ namespace MileZa
                                                         {
                                                             float num12;
                                                             // In this shenhe-only branch, a value that does not
-                                                            // parse ends the load just as in the others.
+                                                            // parse skips the row just as in the others.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num12))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float num13;
                                                             // num13 is read from the same column as num12, so
                                                             // the two hold one value.
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num13))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (num12 >= num && num13 <= num2)
                                                             {
@@ -882,7 +878,7 @@ namespace MileZa
                                                             float num14;
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num14))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive lower bound over the rows that kept
                                                             // shenhe other than "2".
@@ -932,7 +928,7 @@ namespace MileZa
                                                             float num15;
                                                             if (!float.TryParse(npgsqlDataReader[text].ToString(), out num15))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive upper bound over the rows that kept
                                                             // shenhe other than "2".
@@ -1029,17 +1025,17 @@ namespace MileZa
                                                     // to the bound test.
                                                     float num16;
                                                     // Even with no status filter, a single value that
-                                                    // does not parse ends the whole load.
+                                                    // does not parse is skipped.
                                                     if (!float.TryParse(npgsqlDataReader[text].ToString(), out num16))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     float num17;
                                                     // num17 repeats the read of num16 on the same
                                                     // column.
                                                     if (!float.TryParse(npgsqlDataReader[text].ToString(), out num17))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     // Values are compared as float, which holds about
                                                     // seven significant digits. 16777217 reads as
@@ -1094,7 +1090,7 @@ namespace MileZa
                                                     // whose value parses and is at least num are kept.
                                                     if (!float.TryParse(npgsqlDataReader[text].ToString(), out num18))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     if (num18 >= num)
                                                     {
@@ -1144,7 +1140,7 @@ namespace MileZa
                                                     // whose value parses and is at most num2 are kept.
                                                     if (!float.TryParse(npgsqlDataReader[text].ToString(), out num19))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     if (num19 <= num2)
                                                     {
