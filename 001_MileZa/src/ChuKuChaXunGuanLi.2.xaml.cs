@@ -248,13 +248,15 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("读取数据失败：" + ex.Message);
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }           
         }
 
