@@ -175,12 +175,16 @@ namespace MileZa
 		private void DateEditKS_TextChanged(object sender, TextChangedEventArgs e)
 		{
 			DateTime dateTime;
-			// TextChanged fires on every keystroke, so only text that parses is saved. Otherwise
-			// the box is reset to now. That assignment raises TextChanged again, and since the new
+			// TextChanged fires on every keystroke, so only text that parses is saved. Otherwise,
+			// unless the user is typing in it, the box is reset to now. That assignment raises TextChanged again, and since the new
 			// text parses, it is saved too.
 			if (DateTime.TryParse(this.dateEditKS.Text.Trim(), out dateTime))
 			{
 				MainClass.WriteIniData("信息", "出库查询开始时间", this.dateEditKS.Text.Trim(), Directory.GetCurrentDirectory() + "\\config.ini");
+				return;
+			}
+			if (this.dateEditKS.IsKeyboardFocusWithin)
+			{
 				return;
 			}
 			System.Windows.MessageBox.Show("日期格式不正确");
@@ -193,6 +197,10 @@ namespace MileZa
 			if (DateTime.TryParse(this.dateEditJS.Text.Trim(), out dateTime))
 			{
 				MainClass.WriteIniData("信息", "出库查询结束时间", this.dateEditJS.Text.Trim(), Directory.GetCurrentDirectory() + "\\config.ini");
+				return;
+			}
+			if (this.dateEditJS.IsKeyboardFocusWithin)
+			{
 				return;
 			}
 			System.Windows.MessageBox.Show("日期格式不正确");
