@@ -108,7 +108,7 @@ namespace MileZa
                                 // the text matches anywhere inside danjubianhao. Characters such
                                 // as . * ( [ keep their pattern meaning; "A.1" also matches "AB1".
                                 // A pattern PostgreSQL cannot compile makes the command fail, and
-                                // the inner catch then ends the load silently.
+                                // the inner catch then shows the error and ends the load.
                                 sql = "select * from " + MainClass.softChuKuTable + " where " + tiaojiantianshu + " ~* @tiaojian ORDER BY id ASC;";
                             }
                             else
@@ -488,17 +488,19 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // Any failure while executing or reading ends the load with no message.
+                        // Any failure while executing or reading shows the error and ends the load.
                         // productAlls keeps whatever rows were added before the failure.
+                        MessageBox.Show(ex.Message);
                         return;
                     }                 
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
 
         }
