@@ -167,7 +167,7 @@ namespace MileZa
             zongzhi = "shuliang";
             // Only numeric-looking columns are offered for the thresholds; an empty or unlisted
             // text keeps shuliang. Each tested row's value in this column must parse as a float,
-            // or the load stops silently at that row.
+            // or that row is skipped silently.
             if (comboBoxTiaoJianXiang.Text.Equals("出库数量"))
             {
                 zongzhi = "shuliang";
@@ -267,9 +267,9 @@ namespace MileZa
             // numbers stay contiguous whatever the filters drop.
             int xuhao = 1;
 
-            // Every exception raised inside this block is swallowed without a message: a failed
-            // connection, an unknown column, a bad regex, or a null tiaojian hitting Equals. The
-            // list is left with whatever was added before the failure.
+            // A failed connection or a null tiaojian hitting Equals is swallowed here without a
+            // message; query and reader errors are shown by the inner catch. The list is left
+            // with whatever was added before the failure.
             try
             {
                 using (NpgsqlConnection myCon = new NpgsqlConnection(MainClass.connString))
@@ -333,8 +333,8 @@ namespace MileZa
                                 // anywhere in the value unless anchored with ^ or $, and "."
                                 // matches any character: "ab" finds "xABy", and "1.5" also finds
                                 // "105". A pattern the server cannot compile raises an error when
-                                // the command runs. The inner catch swallows that error, so the
-                                // list stays empty with no message.
+                                // the command runs. The inner catch shows that error in a
+                                // message, and the list stays empty.
                                 strCom = "select * from " + MainClass.softChuKuTable + " where " + lie + " ~* @tiaojian ORDER BY id ASC;";
                             }
                             else if (MainClass.dengLu.UserName.Equals(MainClass.softAdmin))
@@ -351,7 +351,7 @@ namespace MileZa
                         }
                     }
 
-                    // Anything thrown by the command or the reader is caught by an empty catch: a
+                    // Anything thrown by the command or the reader is caught and shown in a message: a
                     // column name in the chain above missing from the table, a regex error, or a
                     // reader column below that does not exist. Rows added before the throw stay
                     // listed.
@@ -432,15 +432,15 @@ namespace MileZa
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                                 {
                                                                     // An unparsable threshold value, including a
-                                                                    // database null read as "", ends the load silently.
-                                                                    // The rows after this one are never read, and no
-                                                                    // message is shown, unlike the benciheji check.
-                                                                    return;
+                                                                    // database null read as "", cannot meet the bounds,
+                                                                    // so this row is skipped and reading goes on with
+                                                                    // the next one.
+                                                                    continue;
                                                                 }
                                                                 float zong2 = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Inclusive on both ends: with bounds 10 and 20, the
                                                                 // values 10, 15 and 20 are listed, while 9.9 and
@@ -522,9 +522,9 @@ namespace MileZa
                                                                 float zong = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                                 {
-                                                                    // A non-numeric or null threshold value ends the
-                                                                    // load without a message; earlier rows stay listed.
-                                                                    return;
+                                                                    // A non-numeric or null threshold value skips this
+                                                                    // row without a message; later rows are still read.
+                                                                    continue;
                                                                 }
                                                                 if (zong >= dayufloat)
                                                                 {
@@ -589,9 +589,9 @@ namespace MileZa
                                                                 float zong = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                                 {
-                                                                    // As above: an unparsable value here ends the load
+                                                                    // As above: an unparsable value here skips the row
                                                                     // silently.
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 if (zong <= xiaoyufloat)
                                                                 {
@@ -651,8 +651,8 @@ namespace MileZa
                                                             else if (isdayu == false && isxiaoyu == false)
                                                             {
                                                                 // With neither bound set, zongzhi is never parsed,
-                                                                // so a non-numeric value in that column cannot stop
-                                                                // the load in this case.
+                                                                // so a non-numeric value in that column cannot drop
+                                                                // the row in this case.
                                                                 ProductAllChuKu productAll = new ProductAllChuKu();
 
                                                                 productAll.XuHao = xuhao + "";
@@ -716,16 +716,16 @@ namespace MileZa
                                                         if (isdayu == true && isxiaoyu == true)
                                                         {
                                                             // Both variables parse the same zongzhi column; an
-                                                            // unparsable value ends the load with no message.
+                                                            // unparsable value skips the row with no message.
                                                             float zong1 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float zong2 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive range, as in the no-debt branch: bounds
                                                             // 10 and 20 keep 10 and 20.
@@ -799,11 +799,11 @@ namespace MileZa
                                                         else if (isdayu == true)
                                                         {
                                                             // Lower bound only, inclusive, for a debt row; an
-                                                            // unparsable value ends the load silently.
+                                                            // unparsable value skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong >= dayufloat)
                                                             {
@@ -865,11 +865,11 @@ namespace MileZa
                                                         else if (isxiaoyu == true)
                                                         {
                                                             // Upper bound only, inclusive, for a debt row; an
-                                                            // unparsable value ends the load silently.
+                                                            // unparsable value skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong <= xiaoyufloat)
                                                             {
@@ -1013,18 +1013,18 @@ namespace MileZa
                                                     if (isbutui == false)
                                                     {
                                                         // Both bounds read the same column; an unparsable
-                                                        // value ends the load silently.
+                                                        // value skips the row silently.
                                                         if (isdayu == true && isxiaoyu == true)
                                                         {
                                                             float zong1 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float zong2 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive on both ends.
                                                             if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -1089,11 +1089,11 @@ namespace MileZa
                                                         else if (isdayu == true)
                                                         {
                                                             // Lower bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong >= dayufloat)
                                                             {
@@ -1154,11 +1154,11 @@ namespace MileZa
                                                         else if (isxiaoyu == true)
                                                         {
                                                             // Upper bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong <= xiaoyufloat)
                                                             {
@@ -1283,12 +1283,12 @@ namespace MileZa
                                                         float zong1 = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         float zong2 = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         // Inclusive on both ends.
                                                         if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -1354,11 +1354,11 @@ namespace MileZa
                                                     else if (isdayu == true)
                                                     {
                                                         // Lower bound only, inclusive; an unparsable value
-                                                        // ends the load silently.
+                                                        // skips the row silently.
                                                         float zong = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (zong >= dayufloat)
                                                         {
@@ -1420,11 +1420,11 @@ namespace MileZa
                                                     else if (isxiaoyu == true)
                                                     {
                                                         // Upper bound only, inclusive; an unparsable value
-                                                        // ends the load silently.
+                                                        // skips the row silently.
                                                         float zong = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (zong <= xiaoyufloat)
                                                         {
@@ -1575,18 +1575,18 @@ namespace MileZa
                                                         if (isbutui == false)
                                                         {
                                                             // Both bounds read the same column; an unparsable
-                                                            // value ends the load silently.
+                                                            // value skips the row silently.
                                                             if (isdayu == true && isxiaoyu == true)
                                                             {
                                                                 float zong1 = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 float zong2 = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Inclusive on both ends: bounds 10 and 20 keep 10
                                                                 // and 20.
@@ -1652,11 +1652,11 @@ namespace MileZa
                                                             else if (isdayu == true)
                                                             {
                                                                 // Lower bound only, inclusive; an unparsable value
-                                                                // ends the load silently.
+                                                                // skips the row silently.
                                                                 float zong = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 if (zong >= dayufloat)
                                                                 {
@@ -1717,11 +1717,11 @@ namespace MileZa
                                                             else if (isxiaoyu == true)
                                                             {
                                                                 // Upper bound only, inclusive; an unparsable value
-                                                                // ends the load silently.
+                                                                // skips the row silently.
                                                                 float zong = 0;
                                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 if (zong <= xiaoyufloat)
                                                                 {
@@ -1849,12 +1849,12 @@ namespace MileZa
                                                             float zong1 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float zong2 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive on both ends.
                                                             if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -1921,11 +1921,11 @@ namespace MileZa
                                                         else if (isdayu == true)
                                                         {
                                                             // Lower bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong >= dayufloat)
                                                             {
@@ -1987,11 +1987,11 @@ namespace MileZa
                                                         else if (isxiaoyu == true)
                                                         {
                                                             // Upper bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong <= xiaoyufloat)
                                                             {
@@ -2115,16 +2115,16 @@ namespace MileZa
                                                     // one. No debt test and no checkbutui test apply,
                                                     // and benciheji is not parsed, so only the
                                                     // thresholds can drop them. An unparsable zongzhi
-                                                    // value still ends the load silently.
+                                                    // value skips the row silently.
                                                     float zong1 = 0;
                                                     if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     float zong2 = 0;
                                                     if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     // Inclusive on both ends.
                                                     if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -2193,11 +2193,11 @@ namespace MileZa
                                                 else if (isdayu == true)
                                                 {
                                                     // Lower bound only, inclusive; an unparsable value
-                                                    // ends the load silently.
+                                                    // skips the row silently.
                                                     float zong = 0;
                                                     if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     if (zong >= dayufloat)
                                                     {
@@ -2261,11 +2261,11 @@ namespace MileZa
                                                 else if (isxiaoyu == true)
                                                 {
                                                     // Upper bound only, inclusive; an unparsable value
-                                                    // ends the load silently.
+                                                    // skips the row silently.
                                                     float zong = 0;
                                                     if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                     {
-                                                        return;
+                                                        continue;
                                                     }
                                                     if (zong <= xiaoyufloat)
                                                     {
@@ -2410,18 +2410,18 @@ namespace MileZa
                                                     if (isbutui == false)
                                                     {
                                                         // Both bounds read the same column; an unparsable
-                                                        // value ends the load silently.
+                                                        // value skips the row silently.
                                                         if (isdayu == true && isxiaoyu == true)
                                                         {
                                                             float zong1 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float zong2 = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             // Inclusive on both ends.
                                                             if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -2485,11 +2485,11 @@ namespace MileZa
                                                         else if (isdayu == true)
                                                         {
                                                             // Lower bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong >= dayufloat)
                                                             {
@@ -2550,11 +2550,11 @@ namespace MileZa
                                                         else if (isxiaoyu == true)
                                                         {
                                                             // Upper bound only, inclusive; an unparsable value
-                                                            // ends the load silently.
+                                                            // skips the row silently.
                                                             float zong = 0;
                                                             if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (zong <= xiaoyufloat)
                                                             {
@@ -2681,12 +2681,12 @@ namespace MileZa
                                                         float zong1 = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         float zong2 = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         // Inclusive on both ends.
                                                         if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -2751,11 +2751,11 @@ namespace MileZa
                                                     else if (isdayu == true)
                                                     {
                                                         // Lower bound only, inclusive; an unparsable value
-                                                        // ends the load silently.
+                                                        // skips the row silently.
                                                         float zong = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (zong >= dayufloat)
                                                         {
@@ -2817,11 +2817,11 @@ namespace MileZa
                                                     else if (isxiaoyu == true)
                                                     {
                                                         // Upper bound only, inclusive; an unparsable value
-                                                        // ends the load silently.
+                                                        // skips the row silently.
                                                         float zong = 0;
                                                         if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (zong <= xiaoyufloat)
                                                         {
@@ -2944,17 +2944,17 @@ namespace MileZa
                                                 // Rows whose danjuxuhao is not "0", rejected ones
                                                 // included. benciheji is not parsed and checkbutui
                                                 // does not apply, so only the thresholds can drop
-                                                // them, and an unparsable zongzhi value ends the
-                                                // load silently.
+                                                // them, and an unparsable zongzhi value skips the
+                                                // row silently.
                                                 float zong1 = 0;
                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong1))
                                                 {
-                                                    return;
+                                                    continue;
                                                 }
                                                 float zong2 = 0;
                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong2))
                                                 {
-                                                    return;
+                                                    continue;
                                                 }
                                                 // Inclusive on both ends.
                                                 if (zong1 >= dayufloat && zong2 <= xiaoyufloat)
@@ -3019,11 +3019,11 @@ namespace MileZa
                                             else if (isdayu == true)
                                             {
                                                 // Lower bound only, inclusive; an unparsable value
-                                                // ends the load silently.
+                                                // skips the row silently.
                                                 float zong = 0;
                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                 {
-                                                    return;
+                                                    continue;
                                                 }
                                                 if (zong >= dayufloat)
                                                 {
@@ -3086,11 +3086,11 @@ namespace MileZa
                                             else if (isxiaoyu == true)
                                             {
                                                 // Upper bound only, inclusive; an unparsable value
-                                                // ends the load silently.
+                                                // skips the row silently.
                                                 float zong = 0;
                                                 if (!float.TryParse(dataReader[zongzhi].ToString(), out zong))
                                                 {
-                                                    return;
+                                                    continue;
                                                 }
                                                 if (zong <= xiaoyufloat)
                                                 {
@@ -3214,8 +3214,9 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
             }
