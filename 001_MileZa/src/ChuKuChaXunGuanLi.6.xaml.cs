@@ -60,7 +60,7 @@ namespace MileZa
             if (!inputchjantuihuojiage.Trim().Equals(""))
             {
                 //定义正则表达式   
-                Regex shuzi = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex shuzi = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 //通过正则表达式对输入的文本框内容进行效验   
                 if (!shuzi.IsMatch(inputchjantuihuojiage.Trim()))
                 {
