@@ -381,6 +381,10 @@ namespace MileZa
             // readsystemset returns null on a read error, an unparsable or oddly sized stored
             // period, or a clock behind that period.
             systemSet = readsystemset();
+            if (systemSet == null || systemSet.ZhangDanBianHaoGeShi == null)
+            {
+                return danjubianhao;
+            }
             DateTime now = DateTime.Now;
             if (systemSet.ZhangDanBianHaoGeShi.Equals("前缀+年月日+0000递增"))
             {
