@@ -84,8 +84,8 @@ namespace MileZa
             int tempi = 1;
             try
             {
-                // The using blocks close the reader and connection on every exit, including the
-                // early returns inside the read loop.
+                // The using blocks close the reader and connection on every exit, including
+                // exceptions thrown inside the read loop.
                 using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
                 {
                     conn.Open();
@@ -157,24 +157,24 @@ namespace MileZa
                                                             if (isLargeThan && isLessThan)
                                                             {
                                                                 float temp;
-                                                                // A value that does not parse ends the whole read at
-                                                                // this row, and that includes NULL, which reads as
-                                                                // "". Rows already added stay in the list, later
-                                                                // rows are never examined, and no message is shown.
+                                                                // A value that does not parse skips this row, and
+                                                                // that includes NULL, which reads as "". The row is
+                                                                // not added, later rows are still examined, and no
+                                                                // message is shown.
                                                                 // Every parse in the range cases below follows this
                                                                 // rule. The column value is turned into text and
                                                                 // parsed back under the same culture, so a text
                                                                 // column must hold numbers in the machine's format.
                                                                 if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 float temp2;
                                                                 // temp2 is parsed from the same column as temp, so
                                                                 // the two always hold the same value.
                                                                 if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp2))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // Both ends are inclusive. With bounds 10 and 20,
                                                                 // values 10, 15 and 20 are kept, while 9.5 and 20.5
@@ -254,7 +254,7 @@ namespace MileZa
                                                                 float temp;
                                                                 if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // The row is kept when value >= largerValue, so with
                                                                 // 10 entered, 10 passes.
@@ -312,7 +312,7 @@ namespace MileZa
                                                                 float temp;
                                                                 if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                                 {
-                                                                    return;
+                                                                    continue;
                                                                 }
                                                                 // The row is kept when value <= lessValue, so with
                                                                 // 20 entered, 20 passes.
@@ -427,16 +427,16 @@ namespace MileZa
                                                         if (isLargeThan && isLessThan)
                                                         {
                                                             float temp;
-                                                            // An unparsable value stops the read here as well,
-                                                            // and the rows added so far stay.
+                                                            // An unparsable value skips this row here as well,
+                                                            // and later rows are still read.
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float temp2;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp >= largerValue && temp2 <= lessValue)
                                                             {
@@ -491,7 +491,7 @@ namespace MileZa
                                                             float temp;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp >= largerValue)
                                                             {
@@ -546,7 +546,7 @@ namespace MileZa
                                                             float temp;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp <= lessValue)
                                                             {
@@ -660,16 +660,16 @@ namespace MileZa
                                                         if(isLargeThan && isLessThan)
                                                         {
                                                             float temp;
-                                                            // Same stop-on-unparsable rule: the read ends and
-                                                            // earlier rows remain.
+                                                            // Same skip-on-unparsable rule: this row is dropped
+                                                            // and later rows are still read.
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             float temp2;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp2))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp >= largerValue && temp2 <= lessValue)
                                                             {
@@ -724,7 +724,7 @@ namespace MileZa
                                                             float temp;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp >= largerValue)
                                                             {
@@ -779,7 +779,7 @@ namespace MileZa
                                                             float temp;
                                                             if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                             {
-                                                                return;
+                                                                continue;
                                                             }
                                                             if (temp <= lessValue)
                                                             {
@@ -886,15 +886,15 @@ namespace MileZa
                                                     {
                                                         float temp;
                                                         // A non-numeric or NULL value in the chosen column
-                                                        // ends the read at this row.
+                                                        // skips this row.
                                                         if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         float temp2;
                                                         if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp2))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (temp >= largerValue && temp2 <= lessValue)
                                                         {
@@ -949,7 +949,7 @@ namespace MileZa
                                                         // Lower bound only, with no status filter.
                                                         if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (temp >= largerValue)
                                                         {
@@ -1004,7 +1004,7 @@ namespace MileZa
                                                         // Upper bound only, with no status filter.
                                                         if (!float.TryParse(dataRead[comboxTiaoJian].ToString(), out temp))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         if (temp <= lessValue)
                                                         {
