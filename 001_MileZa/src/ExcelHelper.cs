@@ -66,9 +66,10 @@ namespace MileZa
 
                     if (isFirstRowColumn)
                     {
-                        for (int i = firstRow.FirstCellNum; i < cellCount; ++i)
+                        for (int i = 0; i < cellCount; ++i)
                         {
                             ICell cell = firstRow.GetCell(i);
+                            DataColumn column = new DataColumn();
                             if (cell != null)
                             {
                                 string cellValue = cell.StringCellValue;
@@ -76,10 +77,10 @@ namespace MileZa
                                 {
                                     // DataTable rejects a repeated column name, so two equal
                                     // headers end the read with null.
-                                    DataColumn column = new DataColumn(cellValue);
-                                    data.Columns.Add(column);
+                                    column = new DataColumn(cellValue);
                                 }
                             }
+                            data.Columns.Add(column);
                         }
                         startRow = sheet.FirstRowNum + 1;
                     }
