@@ -18,6 +18,10 @@ namespace MileZa
         /// by the edit menu and cleared after the update.
         /// </summary>
         string xiugaiStr = string.Empty;
+        /// <summary>
+        /// Set by xiuGaiZH: true only when the last update ran without error.
+        /// </summary>
+        private bool xiugaiChengGong = false;
         public FuKuanZhangHu()
         {
             InitializeComponent();
@@ -33,8 +37,7 @@ namespace MileZa
 
         /// <summary>
         /// Rebuilds the list in id order and rebinds the grid itself, so callers do not rebind.
-        /// XuHao is the 1-based display position, which the right-click handler uses as a row
-        /// index.
+        /// XuHao is the 1-based display position.
         /// </summary>
         public void readzhanghuxinxi()
         {
@@ -115,6 +118,11 @@ namespace MileZa
                     // The WHERE matches the old number held in xiugaiStr, so the account number
                     // itself can be changed.
                     xiuGaiZH(txtZhangHao.Text.Trim(), txtBeiZhu.Text.Trim());
+                    if (!xiugaiChengGong)
+                    {
+                        MessageBox.Show("修改失败");
+                        return;
+                    }
                     MainClass.gengxinrizhi("", "修改银行账户" + txtZhangHao.Text.Trim());
                     txtZhangHao.Text = "";
                     txtBeiZhu.Text = "";
@@ -199,6 +207,7 @@ namespace MileZa
         public void xiuGaiZH(string zhanghao, string beizhu)
         {
             // Finds the row to change by the field xiugaiStr, not by a parameter.
+            xiugaiChengGong = false;
             try
             {
                 using (var conn = new Npgsql.NpgsqlConnection(MainClass.connString))
@@ -213,6 +222,7 @@ namespace MileZa
                             cmd.Parameters.AddWithValue("@beizhu", beizhu);
                             cmd.Parameters.AddWithValue("@xiugaiStr", xiugaiStr);
                             cmd.ExecuteReader();
+                            xiugaiChengGong = true;
                             readzhanghuxinxi();
                         }
                     }
@@ -355,13 +365,12 @@ namespace MileZa
             var dObj = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
             if (dObj != null)
             {
-                // XuHao is 1-based, so hanglie - 1 is the row index. This relies on the grid
-                // showing rows in list order.
+                // XuHao is 1-based. The row is selected by its item, so sorting does not matter.
                 int hanglie = Int32.Parse(((ZhangHuXinXi)dObj).XuHao);
                 if (hanglie>0)
                 {
                     //不为0
-                    (dataGrid.ItemContainerGenerator.ContainerFromIndex(hanglie - 1) as DataGridRow).IsSelected = true;
+                    dataGrid.SelectedItem = dObj;
                     if (dataGrid.SelectedIndex > -1 && dataGrid.Items.Count > 0)
                     {
                         tianjiaMenu();
