@@ -41,7 +41,7 @@ namespace MileZa
         {
             // Each source column yields at most one pair, because the inner loop stops at the
             // first field that matches.
-            MatchFieldPairType[] pairs = new MatchFieldPairType[Math.Min(Report.DetailGrid.Recordset.Fields.Count, dr.FieldCount)];   //匹配对
+            MatchFieldPairType[] pairs = new MatchFieldPairType[dr.FieldCount];   //匹配对
             int pairsCount = 0;
             for (int i = 0; i < dr.FieldCount; i++) //数据列名称是否能匹配到报表模板中的字段名，无大小写区分
                 foreach (IGRField item in Report.DetailGrid.Recordset.Fields)
@@ -76,7 +76,7 @@ namespace MileZa
         /// <param name="dt">数据源</param>
         public static void FillRecordToReport(IGridppReport Report, DataTable dt)
         {
-            MatchFieldPairType[] pairs = new MatchFieldPairType[Math.Min(Report.DetailGrid.Recordset.Fields.Count, dt.Columns.Count)];   //匹配对
+            MatchFieldPairType[] pairs = new MatchFieldPairType[dt.Columns.Count];   //匹配对
             int pairsCount = 0;
             for (int i = 0; i < dt.Columns.Count; i++) //数据列名称是否能匹配到报表模板中的字段名，无大小写区分
                 foreach (IGRField item in Report.DetailGrid.Recordset.Fields)
@@ -108,7 +108,7 @@ namespace MileZa
         public static void FillRecordToReport<T>(IGridppReport Report, List<T> list)
         {
             Type type = typeof(T);
-            MatchFieldPairType[] pairs = new MatchFieldPairType[Math.Min(Report.DetailGrid.Recordset.Fields.Count, type.GetProperties().Length)];   //匹配对
+            MatchFieldPairType[] pairs = new MatchFieldPairType[type.GetMembers().Length];   //匹配对
             int pairsCount = 0;
             int index = 0;
             // MatchColumnIndex here counts every public member, methods included, and is never
