@@ -91,16 +91,18 @@ namespace MileZa
                         }
                         return true;
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // A failed command and a failed connection (outer catch) both report false
-                        // with no detail. The caller cannot tell them apart.
+                        // A failed command and a failed connection (outer catch) both show the
+                        // error text and report false.
+                        MessageBox.Show(ex.Message);
                         return false;
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -685,8 +687,14 @@ namespace MileZa
             string zhangdanbianhaos = txtDanJuBianHao.Text;
             // A receipt number is a prefix followed by a four-digit sequence. For a number ending
             // in "0005", the prefix is everything before those digits and the search starts at 4.
+            int xuhaoint;
+            if (zhangdanbianhaos.Length < 4 || !int.TryParse(zhangdanbianhaos.Substring(zhangdanbianhaos.Length - 4), out xuhaoint))
+            {
+                MessageBox.Show("单据编号格式不正确");
+                return;
+            }
             string shijianchuo = zhangdanbianhaos.Substring(0, zhangdanbianhaos.Length - 4);
-            int xuhaoint = int.Parse(zhangdanbianhaos.Substring(zhangdanbianhaos.Length - 4)) - 1;
+            xuhaoint = xuhaoint - 1;
             if (xuhaoint < 0)
             {
                 MessageBox.Show("此单据编号为第一条记录");
@@ -741,10 +749,16 @@ namespace MileZa
             string xuhaos = string.Empty;
             string zhangdanbianhaos = txtDanJuBianHao.Text;
             //查询确保是下一条
+            int xuhaoint;
+            if (zhangdanbianhaos.Length < 4 || !int.TryParse(zhangdanbianhaos.Substring(zhangdanbianhaos.Length - 4), out xuhaoint))
+            {
+                MessageBox.Show("单据编号格式不正确");
+                return;
+            }
             string shijianchuo = zhangdanbianhaos.Substring(0, zhangdanbianhaos.Length - 4);
             // The forward search starts one above the current sequence and keeps climbing past
             // receipts the user may not open. It ends at the first number that does not exist.
-            int xuhaoint = int.Parse(zhangdanbianhaos.Substring(zhangdanbianhaos.Length - 4)) + 1;
+            xuhaoint = xuhaoint + 1;
             if (xuhaoint < 0)
             {
                 MessageBox.Show("此单据编号为第一条记录");

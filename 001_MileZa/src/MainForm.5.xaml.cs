@@ -470,10 +470,16 @@ namespace MileZa
             string banbanhao = txtDanJuBianHaoChuKu.Text;
             // The last four characters are the running number and the rest is the prefix. "AB0005"
             // gives prefix "AB" and tries "AB0004", then "AB0003", and so on down to "AB0000". A
-            // number shorter than four characters, or one without four trailing digits, makes
-            // Substring or int.Parse throw.
+            // number shorter than four characters, or one without four trailing digits, is
+            // refused with a message.
+            int houir;
+            if (banbanhao.Length < 4 || !int.TryParse(banbanhao.Substring(banbanhao.Length - 4), out houir))
+            {
+                MessageBox.Show("单据编号格式不正确");
+                return;
+            }
             string qian = banbanhao.Substring(0, banbanhao.Length - 4);
-            int houir = int.Parse(banbanhao.Substring(banbanhao.Length - 4)) - 1;
+            houir = houir - 1;
             // This is reached only when the current suffix is 0000.
             if (houir < 0)
             {
@@ -582,9 +588,15 @@ namespace MileZa
 
             string hou = "";
             string banbanhao = txtDanJuBianHaoChuKu.Text;
+            int houir;
+            if (banbanhao.Length < 4 || !int.TryParse(banbanhao.Substring(banbanhao.Length - 4), out houir))
+            {
+                MessageBox.Show("单据编号格式不正确");
+                return;
+            }
             string qian = banbanhao.Substring(0, banbanhao.Length - 4);
             // This searches upward from the next number.
-            int houir = int.Parse(banbanhao.Substring(banbanhao.Length - 4)) + 1;
+            houir = houir + 1;
             if (houir < 0)
             {
                 MessageBox.Show("此单据编号为第一条记录");
