@@ -462,6 +462,7 @@ namespace MileZa
             for(int i=0;i<listAll.Count;i++)
             {
                 listAll[i].XuanZe = false;
+                listAll[i].XuHao = (i + 1).ToString();
             }
             dataGrid.ItemsSource = null;
             dataGrid.ItemsSource = listAll;
@@ -474,6 +475,7 @@ namespace MileZa
             for (int i = 0; i < listAll.Count; i++)
             {
                 listAll[i].XuanZe = false;
+                listAll[i].XuHao = (i + 1).ToString();
             }
             dataGrid.ItemsSource = null;
             dataGrid.ItemsSource = listAll;
@@ -990,10 +992,10 @@ namespace MileZa
                     return;
                 }
 
-                // When the grid row count equals listAll.Count, the grid is taken to show listAll.
-                // Otherwise it is taken to show listZhiDing. All the select, edit, delete and pick
-                // handlers use this same test.
-                if (listAll.Count == dataGrid.Items.Count)
+                // When the grid row count equals listAll.Count and listZhiDing is not as long as
+                // listAll, the grid is taken to show listAll. Otherwise it is taken to show
+                // listZhiDing, which the edit, delete and pick handlers also check first.
+                if (listAll.Count == dataGrid.Items.Count && listAll.Count != listZhiDing.Count)
                 {
                     // XuHao is the 1-based position in the list being shown, so XuHao "3" maps to
                     // index 2. A XuHao that is not a number, or one past the end, throws and is
@@ -1020,7 +1022,7 @@ namespace MileZa
                 {
                     return;
                 }
-                if (listAll.Count == dataGrid.Items.Count)
+                if (listAll.Count == dataGrid.Items.Count && listAll.Count != listZhiDing.Count)
                 {
                     listAll[int.Parse(stp.XuHao) - 1].XuanZe = false;
                 }
