@@ -182,6 +182,11 @@ namespace MileZa
                     // original stock-in line. gengxindayinfou writes that sum back with the
                     // appended note, before the return document is saved.
                     double endshuliang = chaxunrukukucun(laizidanju, laizidanjuxuhao) + tuihuoshuliang;
+                    if (double.IsNaN(endshuliang))
+                    {
+                        MessageBox.Show("入库库存读取有误，操作失败");
+                        return;
+                    }
 
                     // The N formats insert group separators. For example, N2 of 1234.5 gives
                     // "1,234.50" under a culture that uses commas, and the saved strings keep that

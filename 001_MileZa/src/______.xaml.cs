@@ -25,11 +25,11 @@ namespace MileZa
         /// <returns></returns>
         List<List<ProductAllChuKu>> listFenZu(List<ProductAllChuKu> list, int quantity)
         {
-            // Never returns null. A zero page size, or a null or empty list, gives no pages. For
-            // example, 7 items with quantity 3 give pages of 3, 3 and 1.
+            // Never returns null. A zero or negative page size, or a null or empty list, gives no
+            // pages. For example, 7 items with quantity 3 give pages of 3, 3 and 1.
             List<List<ProductAllChuKu>> listGroup = new List<List<ProductAllChuKu>>();
 
-            if (quantity == 0)
+            if (quantity <= 0)
             {
                 return listGroup;
             }
@@ -334,8 +334,8 @@ namespace MileZa
         public double chaxunrukukucun(string danjubianhao, string danjuxuhao)
         {
             // Returns the stock (kucun) of the inbound line matching both document number and line
-            // number. It returns 0 when no row matches, or when connecting, reading or parsing
-            // throws.
+            // number. It returns 0 when no row matches, and NaN when connecting, reading or
+            // parsing throws.
             double ss = 0;
             try
             {
@@ -365,13 +365,13 @@ namespace MileZa
                     }
                     catch
                     {
-                        return ss;
+                        return double.NaN;
                     }
                 }
             }
             catch (Exception ex)
             {
-                return ss;
+                return double.NaN;
             }
         }
 
@@ -514,8 +514,13 @@ namespace MileZa
                   + "=客户退货=" + hanshuijia + "=" + shuliang + "\n";
 
                 // New stock for the inbound line is its current stock plus the returned quantity,
-                // e.g. 8 in stock and 2 returned gives 10. A failed lookup counts as 0 stock.
+                // e.g. 8 in stock and 2 returned gives 10. A failed lookup aborts the return.
                 double kucunshu = chaxunrukukucun(laizidanju, laizidanjuxuhao) + shuliangdb;
+                if (double.IsNaN(kucunshu))
+                {
+                    MessageBox.Show("入库库存读取有误，操作失败");
+                    return;
+                }
 
                 // N formats insert group separators, e.g. 1234.5 with 2 price decimals becomes
                 // "1,234.50".
@@ -762,6 +767,11 @@ namespace MileZa
 
                 // Same stock arithmetic as the default return, using the entered quantity.
                 double kucunshu = chaxunrukukucun(laizidanju, laizidanjuxuhao) + shuliangdb2;
+                if (double.IsNaN(kucunshu))
+                {
+                    MessageBox.Show("入库库存读取有误，操作失败");
+                    return;
+                }
 
                 string jg = "{0:N" + MainClass.jiaGeWeiShu + "}";
                 string sl = "{0:N" + MainClass.shuLiangWeiShu + "}";
