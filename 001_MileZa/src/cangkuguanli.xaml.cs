@@ -18,7 +18,7 @@ namespace MileZa
 
         /// <summary>
         /// XuHao is the 1-based display position given by readCangKu, not the database id. The
-        /// right-click handler uses it as a row index.
+        /// right-click handler checks that it is positive.
         /// </summary>
         public class Cangku
         {
@@ -187,11 +187,15 @@ namespace MileZa
                 // the old name at that point, so both updates match the same old name.
                 string xinMingCheng = txtCangKu.Text;
                 xiuGaiCK();
+                bool chengGong = !xinMingCheng.Trim().Equals("") && txtCangKu.Text.Equals("");
                 readCangKu();
                 txtCangKu.Text = xinMingCheng;
                 // This must run after the warehouse table is renamed. It rewrites the stock-in
                 // rows on a separate connection.
-                upRuKu();
+                if (chengGong)
+                {
+                    upRuKu();
+                }
                 btnTianJia.Content = "添加";
             }
         }
@@ -422,8 +426,7 @@ namespace MileZa
         {
             //每行添加快捷菜单
             var row_cencel = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
-            // XuHao - 1 is the row's index only while the grid shows the rows in the order
-            // readCangKu numbered them.
+            // The clicked item itself is selected, whatever order the grid shows the rows in.
             if (row_cencel != null)
             {
                 //转换键值
@@ -431,7 +434,7 @@ namespace MileZa
 
                 if (g > 0)
                 {
-                    (this.dataGrid.ItemContainerGenerator.ContainerFromIndex(g - 1) as DataGridRow).IsSelected = true;
+                    this.dataGrid.SelectedItem = row_cencel;
                     if ((dataGrid.SelectedIndex > -1) && (this.dataGrid.Items.Count > 0))
                     {
                         tianjiaMenu();
