@@ -240,7 +240,7 @@ namespace MileZa
                         {
                             DataRow drNew = dt.NewRow();
                             // Each grid item is cast to ProductAll. A failed cast or any write
-                            // error falls into the empty catch below, so no message is shown.
+                            // error falls into the catch below, which shows its message.
                             ProductAll pa = (ProductAll)dataGrid.Items[i];
                             drNew["序号"] = pa.XuHao;
                             drNew["打印否"] = pa.DaYinFou;
@@ -277,7 +277,10 @@ namespace MileZa
                         eh.DataTableToExcel(dt, "MySheet", true);
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("导出失败: " + ex.Message);
+                }
             }
         }
     }
