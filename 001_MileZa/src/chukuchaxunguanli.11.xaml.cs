@@ -105,8 +105,9 @@ namespace MileZa
                         eh.DataTableToExcel(dt, "MySheet", true);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
 
@@ -135,7 +136,8 @@ namespace MileZa
         public void chaxunAll()
         {
             chaProductAlls.Clear();
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;
