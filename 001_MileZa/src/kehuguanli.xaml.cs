@@ -52,7 +52,7 @@ namespace MileZa
             var xian = MainClass.GetElementFromPoint((ItemsControl)sender, e.GetPosition(sender as ItemsControl));
             if (xian != null)
             {
-                int i = Int32.Parse((xian as KeHu).XuHao);
+                int i = dataGridKH.Items.IndexOf(xian) + 1;
                 if (i > 0)
                 {
                     (dataGridKH.ItemContainerGenerator.ContainerFromIndex((i) - 1) as DataGridRow).IsSelected = true;
