@@ -69,7 +69,14 @@ namespace brataLia
 
         public static void SetHTMLClipboard(string html)
         {
-            System.Windows.Clipboard.SetData(System.Windows.DataFormats.Html, "Version:0.9\r\nStartHTML:000125\r\nEndHTML:000260\r\nStartFragment:000209\r\nEndFragment:000222\r\n<HTML>\r\n<head>\r\n<title>HTML clipboard</title>\r\n</head>\r\n<body>\r\n<!–StartFragment–>" + html + "<!–EndFragment–>\r\n</body>\r\n</html>");
+            const string header = "Version:0.9\r\nStartHTML:{0:000000}\r\nEndHTML:{1:000000}\r\nStartFragment:{2:000000}\r\nEndFragment:{3:000000}\r\n";
+            const string pre = "<HTML>\r\n<head>\r\n<title>HTML clipboard</title>\r\n</head>\r\n<body>\r\n<!--StartFragment-->";
+            const string post = "<!--EndFragment-->\r\n</body>\r\n</html>";
+            int startHtml = System.Text.Encoding.UTF8.GetByteCount(string.Format(header, 0, 0, 0, 0));
+            int startFragment = startHtml + System.Text.Encoding.UTF8.GetByteCount(pre);
+            int endFragment = startFragment + System.Text.Encoding.UTF8.GetByteCount(html ?? string.Empty);
+            int endHtml = endFragment + System.Text.Encoding.UTF8.GetByteCount(post);
+            System.Windows.Clipboard.SetData(System.Windows.DataFormats.Html, string.Format(header, startHtml, endHtml, startFragment, endFragment) + pre + html + post);
         }
 
         public static string RemoveSpaceInText(string text)
