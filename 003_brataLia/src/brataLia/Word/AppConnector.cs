@@ -83,7 +83,7 @@ namespace brataLia.Word
         }
 
         /// <summary>
-        /// 在运行对象表里查找 moniker 显示名包含 progId 且 Documents.Count > 0 的 Application.ActiveDocument
+        /// 在运行对象表里查找 moniker 显示名包含 progId 对应 CLSID 且 Documents.Count > 0 的 Application.ActiveDocument
         /// UI线程上调用，操作结束后应尽快释放文档引用
         /// </summary>
         private static Document FindDocumentByRot(string progId)
@@ -104,6 +104,7 @@ namespace brataLia.Word
                 if (enumMoniker == null)
                     return null;
 
+                string key = Type.GetTypeFromProgID(progId)?.GUID.ToString("B") ?? progId;
                 enumMoniker.Reset();
                 IMoniker[] monikers = new IMoniker[1];
                 // Fetches one moniker at a time; Next returns 0 only while a moniker was fetched.
@@ -116,8 +117,8 @@ namespace brataLia.Word
                         string name = GetMonikerDisplayName(moniker, bindCtx);
                         if (name == null) continue;
                         // Matches by substring, case-insensitive, so any entry whose display name
-                        // contains progId is tried.
-                        if (name.IndexOf(progId, StringComparison.OrdinalIgnoreCase) < 0)
+                        // contains the class ID of progId is tried.
+                        if (name.IndexOf(key, StringComparison.OrdinalIgnoreCase) < 0)
                             continue;
 
                         rot.GetObject(moniker, out object obj);
