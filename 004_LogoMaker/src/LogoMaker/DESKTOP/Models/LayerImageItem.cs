@@ -89,6 +89,7 @@ namespace LogoMaker.DESKTOP.Models
             _bitmap?.Dispose();
             _bitmap = new Bitmap(_fileMemoryStream);
 
+            _bitmapImage = null;
             OnPropertyChanged(nameof(BitmapImage));
         }
 
