@@ -29,7 +29,7 @@ namespace LogoMaker.DESKTOP.ViewModels.ControlViewModels
     /// </summary>
     public class IndexControlViewModel : ViewModelBase
     {
-        private static readonly CancellationTokenSource _cts = new CancellationTokenSource();
+        private CancellationTokenSource _cts;
         private readonly ContentPageViewModel _cpvm;
         /// <summary>
         /// Lazy's Value here just builds an empty collection at once.
@@ -97,13 +97,16 @@ namespace LogoMaker.DESKTOP.ViewModels.ControlViewModels
         /// </summary>
         private async void MaterialCollectionUpdateAsync(int index)
         {
-            // Loads are not serialised. If the index changes during a load, an earlier load can
-            // still add its files after the clear.
+            // Loads are not serialised; a new load cancels the earlier one, which then stops
+            // adding its files.
             _cts?.Cancel();
+            _cts = new CancellationTokenSource();
+            var token = _cts.Token;
             await Task.Run(() =>
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
+                    if (token.IsCancellationRequested) return;
                     MaterialObservableCollection?.Clear();
                 });
 
@@ -113,8 +116,10 @@ namespace LogoMaker.DESKTOP.ViewModels.ControlViewModels
                     FileInfo[] files = folder.GetFiles();
                     foreach (FileInfo fileInfo in files)
                     {
+                        if (token.IsCancellationRequested) return;
                         Application.Current.Dispatcher.Invoke(() =>
                         {
+                            if (token.IsCancellationRequested) return;
                             MaterialObservableCollection.Add(fileInfo.FullName);
                             RaisePropertyChanged(nameof(MaterialObservableCollection));
                         });
