@@ -184,6 +184,11 @@ namespace LogoMaker.DESKTOP.ViewModels.PageViewModels
         /// <param name="param"></param>
         private void LayerItemIndexChangedEvent(string param)
         {
+            if (_currentLayerItem == null)
+            {
+                return;
+            }
+
             int currentLayerItemIndex = CurrentLayerItemIndex;
 
             // Matching is case-insensitive; any other value leaves the order unchanged.
