@@ -112,6 +112,7 @@ namespace LogoMaker.DESKTOP.Views.Pages
             else
             {
                 Mouse.OverrideCursor = null;
+                _cursorIsSetted = false;
                 MouseHookHandler.Stop();
                 MouseHookHandler.StatusChanged -= MouseHook_StatusChanged;
             }
