@@ -65,6 +65,7 @@ namespace PosterProduction.DrawTools
                 drawingContext.PushTransform(transform);
                 drawingContext.PushOpacity(ContentOpacity / 100d);
                 drawingContext.DrawImage(CurrentImage, ItemRect);
+                drawingContext.Pop();
                 if (BoxEllipseGeometry != null)
                 {
                     // The transparent fill makes the whole frame area hit-testable, which a null
@@ -79,6 +80,8 @@ namespace PosterProduction.DrawTools
 
                 drawingContext.PushOpacity(ContentOpacity / 100d);
                 drawingContext.DrawImage(new BitmapImage(new Uri("pack://application:,,,/Resources/Images/rotate.png")), RotateIconRect);
+                drawingContext.Pop();
+                drawingContext.Pop();
             }
             drawingContext.Close();
             return ItemRect;
