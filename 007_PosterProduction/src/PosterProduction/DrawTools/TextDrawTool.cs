@@ -261,7 +261,7 @@ namespace PosterProduction.DrawTools
                 if(LineHeight > 0)
                 {
                     (_, double height) = GetFontWidthHeight();
-                    TextBox.SetValue(TextBlock.LineHeightProperty, height);
+                    TextBox.SetValue(TextBlock.LineHeightProperty, (double)LineHeight);
                     TextBox.SetValue(TextBlock.LineStackingStrategyProperty, LineStackingStrategy.BlockLineHeight);
                 }
             }
