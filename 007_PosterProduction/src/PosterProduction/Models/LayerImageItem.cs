@@ -81,6 +81,7 @@ namespace PosterProduction.Models
             _fileMemoryStream = new MemoryStream(File.ReadAllBytes(source));
             _bitmap?.Dispose();
             _bitmap = new Bitmap(_fileMemoryStream);
+            _bitmapImage = null;
             OnPropertyChanged(nameof(BitmapImage));
         }
         private List<(int, int, byte)> ColorPositions = new List<(int, int, byte)>();
