@@ -50,10 +50,10 @@ namespace PosterProduction.Utils
             // WPF matrices apply appends left to right, so the point is moved to the origin,
             // rotated, then moved back.
             Matrix temMatrix = new Matrix();
-            temMatrix.Translate(center.X, center.Y);  //设置 画布的中心点。
+            temMatrix.Translate(-center.X, -center.Y);  //设置 画布的中心点。
             // Positive degrees turn clockwise on screen because WPF's Y axis points down.
             temMatrix.Rotate(angle);   //设置 画布的旋转角度。
-            temMatrix.Translate(-center.X, -center.Y); //设置 画布的中心点，为默认位置。
+            temMatrix.Translate(center.X, center.Y); //设置 画布的中心点，为默认位置。
             return temMatrix.Transform(po);   //返回  旋转后的坐标点。
         }
 
