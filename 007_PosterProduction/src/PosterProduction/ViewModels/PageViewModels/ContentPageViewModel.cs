@@ -155,10 +155,11 @@ namespace PosterProduction.ViewModels.PageViewModels
             get => _currentLayerItem == null ? 0 : LayerDataObservableCollection.IndexOf(_currentLayerItem);
             set
             {
-                // Setting the index moves the selected layer to the new slot, then selects
+                // Setting the index moves the selected layer, if any, to the new slot, then selects
                 // whatever now sits at that slot. The value must lie between 0 and Count - 1.
                 var oldIndex = LayerDataObservableCollection.IndexOf(_currentLayerItem);
-                LayerDataObservableCollection.Move(oldIndex, value);
+                if (oldIndex >= 0)
+                    LayerDataObservableCollection.Move(oldIndex, value);
                 CurrentLayerItem = LayerDataObservableCollection.ElementAt(value);
                 RaisePropertyChanged("CurrentLayerItemIndex");
             }
@@ -261,6 +262,8 @@ namespace PosterProduction.ViewModels.PageViewModels
             UnloadedEventCommand = new RelayCommand(UnloadedEvent);
             FontSizeChangeCommand = new RelayCommand<int>(FontSizeChange);
             FontFamilyChangeCommand = new RelayCommand(FontFamilyChange);
+            RotateChangeCommand = new RelayCommand<int>(RotateChange);
+            OpacityChangeCommand = new RelayCommand<double>(OpacityChange);
             SaveButtonClickedCommand = new RelayCommand(SaveButtonClicked);
             HorizontalButtonClickedCommand = new RelayCommand<string>(HorizontalButtonClicked);
             DropperButtonCheckedChangedEventCommand = new RelayCommand<bool>(isChecked => DropperButtonCheckedChangedEvent(isChecked.ToString()));
@@ -330,6 +333,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                 12, 14, 16, 18, 20, 24, 28, 32, 36, 40, 44, 48, 54, 60,
                 64, 72, 80, 88, 96, 104, 120, 144, 200, 250, 300, 350, 400, 500, 600
             };
+            RaisePropertyChanged("FontSizeCollection");
             RaisePropertyChanged("FontSizeCollection");
 
             //加载模板
@@ -790,10 +794,11 @@ namespace PosterProduction.ViewModels.PageViewModels
                                                     if (CanvasBackground is ImageBrush imageBrush)
                                                     {
                                                         int f = @"file:///".Length;
-                                                        // The image background is stored as Base64 of the
-                                                        // file bytes, which LoadTemplate reads back through
+                                                        // The image background is stored as Base64 image
+                                                        // data, which LoadTemplate reads back through
                                                         // Base64ToImage.
-                                                        background = ImageToBase64(imageBrush.ImageSource.ToString().Substring(f, imageBrush.ImageSource.ToString().Length - f));
+                                                        var sourceText = imageBrush.ImageSource.ToString();
+                                                        background = sourceText.StartsWith(@"file:///") ? ImageToBase64(sourceText.Substring(f, sourceText.Length - f)) : BitmapSourceToBase64(imageBrush.ImageSource as BitmapSource);
                                                         // 模板自带的背景不是文件，按PNG编码保存
                                                         if (background == null && imageBrush.ImageSource is BitmapSource bitmapSource)
                                                         {
@@ -1170,6 +1175,19 @@ namespace PosterProduction.ViewModels.PageViewModels
             return bytes;
         }
 
+        private static string BitmapSourceToBase64(BitmapSource source)
+        {
+            if (source == null)
+                return null;
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(source));
+            using (var stream = new MemoryStream())
+            {
+                encoder.Save(stream);
+                return Convert.ToBase64String(stream.ToArray());
+            }
+        }
+
         /// <summary>
         /// 初始化字体Collection
         /// </summary>
@@ -1190,6 +1208,7 @@ namespace PosterProduction.ViewModels.PageViewModels
                     new ContentFontFamily{Describe="SourceHanSansCN-Normal", FontName="思源黑体 CN Normal" },
                     new ContentFontFamily{Describe="SourceHanSansCN-Regular", FontName="思源黑体 CN Regular" },
                 };
+                RaisePropertyChanged("FontfamilyCollection");
                 RaisePropertyChanged("FontfamilyCollection");
             });
 
