@@ -85,6 +85,7 @@ namespace PosterProduction.Views.Controls
                 _visualParent.IsSelected
                 && IsMouseCaptured)
             {
+                _layerItem.Position = new Point(newLeft, newTop);
                 e.Handled = true;
             }
             else if (!e.Handled && _opreation == OperationType.Resize &&
@@ -168,8 +169,8 @@ namespace PosterProduction.Views.Controls
                 }
 
                 // Widths and heights are clamped to _minValue here. The newLeft/newTop values
-                // computed above are only adjusted, never written back to the layer item in this
-                // method.
+                // computed above are written back to the layer item for the dragged left/top
+                // edges.
                 if (isApplySize.Item1)
                 {
                     _layerItem.Width = newWidth < _minValue ? _minValue : newWidth;
@@ -178,6 +179,13 @@ namespace PosterProduction.Views.Controls
                 if (isApplySize.Item2)
                 {
                     _layerItem.Height = newHeight < _minValue ? _minValue : newHeight;
+                }
+
+                if (isApplyPosition.Item1 || isApplyPosition.Item2)
+                {
+                    _layerItem.Position = new Point(
+                        isApplyPosition.Item1 ? newLeft : _layerItem.Position.X,
+                        isApplyPosition.Item2 ? newTop : _layerItem.Position.Y);
                 }
 
                 e.Handled = true;
