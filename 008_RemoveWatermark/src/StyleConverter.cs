@@ -14,7 +14,7 @@ namespace RemoveWatermark
             // non-string key yields null.
             if (values[1] is not string style) return null;
             // A key that is not found gives null, so the style falls back to its default.
-            return (Style)fe.TryFindResource(style);
+            return (Style)fe?.TryFindResource(style);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
