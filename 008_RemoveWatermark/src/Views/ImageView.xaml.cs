@@ -53,7 +53,7 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 		// with image 400x400 gives height ratio 1.5.
 		if (rect1.Width < rect0.Width && rect1.Height < rect0.Height)
 		{
-			if (rect0.Width - rect1.Width > rect0.Height - rect1.Height)
+			if (rect0.Width / rect1.Width > rect0.Height / rect1.Height)
 			{
 				zoom = rect0.Height / rect1.Height;
 			}
@@ -64,7 +64,7 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 		}
 		else if (rect1.Width > rect0.Width && rect1.Height > rect0.Height)
 		{
-			if (rect1.Width - rect0.Width > rect1.Height - rect0.Height)
+			if (rect1.Width / rect0.Width > rect1.Height / rect0.Height)
 			{
 				zoom = rect0.Width / rect1.Width;
 			}
