@@ -393,9 +393,16 @@ namespace Watermark.ViewModels
             if (!status)
                 return false;
 
-            var json = JsonSerializer.Deserialize<JsonElement>(data);
-            if (json.TryGetProperty("success", out JsonElement success) && success.GetBoolean())
-                return true;
+            try
+            {
+                var json = JsonSerializer.Deserialize<JsonElement>(data);
+                if (json.TryGetProperty("success", out JsonElement success) && success.GetBoolean())
+                    return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
 
             return false;
         }
