@@ -142,7 +142,7 @@ namespace MileZa
                 int index = int.Parse(getNumber.XuHao);//下标
                 if (index > 0)
                 {
-                    dataGrid.ItemContainerGenerator.ContainerFromIndex(index - 1).SetValue(System.Windows.Controls.DataGridRow.IsSelectedProperty, true);
+                    dataGrid.SelectedItem = item;
                     if (dataGrid.SelectedIndex > -1 && dataGrid.Items.Count > 0)
                     {
                         tianjiaMenu();

@@ -23,7 +23,7 @@ namespace MileZa
                 int i = Int32.Parse((xian as ZhangTaoC).XuHao);
                 if (i > 0)
                 {
-                    (dataGrid.ItemContainerGenerator.ContainerFromIndex((i) - 1) as DataGridRow).IsSelected = true;
+                    dataGrid.SelectedItem = xian;
                     if (dataGrid.SelectedIndex > -1 && dataGrid.Items.Count > 0)
                     {
                         tianjiaMenu();
