@@ -66,7 +66,8 @@ namespace MileZa
 
 
             // A page size of 0 is refused here because listFenZu would return no pages for it.
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;
@@ -798,7 +799,8 @@ namespace MileZa
             chaProductAlls.Clear();
 
 
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;

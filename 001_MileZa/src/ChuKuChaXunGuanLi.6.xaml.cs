@@ -251,8 +251,9 @@ namespace MileZa
         {
             chaProductAlls.Clear();
 
-            // A zero page size is refused before querying. int.Parse throws on a non-numeric size.
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            // A zero or non-numeric page size is refused before querying.
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;

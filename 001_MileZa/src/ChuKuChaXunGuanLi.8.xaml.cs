@@ -1143,9 +1143,10 @@ namespace MileZa
 
             if (checkFenYe.IsChecked == true)
             {
-                // int.Parse throws if the page-size box is empty or not a number. Zero is refused
-                // here because it cannot size a page.
-                if (int.Parse(txtFYTS.Text.Trim()) == 0)
+                // An empty or non-numeric page size is refused with zero, because neither can
+                // size a page.
+                int fyts;
+                if (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0)
                 {
                     MessageBox.Show("分页显示条目数不能为0");
                     return;

@@ -71,7 +71,8 @@ namespace MileZa
 
             // A page size of 0 would yield no pages from listFenZu, so it is refused before
             // querying.
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;
@@ -280,7 +281,7 @@ namespace MileZa
         {
             // A 1-based page number as typed, which becomes index z - 1.
             int z = int.Parse(txtZhiDingYe.Text.Trim());
-            if (txtZhiDingYe.Text.Trim().Equals("0"))
+            if (z == 0)
             {
                 MessageBox.Show("跳转页不能为0");
                 return;
@@ -290,7 +291,7 @@ namespace MileZa
             {
                 // With no pages, any positive page number is out of range, so it returns here
                 // before the check below.
-                if (z > chaProductAlls.Count)
+                if (z < 0 || z > chaProductAlls.Count)
                 {
                     MessageBox.Show("跳转页数超出范围");
                     return;

@@ -18,9 +18,10 @@ namespace MileZa
             // The old pages are cleared before the page-size check, so an early return still
             // leaves no previous pages in chaProductAlls.
             chaProductAlls.Clear();
-            // txtFYTS must hold an integer, since int.Parse throws on empty or non-numeric text. A
-            // page size of 0 is refused here, before any query runs.
-            if (checkFenYe.IsChecked == true && int.Parse(txtFYTS.Text.Trim()) == 0)
+            // An empty or non-numeric txtFYTS, like a page size of 0, is refused here, before any
+            // query runs.
+            int fyts;
+            if (checkFenYe.IsChecked == true && (!int.TryParse(txtFYTS.Text.Trim(), out fyts) || fyts == 0))
             {
                 MessageBox.Show("分页显示条目数不能为0");
                 return;
