@@ -102,6 +102,10 @@ namespace MileZa
             string houZui = string.Empty;
             SystemSet ss = new SystemSet();
             ss = readsystemset();
+            if (ss == null)
+            {
+                return;
+            }
             // The clock is read once, so the format, the comparison and the new stamp all use the
             // same instant.
             DateTime time = System.DateTime.Now;

@@ -380,6 +380,10 @@ namespace MileZa
 
             SystemSet ss = new SystemSet();
             ss = MainClass.readsystemsetchuku();
+            if (ss == null)
+            {
+                return "";
+            }
 
             DateTime temp = DateTime.Now;
 

@@ -31,6 +31,10 @@ namespace MileZa
 
             SystemSet systemSet = new SystemSet();
             systemSet = MainClass.readsystemsetchuku();
+            if (systemSet == null)
+            {
+                return;
+            }
             DateTime dt = DateTime.Now;
 
             // Equals is an exact ordinal match, so the stored format text must equal one of these
@@ -302,6 +306,10 @@ namespace MileZa
             // Same rules as upZhangDanBianHaoChuKu, but the settings come from readsystemset and
             // the result is written through gengxinSetQZH.
             systemSet = readsystemset();
+            if (systemSet == null)
+            {
+                return;
+            }
             DateTime dt = DateTime.Now;
 
             //前缀+年月日+0000递增

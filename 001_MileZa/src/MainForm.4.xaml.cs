@@ -627,6 +627,10 @@ namespace MileZa
             //读账单编号规格
             SystemSet ss = new SystemSet();
             ss = MainClass.readsystemsetchuku();
+            if (ss == null)
+            {
+                return;
+            }
             DateTime t = DateTime.Now;
             //判断账单编号格式
             if (ss.ZhangDanBianHaoGeShi.Equals("前缀+年月日+0000递增"))
@@ -804,6 +808,10 @@ namespace MileZa
             //读账单编号规格
             SystemSet ss = new SystemSet();
             ss = MainClass.readsystemsetchuku();
+            if (ss == null)
+            {
+                return;
+            }
             DateTime t = DateTime.Now;
             //判断账单编号格式
             if (ss.ZhangDanBianHaoGeShi.Equals("前缀+年月日+0000递增"))

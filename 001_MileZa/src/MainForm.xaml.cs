@@ -362,6 +362,10 @@ namespace MileZa
             string Hou = string.Empty;
             SystemSet systemset = new SystemSet();
             systemset = MainClass.readsystemset();
+            if (systemset == null)
+            {
+                return;
+            }
             DateTime dt = DateTime.Now;
             // Shows the next number without advancing it. Within the same period the stored suffix
             // is kept as is; only a period change resets it to "0001" and saves that. The six
@@ -537,6 +541,10 @@ namespace MileZa
             string Hou = string.Empty;
             SystemSet systemset = new SystemSet();
             systemset = MainClass.readsystemset();
+            if (systemset == null)
+            {
+                return;
+            }
             DateTime dt = DateTime.Now;
             // Unlike readZhangDanBianHao, this advances the sequence and writes the result back,
             // unless the stored period is later than now. Settings are reread on each call, so the
