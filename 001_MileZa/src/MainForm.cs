@@ -936,12 +936,13 @@ namespace MileZa
                         }
                     }
                     // True means the insert ran. Any exception, including a failed connection,
-                    // returns false.
+                    // shows the error text and returns false.
                     return true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -954,8 +955,7 @@ namespace MileZa
         /// <param name="shengyushuliang">从当前单据获得的剩余数量</param>
         public void gengxinkucun(string danjubianhao,string danjuxuhao,string shengyushuliang,string xiangxibeizhu)
         {
-            // This returns nothing and swallows every error, so callers cannot tell whether the
-            // stock row was updated.
+            // This returns nothing; an error is reported to the user in a message box.
             try
             {
                 using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
@@ -980,16 +980,16 @@ namespace MileZa
                         }
                         return;
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        
+                        System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
                         return;
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                
+                System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
             }
         }
         #endregion
