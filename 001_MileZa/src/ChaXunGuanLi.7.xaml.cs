@@ -176,8 +176,7 @@ namespace MileZa
             // reader[...]. Rows added before the exception stay in productAlls.
             try
             {
-                // A new connection is opened for each call and disposed by the using block. This
-                // also happens on the early returns from inside the reader loop.
+                // A new connection is opened for each call and disposed by the using block.
                 using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
                 {
                     conn.Open();
@@ -266,22 +265,16 @@ namespace MileZa
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
                                                             // A value in the chosen column that does not parse
-                                                            // as a float ends the whole load here. This includes
-                                                            // a NULL, which reads back as an empty string. The
-                                                            // method returns from inside the reader loop, so
-                                                            // later rows are never looked at. Rows already added
-                                                            // stay in productAlls, and no message is shown. The
-                                                            // using blocks still close the reader and the
-                                                            // connection. Only rows that already matched a
-                                                            // category and the status checks reach this parse,
-                                                            // so an unparsable value in a row of another
-                                                            // category stops nothing.
-                                                            return;
+                                                            // as a float skips this row: the category loop is
+                                                            // left and reading goes on with the next row. This
+                                                            // includes a NULL, which reads back as an empty
+                                                            // string. No message is shown.
+                                                            break;
                                                         }
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         // Both ends are inclusive, despite the labels 大于 and
@@ -370,9 +363,9 @@ namespace MileZa
                                                         float tDayu1 = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
-                                                            // A value that does not parse ends the load here
-                                                            // too, with earlier rows kept and no message.
-                                                            return;
+                                                            // A value that does not parse skips this row here
+                                                            // too, with no message.
+                                                            break;
                                                         }
 
                                                         if (tDayu1 >= dDayu )
@@ -439,7 +432,7 @@ namespace MileZa
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         if (tXiaoyu <= dXiaoyu)
@@ -572,12 +565,12 @@ namespace MileZa
                                                         // again read the same column.
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         // Inclusive at both ends: with 10 and 20 entered, a
@@ -641,11 +634,11 @@ namespace MileZa
                                                     else if (bDayu)
                                                     {
                                                         // Lower bound only. A NULL or non-numeric value in
-                                                        // the chosen column ends the load here.
+                                                        // the chosen column skips the row here.
                                                         float tDayu1 = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         if (tDayu1 >= dDayu )
@@ -709,7 +702,7 @@ namespace MileZa
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         // Upper bound only, inclusive: with dXiaoyu 0, a
@@ -848,12 +841,12 @@ namespace MileZa
                                                         float tDayu1 = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         // Inclusive range: with 1 and 1 entered, only rows
@@ -917,12 +910,12 @@ namespace MileZa
                                                     }
                                                     else if (bDayu)
                                                     {
-                                                        // Lower bound only. An unparsable value ends the
-                                                        // load with earlier rows kept.
+                                                        // Lower bound only. An unparsable value skips the
+                                                        // row.
                                                         float tDayu1 = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         if (tDayu1 >= dDayu )
@@ -987,7 +980,7 @@ namespace MileZa
                                                         float tXiaoyu = 0;
                                                         if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                         {
-                                                            return;
+                                                            break;
                                                         }
 
                                                         // Upper bound only, inclusive, as in the other
@@ -1114,18 +1107,18 @@ namespace MileZa
                                                 // checks.
                                                 if (bDayu & bXiaoyu)
                                                 {
-                                                    // Closed range with no status filter. Any row of a
-                                                    // chosen category must parse here, or the load
-                                                    // stops.
+                                                    // Closed range with no status filter. A row of a
+                                                    // chosen category that does not parse here is
+                                                    // skipped.
                                                     float tDayu1 = 0;
                                                     if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                     {
-                                                        return;
+                                                        break;
                                                     }
                                                     float tXiaoyu = 0;
                                                     if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                     {
-                                                        return;
+                                                        break;
                                                     }
 
                                                     // Inclusive at both ends, as elsewhere. A lower
@@ -1193,7 +1186,7 @@ namespace MileZa
                                                     float tDayu1 = 0;
                                                     if (!float.TryParse(reader[name].ToString(), out tDayu1))
                                                     {
-                                                        return;
+                                                        break;
                                                     }
 
                                                     if (tDayu1 >= dDayu )
@@ -1259,7 +1252,7 @@ namespace MileZa
                                                     float tXiaoyu = 0;
                                                     if (!float.TryParse(reader[name].ToString(), out tXiaoyu))
                                                     {
-                                                        return;
+                                                        break;
                                                     }
 
                                                     if (tXiaoyu <= dXiaoyu)
