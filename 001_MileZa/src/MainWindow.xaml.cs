@@ -26,8 +26,8 @@ namespace MileZa
             bool zong = false; if (checkZong.IsChecked == true) { zong = true; } else { zong = false; }
             bool butui = false;if (checkbutui.IsChecked == true) { butui = true; }
             // This is used when the combo text matches none of the labels below. A range filter
-            // then parses danjubianhao as a float, and a bill number that does not parse stops the
-            // whole load.
+            // then parses danjubianhao as a float, and a row whose bill number does not parse is
+            // skipped.
             string tiaojuanxiang = "danjubianhao";
             if (comboBoxTiaoJianXiang.Text.Equals("本次应付")) {
                 tiaojuanxiang = "benciyingfu";
@@ -169,8 +169,8 @@ namespace MileZa
                                     {
                                         goOn = readRuKuFilter(dr, tiaojuanxiang, dayu, dayunum, xiaoyu, xiaoyunum, ref xuhao, false, true);
                                     }
-                                    // A false result means a value failed to parse. Loading stops
-                                    // there, and the rows added so far stay in productAlls.
+                                    // A false result means benciyingfu failed to parse. Loading
+                                    // stops there, and the rows added so far stay in productAlls.
                                     if (!goOn)
                                     {
                                         return;
@@ -230,15 +230,15 @@ namespace MileZa
             {
                 float subincome = 0;
                 // Parsing uses the current culture. A null or empty column value fails the parse,
-                // and the load then stops.
+                // and the row is skipped.
                 if (!float.TryParse(dr[tiaojuanxiang].ToString(), out subincome))
                 {
-                    return false;
+                    return true;
                 }
                 float shange = 0;
                 if (!float.TryParse(dr[tiaojuanxiang].ToString(), out shange))
                 {
-                    return false;
+                    return true;
                 }
                 if (subincome >= dayunum && shange <= xiaoyunum)
                 {
@@ -253,7 +253,7 @@ namespace MileZa
                 float subincome = 0;
                 if (!float.TryParse(dr[tiaojuanxiang].ToString(), out subincome))
                 {
-                    return false;
+                    return true;
                 }
 
                 if (subincome >= dayunum)
@@ -267,7 +267,7 @@ namespace MileZa
                 float subincome = 0;
                 if (!float.TryParse(dr[tiaojuanxiang].ToString(), out subincome))
                 {
-                    return false;
+                    return true;
                 }
 
                 if (subincome <= xiaoyunum)
