@@ -279,8 +279,8 @@ namespace MileZa
             // This is the display counter. It starts at 1 and advances only when a row is added,
             // so XuHao runs 1, 2, 3 … with no gaps over the shown rows, in ascending id order.
             int tianjiashu = 1;
-            // The catch for this try is empty. Any exception not handled inside, such as a failed
-            // Open, ends the call with no message and leaves the rows added so far.
+            // Any exception not handled inside, such as a failed Open, ends the call with a
+            // message and leaves the rows added so far.
             try
             {
                 using (NpgsqlConnection myConnection = new NpgsqlConnection(MainClass.connString))
@@ -3172,8 +3172,9 @@ namespace MileZa
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
         }
     }

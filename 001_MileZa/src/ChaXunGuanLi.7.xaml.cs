@@ -51,7 +51,7 @@ namespace MileZa
             // Labels are matched exactly against the combo box Text, so a label not listed here,
             // or one with extra spaces, falls back to danjubianhao. Each column named in this
             // chain has to exist in the table. Otherwise reader[name] throws, and the catch at the
-            // end ends the load without a message.
+            // end ends the load with a message.
             if (comboBoxTiaoJianXiang.Text.Equals("本次应付"))
             {
                 name = "benciyingfu";
@@ -171,7 +171,7 @@ namespace MileZa
             // rows with id 3, 7 and 9 are read and id 7 is filtered out, XuHao comes out as "1"
             // and "2", while ID stays "3" and "9".
             int id_int = 1;
-            // Any exception ends the method without a message. That covers opening the connection,
+            // Any exception ends the method with a message. That covers opening the connection,
             // running the query, or reading a column, including a missing column name in
             // reader[...]. Rows added before the exception stay in productAlls.
             try
@@ -1381,9 +1381,9 @@ namespace MileZa
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
 
         }

@@ -274,8 +274,8 @@ namespace MileZa
             // 4, 7 and 9, with 7 filtered out, get XuHao 1 and 2 for ids 4 and 9.
             int xuhao = 1;
             // This try covers opening the connection and choosing the SQL. A connection failure is
-            // swallowed by the empty catch at the end, and so is a null tiaojian failing at the
-            // Equals call below. In both cases the list stays empty and no message is shown.
+            // shown by the catch at the end, and so is a null tiaojian failing at the Equals call
+            // below. In both cases the list stays empty.
             try
             {
                 // One connection per search. It is disposed when this block ends, after the
@@ -1524,8 +1524,9 @@ namespace MileZa
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
         }
     }

@@ -302,10 +302,10 @@ namespace MileZa
                         // result.
                         commandText = "select * from " + MainClass.softChuKuTable + " where  " + b + " ~* @tiaojian and jingshouren=@jingshouren ORDER BY id ASC;";
                     }
-                    // Failures while running the statement or reading rows end in the empty catch
-                    // that closes this block. Failures from opening the connection or building the
-                    // statement go to the outer catch. Either way the caller gets no exception and
-                    // no message.
+                    // Failures while running the statement or reading rows end in the catch that
+                    // closes this block. Failures from opening the connection or building the
+                    // statement go to the outer catch. Either way the caller gets no exception, and
+                    // the error is shown in a message.
                     try
                     {
                         using (Npgsql.NpgsqlCommand npgsqlCommand = new Npgsql.NpgsqlCommand(commandText, npgsqlConnection))
@@ -1233,13 +1233,15 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("查询失败：" + ex.Message);
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace MileZa
         public void readRuKuTiaoJian(string time1, string time2, string tiaojian)
         {
             // Clearing comes first, so every early return below (a bad threshold, an unreadable
-            // amount, a swallowed database error) leaves an empty or partial list rather than the
+            // amount, a database error) leaves an empty or partial list rather than the
             // previous result.
             productAlls.Clear();
 
@@ -267,9 +267,9 @@ namespace MileZa
             // numbers stay contiguous whatever the filters drop.
             int xuhao = 1;
 
-            // A failed connection or a null tiaojian hitting Equals is swallowed here without a
-            // message; query and reader errors are shown by the inner catch. The list is left
-            // with whatever was added before the failure.
+            // A failed connection or a null tiaojian hitting Equals is shown here; query and
+            // reader errors are shown by the inner catch. The list is left with whatever was
+            // added before the failure.
             try
             {
                 using (NpgsqlConnection myCon = new NpgsqlConnection(MainClass.connString))
@@ -3220,8 +3220,10 @@ namespace MileZa
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
+            }
         }
     }
 }

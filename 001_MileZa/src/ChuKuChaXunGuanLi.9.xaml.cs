@@ -105,7 +105,7 @@ namespace MileZa
                         selectSql = "SELECT * FROM " + MainClass.softChuKuTable + " where jingshouren=@jingshouren ORDER BY id ASC;";
                     }
                     
-                    // Any exception while querying or reading ends the method without a message,
+                    // Any exception while querying or reading ends the method with a message,
                     // and productAlls keeps the rows added before the failure. A missing column
                     // name throws here too, on the first row that reads it.
                     try
@@ -1110,15 +1110,15 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        MessageBox.Show("查询失败：" + ex.Message);
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
         }
         

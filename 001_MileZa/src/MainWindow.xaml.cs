@@ -179,14 +179,16 @@ namespace MileZa
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("查询失败：" + ex.Message);
                         return;
                     }
                 }
             }
-            catch 
+            catch (Exception ex)
             {
+                MessageBox.Show("数据库连接失败：" + ex.Message);
             }
 
            
