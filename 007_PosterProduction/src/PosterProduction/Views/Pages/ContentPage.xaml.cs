@@ -74,6 +74,7 @@ namespace PosterProduction.Views.Pages
 			else
 			{
 				Mouse.OverrideCursor = null;
+				_cursorIsSetted = false;
 				MouseHookHandler.Stop();
 				MouseHookHandler.StatusChanged -= MouseHook_StatusChanged;
 			}
