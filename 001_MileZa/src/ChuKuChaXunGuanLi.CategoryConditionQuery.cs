@@ -21,156 +21,156 @@ namespace MileZa
             // this point. Invalid bound input therefore leaves the grid empty rather than showing
             // the previous result.
             productAlls.Clear();
-            // b is concatenated into the SQL text, not passed as a parameter, so it must only ever
+            // tiaojianlie is concatenated into the SQL text, not passed as a parameter, so it must only ever
             // take one of the literal column names in this chain. A label that matches none of
             // them leaves it at danjubianhao. An empty combo box also leaves it there.
-            string b = "danjubianhao";
+            string tiaojianlie = "danjubianhao";
             if (comboBoxTiaoJian.Text.Equals("单据编号"))
             {
-                b = "danjubianhao";
+                tiaojianlie = "danjubianhao";
             }
             else if (comboBoxTiaoJian.Text.Equals("客户名称"))
             {
-                b = "kehumingcheng";
+                tiaojianlie = "kehumingcheng";
             }
             else if (comboBoxTiaoJian.Text.Equals("客户电话"))
             {
-                b = "kehudianhua";
+                tiaojianlie = "kehudianhua";
             }
             else if (comboBoxTiaoJian.Text.Equals("出库仓库"))
             {
-                b = "cangkumingcheng";
+                tiaojianlie = "cangkumingcheng";
             }
             else if (comboBoxTiaoJian.Text.Equals("经手人"))
             {
-                b = "jingshouren";
+                tiaojianlie = "jingshouren";
             }
             else if (comboBoxTiaoJian.Text.Equals("本次合计"))
             {
-                b = "benciheji";
+                tiaojianlie = "benciheji";
             }
             else if (comboBoxTiaoJian.Text.Equals("支付方式"))
             {
-                b = "zhifufangshi";
+                tiaojianlie = "zhifufangshi";
             }
             else if (comboBoxTiaoJian.Text.Equals("单据备注"))
             {
-                b = "danjubeizhu";
+                tiaojianlie = "danjubeizhu";
             }
             else if (comboBoxTiaoJian.Text.Equals("编号"))
             {
-                b = "bianhao";
+                tiaojianlie = "bianhao";
             }
             else if (comboBoxTiaoJian.Text.Equals("商品名称"))
             {
-                b = "shangpinmingcheng";
+                tiaojianlie = "shangpinmingcheng";
             }
             else if (comboBoxTiaoJian.Text.Equals("规格"))
             {
-                b = "guige";
+                tiaojianlie = "guige";
             }
             else if (comboBoxTiaoJian.Text.Equals("商品类别"))
             {
-                b = "shangpinleibie";
+                tiaojianlie = "shangpinleibie";
             }
             else if (comboBoxTiaoJian.Text.Equals("性质"))
             {
-                b = "xingzhi";
+                tiaojianlie = "xingzhi";
             }
             else if (comboBoxTiaoJian.Text.Equals("单位"))
             {
-                b = "danwei";
+                tiaojianlie = "danwei";
             }
             else if (comboBoxTiaoJian.Text.Equals("条形码"))
             {
-                b = "tiaoxingma";
+                tiaojianlie = "tiaoxingma";
             }
             else if (comboBoxTiaoJian.Text.Equals("出库数量"))
             {
-                b = "shuliang";
+                tiaojianlie = "shuliang";
             }
             else if (comboBoxTiaoJian.Text.Equals("单价"))
             {
-                b = "danjia";
+                tiaojianlie = "danjia";
             }
             else if (comboBoxTiaoJian.Text.Equals("税率"))
             {
-                b = "shuilv";
+                tiaojianlie = "shuilv";
             }
             else if (comboBoxTiaoJian.Text.Equals("含税价"))
             {
-                b = "hanshuijia";
+                tiaojianlie = "hanshuijia";
             }
             else if (comboBoxTiaoJian.Text.Equals("税额"))
             {
-                b = "shuie";
+                tiaojianlie = "shuie";
             }
             else if (comboBoxTiaoJian.Text.Equals("总金额"))
             {
-                b = "zongjine";
+                tiaojianlie = "zongjine";
             }
             else if (comboBoxTiaoJian.Text.Equals("明细备注"))
             {
-                b = "beizhu";
+                tiaojianlie = "beizhu";
             }
-            // flag drops rows whose danjuxuhao is "0". flag4, set below, drops rows whose shenhe
+            // isbutui drops rows whose danjuxuhao is "0". isbuju, set below, drops rows whose shenhe
             // is "2". The four combinations of these two flags select the four status branches
             // inside the read loop.
-            bool flag = false;
+            bool isbutui = false;
             if (this.checkbutui.IsChecked == true)
             {
-                flag = true;
+                isbutui = true;
             }
             else
             {
-                flag = false;
+                isbutui = false;
             }
-            // text names the column that the numeric bounds are tested against. It is chosen
-            // independently of b, so the searched field and the bounded field can differ. A label
+            // tiaojianxiang names the column that the numeric bounds are tested against. It is chosen
+            // independently of tiaojianlie, so the searched field and the bounded field can differ. A label
             // that matches none of these falls back to shuliang. It is used as a reader column
             // key, so it must name a column in the select * result, or the indexer throws into the
             // inner catch.
-            string text = "shuliang";
+            string tiaojianxiang = "shuliang";
             if (comboBoxTiaoJianXiang.Text.Equals("出库数量"))
             {
-                text = "shuliang";
+                tiaojianxiang = "shuliang";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("单价"))
             {
-                text = "danjia";
+                tiaojianxiang = "danjia";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("税率"))
             {
-                text = "shuilv";
+                tiaojianxiang = "shuilv";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("含税价"))
             {
-                text = "hanshuijia";
+                tiaojianxiang = "hanshuijia";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("税额"))
             {
-                text = "shuie";
+                tiaojianxiang = "shuie";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("总金额"))
             {
-                text = "zongjine";
+                tiaojianxiang = "zongjine";
             }
             else if (comboBoxTiaoJianXiang.Text.Equals("本次合计"))
             {
-                text = "benciheji";
+                tiaojianxiang = "benciheji";
             }
-            // flag2 means a lower bound is active, and num holds it. When the box is unchecked,
-            // num stays 0 and is never compared.
-            bool flag2 = false;
-            float num = 0.0f;
+            // isdayu means a lower bound is active, and floatdayu holds it. When the box is unchecked,
+            // floatdayu stays 0 and is never compared.
+            bool isdayu = false;
+            float floatdayu = 0.0f;
             if (this.checkdayu.IsChecked == true)
             {
-                flag2 = true;
+                isdayu = true;
                 // The bound is parsed with the current culture's number format. Under a
                 // comma-decimal culture, "1,5" is 1.5. Under a culture where ',' groups thousands,
                 // the same text reads as 15. This check runs before any connection is opened, so a
                 // bad entry costs no query.
-                if (!float.TryParse(this.txtdayu.Text.Trim(), out num))
+                if (!float.TryParse(this.txtdayu.Text.Trim(), out floatdayu))
                 {
                     // The user is told and the box gets focus again. The method returns with
                     // productAlls already empty.
@@ -181,18 +181,18 @@ namespace MileZa
             }
             else
             {
-                flag2 = false;
+                isdayu = false;
             }
-            // flag3 and num2 play the same role for the upper bound that flag2 and num play for
+            // isxiaoyu and floatxiaoyu play the same role for the upper bound that isdayu and floatdayu play for
             // the lower one.
-            bool flag3 = false;
-            float num2 = 0.0f;
+            bool isxiaoyu = false;
+            float floatxiaoyu = 0.0f;
             if (this.checkxiaoyu.IsChecked == true)
             {
-                flag3 = true;
+                isxiaoyu = true;
                 // Both bounds are checked before the query. A bad upper bound therefore returns
                 // before anything is fetched, even when the lower bound was valid.
-                if (!float.TryParse(this.txtxiaoyu.Text.Trim(), out num2))
+                if (!float.TryParse(this.txtxiaoyu.Text.Trim(), out floatxiaoyu))
                 {
                     MessageBox.Show("小于 格式不正确");
                     this.txtxiaoyu.Focus();
@@ -201,28 +201,28 @@ namespace MileZa
             }
             else
             {
-                flag3 = false;
+                isxiaoyu = false;
             }
-            // flag4 drops rows whose shenhe is "2", the value that the grid shows as 拒绝审核.
-            bool flag4 = false;
+            // isbuju drops rows whose shenhe is "2", the value that the grid shows as 拒绝审核.
+            bool isbuju = false;
             if (this.checkbuju.IsChecked == true)
             {
-                flag4 = true;
+                isbuju = true;
             }
             else
             {
-                flag4 = false;
+                isbuju = false;
             }
             // These two parses run before the try, so a time1 or time2 that does not fit the
             // pattern throws FormatException out to the caller instead of being swallowed. With
             // CurrentCulture, the '/' in the pattern stands for the culture's date separator.
             // Under a culture whose separator is '-', the input must use '-' as well. HH is the
             // 24-hour clock, so "13:05" parses and "1:05 PM" does not.
-            DateTime dateTime = DateTime.ParseExact(time1, "yyyy/MM/dd HH:mm", CultureInfo.CurrentCulture);
-            DateTime dateTime2 = DateTime.ParseExact(time2, "yyyy/MM/dd HH:mm", CultureInfo.CurrentCulture);
-            // num3 is the 1-based display number. It rises only when a row is added, so XuHao runs
+            DateTime dt1 = DateTime.ParseExact(time1, "yyyy/MM/dd HH:mm", CultureInfo.CurrentCulture);
+            DateTime dt2 = DateTime.ParseExact(time2, "yyyy/MM/dd HH:mm", CultureInfo.CurrentCulture);
+            // xuhao is the 1-based display number. It rises only when a row is added, so XuHao runs
             // 1, 2, 3 … in id order with no gaps, whatever the id values are.
-            int num3 = 1;
+            int xuhao = 1;
             // An exception from here on lands in the empty catch at the end, and the method
             // returns quietly with whatever productAlls held at that moment. This covers opening
             // the connection, a null tiaojian at the statement choice, and a null leibie once a
@@ -268,17 +268,17 @@ namespace MileZa
                         {
                             // = compares the whole stored value with tiaojian, so "A1" does not
                             // match "A10".
-                            commandText = "select * from " + MainClass.softChuKuTable + " where " + b + " = @tiaojian ORDER BY id ASC;";
+                            commandText = "select * from " + MainClass.softChuKuTable + " where " + tiaojianlie + " = @tiaojian ORDER BY id ASC;";
                         }
                         else if (MainClass.dengLu.UserName.Equals(MainClass.softAdmin))
                         {
-                            commandText = "select * from " + MainClass.softChuKuTable + " where " + b + " = @tiaojian ORDER BY id ASC;";
+                            commandText = "select * from " + MainClass.softChuKuTable + " where " + tiaojianlie + " = @tiaojian ORDER BY id ASC;";
                         }
                         else
                         {
                             // This is the same equality search, narrowed to the rows whose
                             // jingshouren is the current user.
-                            commandText = "select * from " + MainClass.softChuKuTable + " where jingshouren=@jingshouren and " + b + " = @tiaojian ORDER BY id ASC;";
+                            commandText = "select * from " + MainClass.softChuKuTable + " where jingshouren=@jingshouren and " + tiaojianlie + " = @tiaojian ORDER BY id ASC;";
                         }
                     }
                     else if (this.Title.Equals("出库查询"))
@@ -289,18 +289,18 @@ namespace MileZa
                         // "xabcx". An unbalanced "(" or "[" makes the pattern invalid, so the
                         // server rejects the statement. The exception then ends in the empty inner
                         // catch before any row is added, and productAlls stays empty.
-                        commandText = "select * from " + MainClass.softChuKuTable + " where " + b + " ~* @tiaojian ORDER BY id ASC;";
+                        commandText = "select * from " + MainClass.softChuKuTable + " where " + tiaojianlie + " ~* @tiaojian ORDER BY id ASC;";
                     }
                     else if (MainClass.dengLu.UserName.Equals(MainClass.softAdmin))
                     {
-                        commandText = "select * from " + MainClass.softChuKuTable + " where " + b + " ~* @tiaojian ORDER BY id ASC;";
+                        commandText = "select * from " + MainClass.softChuKuTable + " where " + tiaojianlie + " ~* @tiaojian ORDER BY id ASC;";
                     }
                     else
                     {
                         // This is the admin regex statement restricted to the user's own rows.
                         // Putting the two conditions in the other order would not change the
                         // result.
-                        commandText = "select * from " + MainClass.softChuKuTable + " where  " + b + " ~* @tiaojian and jingshouren=@jingshouren ORDER BY id ASC;";
+                        commandText = "select * from " + MainClass.softChuKuTable + " where  " + tiaojianlie + " ~* @tiaojian and jingshouren=@jingshouren ORDER BY id ASC;";
                     }
                     // Failures while running the statement or reading rows end in the catch that
                     // closes this block. Failures from opening the connection or building the
@@ -335,10 +335,10 @@ namespace MileZa
                                 {
                                     // The date range is not part of the SQL. Every row the
                                     // statement returns is fetched, and its chukushijian string is
-                                    // tested here against dateTime and dateTime2 through
+                                    // tested here against dt1 and dt2 through
                                     // MainClass.DateTimeBiJiao. Only rows it accepts go on to the
                                     // category check.
-                                    if (MainClass.DateTimeBiJiao(npgsqlDataReader["chukushijian"].ToString(), dateTime, dateTime2))
+                                    if (MainClass.DateTimeBiJiao(npgsqlDataReader["chukushijian"].ToString(), dt1, dt2))
                                     {
                                         // Category is checked on the client against every entry of
                                         // leibie. An empty list admits no row at all. The loop
@@ -352,18 +352,18 @@ namespace MileZa
                                             // comparison is ordinal and case-sensitive.
                                             if (npgsqlDataReader["shangpinleibie"].ToString().Equals(leibie[i]))
                                             {
-                                                // The status branches are, in order: flag and flag4
-                                                // together, flag alone, flag4 alone, and neither.
+                                                // The status branches are, in order: isbutui and isbuju
+                                                // together, isbutui alone, isbuju alone, and neither.
                                                 // Each ends in the same four bound cases, which
                                                 // gives sixteen Add calls with one identical row
                                                 // mapping. A change to that mapping has to be made
                                                 // in all sixteen.
-                                                if (flag)
+                                                if (isbutui)
                                                 {
-                                                    // Inside the flag branch, flag4 decides whether
+                                                    // Inside the isbutui branch, isbuju decides whether
                                                     // shenhe "2" rows are dropped as well as danjuxuhao
                                                     // "0" rows.
-                                                    if (flag4)
+                                                    if (isbuju)
                                                     {
                                                         // Both status filters are active. A row is skipped
                                                         // if shenhe is "2" or danjuxuhao is "0". Both are
@@ -374,23 +374,23 @@ namespace MileZa
                                                             // upper only, and none. The checkboxes were read
                                                             // once before the query, so every row goes through
                                                             // the same case.
-                                                            if (flag2 && flag3)
+                                                            if (isdayu && isxiaoyu)
                                                             {
-                                                                float num4;
+                                                                float dayuZhi;
                                                                 // If the chosen numeric column does not parse, this
                                                                 // row is skipped and reading goes on. A DBNull reads
                                                                 // as "" here and also fails. No message is shown. Only
                                                                 // rows that already passed the date, category and
                                                                 // status checks reach this parse.
-                                                                if (!float.TryParse(npgsqlDataReader[text].ToString(), out num4))
+                                                                if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                                 {
                                                                     continue;
                                                                 }
-                                                                float num5;
-                                                                // num5 is read from the same column as num4, so both
+                                                                float xiaoyuZhi;
+                                                                // xiaoyuZhi is read from the same column as dayuZhi, so both
                                                                 // always hold one value. The test below is therefore
                                                                 // lower <= value <= upper on a single number.
-                                                                if (!float.TryParse(npgsqlDataReader[text].ToString(), out num5))
+                                                                if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                                 {
                                                                     continue;
                                                                 }
@@ -401,7 +401,7 @@ namespace MileZa
                                                                 // and 20, keeps nothing. A bound that parses to NaN
                                                                 // also keeps nothing, since every comparison with
                                                                 // NaN is false.
-                                                                if (num4 >= num && num5 <= num2)
+                                                                if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     // ShenHe maps "1" and "2" to two labels. Any other
                                                                     // value, including the "" that a DBNull gives, maps
@@ -410,7 +410,7 @@ namespace MileZa
                                                                     // as "N" for every row.
                                                                     this.productAlls.Add(new ProductAllChuKu
                                                                     {
-                                                                        XuHao = num3.ToString(),
+                                                                        XuHao = xuhao.ToString(),
                                                                         ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                         DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                         DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -444,29 +444,29 @@ namespace MileZa
                                                                         ID = npgsqlDataReader["id"].ToString(),
                                                                         XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                     });
-                                                                    // num3 moves on only after an Add that succeeded, so
+                                                                    // xuhao moves on only after an Add that succeeded, so
                                                                     // a row skipped by any filter leaves no gap in
                                                                     // XuHao.
-                                                                    num3++;
+                                                                    xuhao++;
                                                                 }
                                                             }
-                                                            else if (flag2)
+                                                            else if (isdayu)
                                                             {
-                                                                float num6;
+                                                                float dayuZhi;
                                                                 // Only the lower bound is active, so a value above
                                                                 // any size passes. A value that does not parse is
                                                                 // skipped.
-                                                                if (!float.TryParse(npgsqlDataReader[text].ToString(), out num6))
+                                                                if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // The lower bound is inclusive. With a bound of 10,
                                                                 // a value of exactly 10 is kept and 9.99 is dropped.
-                                                                if (num6 >= num)
+                                                                if (dayuZhi >= floatdayu)
                                                                 {
                                                                     this.productAlls.Add(new ProductAllChuKu
                                                                     {
-                                                                        XuHao = num3.ToString(),
+                                                                        XuHao = xuhao.ToString(),
                                                                         ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                         DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                         DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -500,25 +500,25 @@ namespace MileZa
                                                                         ID = npgsqlDataReader["id"].ToString(),
                                                                         XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                     });
-                                                                    num3++;
+                                                                    xuhao++;
                                                                 }
                                                             }
-                                                            else if (flag3)
+                                                            else if (isxiaoyu)
                                                             {
-                                                                float num7;
+                                                                float xiaoyuZhi;
                                                                 // Only the upper bound is active, so any value below
                                                                 // it passes, negatives included.
-                                                                if (!float.TryParse(npgsqlDataReader[text].ToString(), out num7))
+                                                                if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // The upper bound is inclusive. With a bound of 5,
                                                                 // the value 5 is kept and 5.01 is dropped.
-                                                                if (num7 <= num2)
+                                                                if (xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     this.productAlls.Add(new ProductAllChuKu
                                                                     {
-                                                                        XuHao = num3.ToString(),
+                                                                        XuHao = xuhao.ToString(),
                                                                         ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                         DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                         DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -552,10 +552,10 @@ namespace MileZa
                                                                         ID = npgsqlDataReader["id"].ToString(),
                                                                         XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                     });
-                                                                    num3++;
+                                                                    xuhao++;
                                                                 }
                                                             }
-                                                            else if (!flag2 && !flag3)
+                                                            else if (!isdayu && !isxiaoyu)
                                                             {
                                                                 // This branch is reached only when neither bound is
                                                                 // set. The numeric column is never parsed here, so
@@ -563,7 +563,7 @@ namespace MileZa
                                                                 // load.
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -597,7 +597,7 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
                                                     }
@@ -606,30 +606,30 @@ namespace MileZa
                                                         // Only the danjuxuhao filter is active in this
                                                         // branch. Rows with shenhe "2" stay and show the
                                                         // 拒绝审核 label.
-                                                        if (flag2 && flag3)
+                                                        if (isdayu && isxiaoyu)
                                                         {
-                                                            float num8;
+                                                            float dayuZhi;
                                                             // A parse failure here skips the row the same way as
                                                             // in the first branch.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num8))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                             {
                                                                 continue;
                                                             }
-                                                            float num9;
-                                                            // num9 re-reads the column that num8 came from, so
+                                                            float xiaoyuZhi;
+                                                            // xiaoyuZhi re-reads the column that dayuZhi came from, so
                                                             // the range test below is on one value.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num9))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                             {
                                                                 continue;
                                                             }
                                                             // Inclusive on both ends, as in the first branch.
                                                             // For example, bounds 1 and 1 keep only values equal
                                                             // to 1.
-                                                            if (num8 >= num && num9 <= num2)
+                                                            if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -663,23 +663,23 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (flag2)
+                                                        else if (isdayu)
                                                         {
-                                                            float num10;
+                                                            float dayuZhi;
                                                             // Lower bound only. An empty value from DBNull fails
                                                             // to parse and the row is skipped.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num10))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                             {
                                                                 continue;
                                                             }
-                                                            if (num10 >= num)
+                                                            if (dayuZhi >= floatdayu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -713,23 +713,23 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (flag3)
+                                                        else if (isxiaoyu)
                                                         {
-                                                            float num11;
+                                                            float xiaoyuZhi;
                                                             // Upper bound only. An empty value from DBNull fails
                                                             // to parse and the row is skipped.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num11))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                             {
                                                                 continue;
                                                             }
-                                                            if (num11 <= num2)
+                                                            if (xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -763,16 +763,16 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (!flag2 && !flag3)
+                                                        else if (!isdayu && !isxiaoyu)
                                                         {
                                                             // No bound applies here, so only the danjuxuhao "0"
                                                             // check has removed rows in this branch.
                                                             this.productAlls.Add(new ProductAllChuKu
                                                             {
-                                                                XuHao = num3.ToString(),
+                                                                XuHao = xuhao.ToString(),
                                                                 ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                 DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                 DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -806,37 +806,37 @@ namespace MileZa
                                                                 ID = npgsqlDataReader["id"].ToString(),
                                                                 XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                             });
-                                                            num3++;
+                                                            xuhao++;
                                                         }
                                                     }
                                                 }
-                                                else if (flag4)
+                                                else if (isbuju)
                                                 {
                                                     // Only the shenhe filter is active in this branch.
                                                     // Rows whose danjuxuhao is "0" stay in the result.
                                                     if (!npgsqlDataReader["shenhe"].ToString().Equals("2"))
                                                     {
-                                                        if (flag2 && flag3)
+                                                        if (isdayu && isxiaoyu)
                                                         {
-                                                            float num12;
+                                                            float dayuZhi;
                                                             // In this shenhe-only branch, a value that does not
                                                             // parse skips the row just as in the others.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num12))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                             {
                                                                 continue;
                                                             }
-                                                            float num13;
-                                                            // num13 is read from the same column as num12, so
+                                                            float xiaoyuZhi;
+                                                            // xiaoyuZhi is read from the same column as dayuZhi, so
                                                             // the two hold one value.
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num13))
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                             {
                                                                 continue;
                                                             }
-                                                            if (num12 >= num && num13 <= num2)
+                                                            if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -870,23 +870,23 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (flag2)
+                                                        else if (isdayu)
                                                         {
-                                                            float num14;
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num14))
+                                                            float dayuZhi;
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                             {
                                                                 continue;
                                                             }
                                                             // Inclusive lower bound over the rows that kept
                                                             // shenhe other than "2".
-                                                            if (num14 >= num)
+                                                            if (dayuZhi >= floatdayu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -920,23 +920,23 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (flag3)
+                                                        else if (isxiaoyu)
                                                         {
-                                                            float num15;
-                                                            if (!float.TryParse(npgsqlDataReader[text].ToString(), out num15))
+                                                            float xiaoyuZhi;
+                                                            if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                             {
                                                                 continue;
                                                             }
                                                             // Inclusive upper bound over the rows that kept
                                                             // shenhe other than "2".
-                                                            if (num15 <= num2)
+                                                            if (xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 this.productAlls.Add(new ProductAllChuKu
                                                                 {
-                                                                    XuHao = num3.ToString(),
+                                                                    XuHao = xuhao.ToString(),
                                                                     ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                     DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                     DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -970,17 +970,17 @@ namespace MileZa
                                                                     ID = npgsqlDataReader["id"].ToString(),
                                                                     XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                                 });
-                                                                num3++;
+                                                                xuhao++;
                                                             }
                                                         }
-                                                        else if (!flag2 && !flag3)
+                                                        else if (!isdayu && !isxiaoyu)
                                                         {
                                                             // Only rows with shenhe "2" have been removed in
                                                             // this branch. Every other row in the range and
                                                             // categories is shown.
                                                             this.productAlls.Add(new ProductAllChuKu
                                                             {
-                                                                XuHao = num3.ToString(),
+                                                                XuHao = xuhao.ToString(),
                                                                 ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                                 DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                                 DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -1014,26 +1014,26 @@ namespace MileZa
                                                                 ID = npgsqlDataReader["id"].ToString(),
                                                                 XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                             });
-                                                            num3++;
+                                                            xuhao++;
                                                         }
                                                     }
                                                 }
-                                                else if (flag2 && flag3)
+                                                else if (isdayu && isxiaoyu)
                                                 {
                                                     // No status filter applies here. Every row that
                                                     // passed the date and category checks goes straight
                                                     // to the bound test.
-                                                    float num16;
+                                                    float dayuZhi;
                                                     // Even with no status filter, a single value that
                                                     // does not parse is skipped.
-                                                    if (!float.TryParse(npgsqlDataReader[text].ToString(), out num16))
+                                                    if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                     {
                                                         continue;
                                                     }
-                                                    float num17;
-                                                    // num17 repeats the read of num16 on the same
+                                                    float xiaoyuZhi;
+                                                    // xiaoyuZhi repeats the read of dayuZhi on the same
                                                     // column.
-                                                    if (!float.TryParse(npgsqlDataReader[text].ToString(), out num17))
+                                                    if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                     {
                                                         continue;
                                                     }
@@ -1042,11 +1042,11 @@ namespace MileZa
                                                     // 16777216, so a lower bound of 16777217 also admits
                                                     // a stored 16777216. Close to the bounds, large
                                                     // totals can pass or fail by rounding.
-                                                    if (num16 >= num && num17 <= num2)
+                                                    if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                     {
                                                         this.productAlls.Add(new ProductAllChuKu
                                                         {
-                                                            XuHao = num3.ToString(),
+                                                            XuHao = xuhao.ToString(),
                                                             ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                             DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                             DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -1080,23 +1080,23 @@ namespace MileZa
                                                             ID = npgsqlDataReader["id"].ToString(),
                                                             XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                         });
-                                                        num3++;
+                                                        xuhao++;
                                                     }
                                                 }
-                                                else if (flag2)
+                                                else if (isdayu)
                                                 {
-                                                    float num18;
+                                                    float dayuZhi;
                                                     // Lower bound only, with no status filter. Rows
-                                                    // whose value parses and is at least num are kept.
-                                                    if (!float.TryParse(npgsqlDataReader[text].ToString(), out num18))
+                                                    // whose value parses and is at least floatdayu are kept.
+                                                    if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out dayuZhi))
                                                     {
                                                         continue;
                                                     }
-                                                    if (num18 >= num)
+                                                    if (dayuZhi >= floatdayu)
                                                     {
                                                         this.productAlls.Add(new ProductAllChuKu
                                                         {
-                                                            XuHao = num3.ToString(),
+                                                            XuHao = xuhao.ToString(),
                                                             ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                             DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                             DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -1130,23 +1130,23 @@ namespace MileZa
                                                             ID = npgsqlDataReader["id"].ToString(),
                                                             XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                         });
-                                                        num3++;
+                                                        xuhao++;
                                                     }
                                                 }
-                                                else if (flag3)
+                                                else if (isxiaoyu)
                                                 {
-                                                    float num19;
+                                                    float xiaoyuZhi;
                                                     // Upper bound only, with no status filter. Rows
-                                                    // whose value parses and is at most num2 are kept.
-                                                    if (!float.TryParse(npgsqlDataReader[text].ToString(), out num19))
+                                                    // whose value parses and is at most floatxiaoyu are kept.
+                                                    if (!float.TryParse(npgsqlDataReader[tiaojianxiang].ToString(), out xiaoyuZhi))
                                                     {
                                                         continue;
                                                     }
-                                                    if (num19 <= num2)
+                                                    if (xiaoyuZhi <= floatxiaoyu)
                                                     {
                                                         this.productAlls.Add(new ProductAllChuKu
                                                         {
-                                                            XuHao = num3.ToString(),
+                                                            XuHao = xuhao.ToString(),
                                                             ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                             DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                             DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -1180,17 +1180,17 @@ namespace MileZa
                                                             ID = npgsqlDataReader["id"].ToString(),
                                                             XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                         });
-                                                        num3++;
+                                                        xuhao++;
                                                     }
                                                 }
-                                                else if (!flag2 && !flag3)
+                                                else if (!isdayu && !isxiaoyu)
                                                 {
                                                     // With no status filter and no bound, every row in
                                                     // the date range that has a listed category is
                                                     // shown.
                                                     this.productAlls.Add(new ProductAllChuKu
                                                     {
-                                                        XuHao = num3.ToString(),
+                                                        XuHao = xuhao.ToString(),
                                                         ChuKuShiJian = npgsqlDataReader["chukushijian"].ToString(),
                                                         DanJuBianHao = npgsqlDataReader["danjubianhao"].ToString(),
                                                         DaYinFou = npgsqlDataReader["dayinfou"].ToString(),
@@ -1224,7 +1224,7 @@ namespace MileZa
                                                         ID = npgsqlDataReader["id"].ToString(),
                                                         XiangXiBeiZhu = npgsqlDataReader["xiangxibeizhu"].ToString()
                                                     });
-                                                    num3++;
+                                                    xuhao++;
                                                 }
                                             }
                                         }
