@@ -51,11 +51,10 @@ namespace MileZa
         private void Btnleibie_Click(object sender, RoutedEventArgs e)
         {
             AddProductLB addProductLB = new AddProductLB();
-            bool? flag = addProductLB.ShowDialog();
+            bool? dialogResult = addProductLB.ShowDialog();
             // Only a true result counts. False or null leaves the field as it was, and
             // MainClass.value is read only after a confirmed choice.
-            bool flag2 = flag.GetValueOrDefault() == true && flag != null;
-            if (flag2)
+            if (dialogResult == true)
             {
                 this.txtleibie.Text = MainClass.value;
             }
@@ -63,9 +62,8 @@ namespace MileZa
         private void Btndanwei_Click(object sender, RoutedEventArgs e)
         {
             DanWeiGuanLi danWeiGuanLi = new DanWeiGuanLi();
-            bool? flag = danWeiGuanLi.ShowDialog();
-            bool flag2 = flag.GetValueOrDefault() == true && flag != null;
-            if (flag2)
+            bool? dialogResult = danWeiGuanLi.ShowDialog();
+            if (dialogResult == true)
             {
                 this.txtdanwei.Text = MainClass.value;
             }            
@@ -149,29 +147,27 @@ namespace MileZa
                 {
                     // The log entry is written only after a successful insert.
                     MainClass.gengxinrizhi("", "添加商品" + this.txtshangpin.Text.Trim());
-                    base.DialogResult = new bool?(true);
+                    base.DialogResult = true;
                 }
                 else
                 {
                     // Setting DialogResult closes the window even on failure. This works only when
                     // the dialog was opened with ShowDialog.
-                    base.DialogResult = new bool?(false);
+                    base.DialogResult = false;
                 }
             }
             else
             {
-                bool flag2 = this.btnbaocun.Content.Equals("修改");
-                if (flag2)
+                if (this.btnbaocun.Content.Equals("修改"))
                 {
-                    bool flag3 = this.upshangpin(this.txtshangpin.Text.Trim(), this.txtbianma.Text.Trim(), this.cboxxingzhi.Text.Trim(), this.txtleibie.Text.Trim(), this.txtguige.Text.Trim(), this.txtdanwei.Text.Trim(), this.txttiaoxingma.Text.Trim(), this.txtyushoujia.Text.Trim(), this.txtbeizhu.Text.Trim());
-                    if (flag3)
+                    if (this.upshangpin(this.txtshangpin.Text.Trim(), this.txtbianma.Text.Trim(), this.cboxxingzhi.Text.Trim(), this.txtleibie.Text.Trim(), this.txtguige.Text.Trim(), this.txtdanwei.Text.Trim(), this.txttiaoxingma.Text.Trim(), this.txtyushoujia.Text.Trim(), this.txtbeizhu.Text.Trim()))
                     {
                         MainClass.gengxinrizhi("", "修改商品" + this.txtshangpin.Text.Trim());
-                        base.DialogResult = new bool?(true);
+                        base.DialogResult = true;
                     }
                     else
                     {
-                        base.DialogResult = new bool?(false);
+                        base.DialogResult = false;
                     }
                 }
             }
