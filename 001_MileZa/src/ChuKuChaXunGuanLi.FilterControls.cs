@@ -75,33 +75,33 @@ namespace MileZa
 			// as the "条件" written by Radiotiaojian_Click, selects the condition search.
 			if (MainClass.ReadIniData("信息", "出库查询条件", "全部", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("全部"))
 			{
-				this.radioquanbu.IsChecked = new bool?(true);
-				this.radiotiaojian.IsChecked = new bool?(false);
+				this.radioquanbu.IsChecked = true;
+				this.radiotiaojian.IsChecked = false;
 			}
 			else
 			{
-				this.radioquanbu.IsChecked = new bool?(false);
-				this.radiotiaojian.IsChecked = new bool?(true);
+				this.radioquanbu.IsChecked = false;
+				this.radiotiaojian.IsChecked = true;
 			}
 			// "全部" leaves paging off. CheckFenYe_Click writes "分页" when paging is on, and any
 			// value other than "全部" turns it on.
 			if (MainClass.ReadIniData("信息", "出库是否分页", "全部", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("全部"))
 			{
-				this.checkFenYe.IsChecked = new bool?(false);
+				this.checkFenYe.IsChecked = false;
 			}
 			else
 			{
-				this.checkFenYe.IsChecked = new bool?(true);
+				this.checkFenYe.IsChecked = true;
 			}
 			// Same rule as paging: "全部" means unchecked, and the "总条" written by CheckZong_Click
 			// means checked.
 			if (MainClass.ReadIniData("信息", "出库显示全部", "全部", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("全部"))
 			{
-				this.checkZong.IsChecked = new bool?(false);
+				this.checkZong.IsChecked = false;
 			}
 			else
 			{
-				this.checkZong.IsChecked = new bool?(true);
+				this.checkZong.IsChecked = true;
 			}
 			this.txtFYTS.Text = MainClass.ReadIniData("信息", "出库分页数目", "1000", Directory.GetCurrentDirectory() + "\\config.ini");
 			string iniData3 = MainClass.ReadIniData("信息", "出库查询项", "", Directory.GetCurrentDirectory() + "\\config.ini");
@@ -116,44 +116,44 @@ namespace MileZa
 			// The next four flags treat "0" as unchecked and any other stored text as checked.
 			if (MainClass.ReadIniData("信息", "不显示出库退货单", "0", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("0"))
 			{
-				this.checkbutui.IsChecked = new bool?(false);
+				this.checkbutui.IsChecked = false;
 			}
 			else
 			{
-				this.checkbutui.IsChecked = new bool?(true);
+				this.checkbutui.IsChecked = true;
 			}
 			if (MainClass.ReadIniData("信息", "不显示出库拒审账单", "0", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("0"))
 			{
-				this.checkbuju.IsChecked = new bool?(false);
+				this.checkbuju.IsChecked = false;
 			}
 			else
 			{
-				this.checkbuju.IsChecked = new bool?(true);
+				this.checkbuju.IsChecked = true;
 			}
 			if (MainClass.ReadIniData("信息", "出库查大于", "0", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("0"))
 			{
-				this.checkdayu.IsChecked = new bool?(false);
+				this.checkdayu.IsChecked = false;
 			}
 			else
 			{
-				this.checkdayu.IsChecked = new bool?(true);
+				this.checkdayu.IsChecked = true;
 			}
 			if (MainClass.ReadIniData("信息", "出库查小于", "0", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("0"))
 			{
-				this.checkxiaoyu.IsChecked = new bool?(false);
+				this.checkxiaoyu.IsChecked = false;
 			}
 			else
 			{
-				this.checkxiaoyu.IsChecked = new bool?(true);
+				this.checkxiaoyu.IsChecked = true;
 			}
 			this.txtdayu.Text = MainClass.ReadIniData("信息", "出库查大于等于", "0", Directory.GetCurrentDirectory() + "\\config.ini");
 			this.txtxiaoyu.Text = MainClass.ReadIniData("信息", "出库查小于等于", "0", Directory.GetCurrentDirectory() + "\\config.ini");
 			if (MainClass.ReadIniData("信息", "查出库精确", "0", Directory.GetCurrentDirectory() + "\\config.ini").Trim().Equals("0"))
 			{
-				this.checkJingQue.IsChecked = new bool?(false);
+				this.checkJingQue.IsChecked = false;
 				return;
 			}
-			this.checkJingQue.IsChecked = new bool?(true);
+			this.checkJingQue.IsChecked = true;
 		}
 
 		private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
@@ -174,11 +174,10 @@ namespace MileZa
 
 		private void DateEditKS_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			DateTime dateTime;
 			// TextChanged fires on every keystroke, so only text that parses is saved. Otherwise,
 			// unless the user is typing in it, the box is reset to now. That assignment raises TextChanged again, and since the new
 			// text parses, it is saved too.
-			if (DateTime.TryParse(this.dateEditKS.Text.Trim(), out dateTime))
+			if (DateTime.TryParse(this.dateEditKS.Text.Trim(), out _))
 			{
 				MainClass.WriteIniData("信息", "出库查询开始时间", this.dateEditKS.Text.Trim(), Directory.GetCurrentDirectory() + "\\config.ini");
 				return;
@@ -193,8 +192,7 @@ namespace MileZa
 
 		private void DateEditJS_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			DateTime dateTime;
-			if (DateTime.TryParse(this.dateEditJS.Text.Trim(), out dateTime))
+			if (DateTime.TryParse(this.dateEditJS.Text.Trim(), out _))
 			{
 				MainClass.WriteIniData("信息", "出库查询结束时间", this.dateEditJS.Text.Trim(), Directory.GetCurrentDirectory() + "\\config.ini");
 				return;
@@ -232,11 +230,9 @@ namespace MileZa
 
 		private void CheckFenYe_Click(object sender, RoutedEventArgs e)
 		{
-			bool? isChecked = this.checkFenYe.IsChecked;
-			bool flag = true;
 			// This is true only when IsChecked is exactly true. A null (indeterminate) state is
 			// saved as "全部".
-			if (isChecked.GetValueOrDefault() == flag & isChecked.HasValue)
+			if (this.checkFenYe.IsChecked == true)
 			{
 				MainClass.WriteIniData("信息", "出库是否分页", "分页", Directory.GetCurrentDirectory() + "\\config.ini");
 				return;
@@ -246,9 +242,7 @@ namespace MileZa
 
 		private void CheckZong_Click(object sender, RoutedEventArgs e)
 		{
-			bool? isChecked = this.checkZong.IsChecked;
-			bool flag = true;
-			if (isChecked.GetValueOrDefault() == flag & isChecked.HasValue)
+			if (this.checkZong.IsChecked == true)
 			{
 				MainClass.WriteIniData("信息", "出库显示全部", "总条", Directory.GetCurrentDirectory() + "\\config.ini");
 				return;
