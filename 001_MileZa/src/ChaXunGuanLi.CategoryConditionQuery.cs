@@ -148,14 +148,14 @@ namespace MileZa
             }
             // IsChecked is bool?, so comparing with true treats the indeterminate (null) state as
             // unchecked. When this is set, rows whose danjuxuhao reads "0" are left out.
-            bool isZheKou = false;
+            bool isbutui = false;
             if (checkbutui.IsChecked == true)
             {
-                isZheKou = true;
+                isbutui = true;
             }
             else
             {
-                isZheKou = false;
+                isbutui = false;
             }
             // Column that the 大于 and 小于 bounds are checked against. Only the labels listed here
             // select a column. Any other text leaves it at danjubianhao, and then every row
@@ -406,12 +406,12 @@ namespace MileZa
                                             if (dr["shangpinleibie"].ToString().Equals(leibie[i]))
                                             {
                                                 // The next two levels branch on the checkboxes.
-                                                // isZheKou (checkbutui) drops rows with danjuxuhao
+                                                // isbutui (checkbutui) drops rows with danjuxuhao
                                                 // "0", and isbuju (checkbuju) drops rows with shenhe
                                                 // "2". Each of the four combinations then applies
                                                 // the same bound logic: both bounds, only 大于, only
                                                 // 小于, or none.
-                                                if (isZheKou)
+                                                if (isbutui)
                                                 {
                                                     if (isbuju)
                                                     {
@@ -428,15 +428,15 @@ namespace MileZa
                                                                 // float. A value that does not parse, including an
                                                                 // empty or DBNull cell, skips this row only. Later
                                                                 // rows are still examined.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // This parses the same column a second time, so
-                                                                // intxiaoyu always equals intdayu. The two names
+                                                                // xiaoyuZhi always equals dayuZhi. The two names
                                                                 // only show which bound each side of the test below
                                                                 // uses.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     continue;
                                                                 }
@@ -446,7 +446,7 @@ namespace MileZa
                                                                 // are not. A float keeps about seven significant
                                                                 // digits, so large values compare after rounding:
                                                                 // 16777217 parses as 16777216.
-                                                                if (intdayu >= floatdayu && intxiaoyu <= floatxiaoyu)
+                                                                if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     // The field assignments below are the same in all
                                                                     // twelve filter branches of this method. A column
@@ -520,7 +520,7 @@ namespace MileZa
                                                             {
                                                                 // Only 大于 is set: the value must be at least the
                                                                 // bound, so 大于 10 keeps 10 and anything above it.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     // As in the range case, an unparsable value skips
                                                                     // this row only.
@@ -528,7 +528,7 @@ namespace MileZa
                                                                 }
                                                                 // Inclusive lower bound only. The 小于 box is
                                                                 // unchecked, so floatxiaoyu is not consulted.
-                                                                if (intdayu >= floatdayu)
+                                                                if (dayuZhi >= floatdayu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -586,7 +586,7 @@ namespace MileZa
                                                                 // Only 小于 is set: the value must be at most the
                                                                 // bound, so 小于 20 keeps 20 and anything below it,
                                                                 // including negative values.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     // An unparsable value here also skips only this
                                                                     // row.
@@ -594,7 +594,7 @@ namespace MileZa
                                                                 }
                                                                 // Inclusive upper bound only. floatdayu is 0 here
                                                                 // and not consulted.
-                                                                if (intxiaoyu <= floatxiaoyu)
+                                                                if (xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -716,19 +716,19 @@ namespace MileZa
                                                                 // Same parse rule as the other range branches: one
                                                                 // bad value in the bound column skips that
                                                                 // row.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // Same column parsed again, so this value equals
-                                                                // intdayu.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                // dayuZhi.
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // Closed range, both ends included. 大于 5 with 小于 5
                                                                 // keeps only rows whose value is exactly 5.
-                                                                if (intdayu >= floatdayu && intxiaoyu <= floatxiaoyu)
+                                                                if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -789,14 +789,14 @@ namespace MileZa
                                                                 // Only 大于 under checkbutui: danjuxuhao "0" rows are
                                                                 // already gone, and the value must be at least the
                                                                 // bound.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     // Skips this row when its value is not numeric,
                                                                     // with no message.
                                                                     continue;
                                                                 }
                                                                 // Inclusive, as in every bound check in this method.
-                                                                if (intdayu >= floatdayu)
+                                                                if (dayuZhi >= floatdayu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -855,7 +855,7 @@ namespace MileZa
                                                             {
                                                                 // Only 小于 under checkbutui: the value must not
                                                                 // exceed the bound.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     // An empty or non-numeric cell skips this row here,
                                                                     // as in the other bound branches.
@@ -863,7 +863,7 @@ namespace MileZa
                                                                 }
                                                                 // Inclusive upper bound: 小于 0 keeps zero and
                                                                 // negative values.
-                                                                if (intxiaoyu <= floatxiaoyu)
+                                                                if (xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -989,19 +989,19 @@ namespace MileZa
                                                                 // Same parse rule: a value that is not a
                                                                 // float skips its row, and later rows are still
                                                                 // examined.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // Parses the same column again, so this value equals
-                                                                // intdayu.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                // dayuZhi.
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     continue;
                                                                 }
                                                                 // Closed range, inclusive at both ends, compared as
                                                                 // floats after current-culture parsing.
-                                                                if (intdayu >= floatdayu && intxiaoyu <= floatxiaoyu)
+                                                                if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -1060,7 +1060,7 @@ namespace MileZa
                                                             {
                                                                 // Only 大于 under checkbuju: the value must be at
                                                                 // least the bound.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                                 {
                                                                     // Skips only this row; later rows of any
                                                                     // category are still examined.
@@ -1068,7 +1068,7 @@ namespace MileZa
                                                                 }
                                                                 // Inclusive lower bound: a value equal to 大于 is
                                                                 // kept.
-                                                                if (intdayu >= floatdayu)
+                                                                if (dayuZhi >= floatdayu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -1127,7 +1127,7 @@ namespace MileZa
                                                             {
                                                                 // Only 小于 under checkbuju: the value must be at most
                                                                 // the bound.
-                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                                if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                                 {
                                                                     // An unparsable value skips this row only, and
                                                                     // the search goes on.
@@ -1135,7 +1135,7 @@ namespace MileZa
                                                                 }
                                                                 // Inclusive upper bound: a value equal to 小于 is
                                                                 // kept.
-                                                                if (intxiaoyu <= floatxiaoyu)
+                                                                if (xiaoyuZhi <= floatxiaoyu)
                                                                 {
                                                                     ProductAll productAll1 = new ProductAll();
                                                                     productAll1.XuHao = xuhao.ToString();
@@ -1256,19 +1256,19 @@ namespace MileZa
                                                         {
                                                             // Even with no checkbox filter, a non-numeric
                                                             // value in the bound column skips that row.
-                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                             {
                                                                 continue;
                                                             }
                                                             // Same column parsed twice, so both values are
                                                             // equal.
-                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                             {
                                                                 continue;
                                                             }
                                                             // Closed range, both ends included, as in the other
                                                             // three range branches.
-                                                            if (intdayu >= floatdayu && intxiaoyu <= floatxiaoyu)
+                                                            if (dayuZhi >= floatdayu && xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 ProductAll productAll1 = new ProductAll();
                                                                 productAll1.XuHao = xuhao.ToString();
@@ -1327,14 +1327,14 @@ namespace MileZa
                                                         {
                                                             // Only 大于, no checkbox filter: the value must be at
                                                             // least the bound.
-                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intdayu))
+                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float dayuZhi))
                                                             {
                                                                 // An unparsable value skips this row, as
                                                                 // elsewhere.
                                                                 continue;
                                                             }
                                                             // Inclusive lower bound.
-                                                            if (intdayu >= floatdayu)
+                                                            if (dayuZhi >= floatdayu)
                                                             {
                                                                 ProductAll productAll1 = new ProductAll();
                                                                 productAll1.XuHao = xuhao.ToString();
@@ -1391,14 +1391,14 @@ namespace MileZa
                                                         {
                                                             // Only 小于, no checkbox filter: the value must be at
                                                             // most the bound.
-                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float intxiaoyu))
+                                                            if (!float.TryParse(dr[tiaojianxiang].ToString(), out float xiaoyuZhi))
                                                             {
                                                                 // Skips a row whose value does not
                                                                 // parse as a float.
                                                                 continue;
                                                             }
                                                             // Inclusive upper bound.
-                                                            if (intxiaoyu <= floatxiaoyu)
+                                                            if (xiaoyuZhi <= floatxiaoyu)
                                                             {
                                                                 ProductAll productAll1 = new ProductAll();
                                                                 productAll1.XuHao = xuhao.ToString();
