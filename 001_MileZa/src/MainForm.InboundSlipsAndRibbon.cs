@@ -880,8 +880,8 @@ namespace MileZa
                 tabControl.SelectedIndex = 2;
             }
             // ShowDialog blocks, so the outgoing number is re-read only after the dialog closes.
-            ChuKuChaXunGuanLi chaXunGuanLi = new ChuKuChaXunGuanLi("出库退货管理");
-            chaXunGuanLi.ShowDialog();
+            ChuKuChaXunGuanLi chuKuChaXunGuanLi = new ChuKuChaXunGuanLi("出库退货管理");
+            chuKuChaXunGuanLi.ShowDialog();
             readZhangDanBianHaoChuKu();
         }
 

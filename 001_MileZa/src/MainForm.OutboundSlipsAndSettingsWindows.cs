@@ -710,51 +710,51 @@ namespace MileZa
 
         private void RibbonButton_Click_23(object sender, RoutedEventArgs e)
         {
-            ShangPinGuanLi cangKuGuanLi = new ShangPinGuanLi(0);
-            cangKuGuanLi.ShowDialog();
+            ShangPinGuanLi shangPinGuanLi = new ShangPinGuanLi(0);
+            shangPinGuanLi.ShowDialog();
         }
 
         private void RibbonButton_Click_24(object sender, RoutedEventArgs e)
         {
-            AddProductLB cangKuGuanLi = new AddProductLB();
-            cangKuGuanLi.ShowDialog();
+            AddProductLB addProductLB = new AddProductLB();
+            addProductLB.ShowDialog();
         }
 
         private void RibbonButton_Click_25(object sender, RoutedEventArgs e)
         {
-            DanWeiGuanLi cangKuGuanLi = new DanWeiGuanLi();
-            cangKuGuanLi.ShowDialog();
+            DanWeiGuanLi danWeiGuanLi = new DanWeiGuanLi();
+            danWeiGuanLi.ShowDialog();
         }
 
         private void RibbonButton_Click_26(object sender, RoutedEventArgs e)
         {
-            FuKuanZhangHu cangKuGuanLi = new FuKuanZhangHu();
-            cangKuGuanLi.ShowDialog();
+            FuKuanZhangHu fuKuanZhangHu = new FuKuanZhangHu();
+            fuKuanZhangHu.ShowDialog();
         }
 
         private void RibbonButton_Click_27(object sender, RoutedEventArgs e)
         {
-            ZhiFuFangShi cangKuGuanLi = new ZhiFuFangShi();
-            cangKuGuanLi.ShowDialog();
+            ZhiFuFangShi zhiFuFangShi = new ZhiFuFangShi();
+            zhiFuFangShi.ShowDialog();
         }
 
         private void RibbonButton_Click_28(object sender, RoutedEventArgs e)
         {
-            KeHuGuanLi cangKuGuanLi = new KeHuGuanLi();
-            cangKuGuanLi.ShowDialog();
+            KeHuGuanLi keHuGuanLi = new KeHuGuanLi();
+            keHuGuanLi.ShowDialog();
         }
 
         private void RibbonButton_Click_29(object sender, RoutedEventArgs e)
         {
             // This opens the same dialog as RibbonButton_Click_27.
-            ZhiFuFangShi cangKuGuanLi = new ZhiFuFangShi();
-            cangKuGuanLi.ShowDialog();
+            ZhiFuFangShi zhiFuFangShi = new ZhiFuFangShi();
+            zhiFuFangShi.ShowDialog();
         }
 
         private void RibbonButton_Click_30(object sender, RoutedEventArgs e)
         {
-            XiTongRiZhi cangKuGuanLi = new XiTongRiZhi();
-            cangKuGuanLi.ShowDialog();
+            XiTongRiZhi xiTongRiZhi = new XiTongRiZhi();
+            xiTongRiZhi.ShowDialog();
         }
 
         private void RibbonButton_Click_31(object sender, RoutedEventArgs e)
@@ -778,8 +778,8 @@ namespace MileZa
 
         private void RibbonButton_Click_33(object sender, RoutedEventArgs e)
         {
-            BuMenGuanLi caoZuoYuanGuanLi = new BuMenGuanLi();
-            caoZuoYuanGuanLi.ShowDialog();
+            BuMenGuanLi buMenGuanLi = new BuMenGuanLi();
+            buMenGuanLi.ShowDialog();
         }
 
         private void RibbonButton_Click_34(object sender, RoutedEventArgs e)
@@ -791,8 +791,8 @@ namespace MileZa
                 return;
             }
 
-            BenFenHuanYuan caoZuoYuanGuanLi = new BenFenHuanYuan();
-            caoZuoYuanGuanLi.ShowDialog();
+            BenFenHuanYuan benFenHuanYuan = new BenFenHuanYuan();
+            benFenHuanYuan.ShowDialog();
         }
 
         private void RibbonButton_Click_35(object sender, RoutedEventArgs e)
@@ -804,8 +804,8 @@ namespace MileZa
                 return;
             }
 
-            ChuShiHua caoZuoYuanGuanLi = new ChuShiHua();
-            caoZuoYuanGuanLi.ShowDialog();
+            ChuShiHua chuShiHua = new ChuShiHua();
+            chuShiHua.ShowDialog();
         }
 
         private void RibbonButton_Click_36(object sender, RoutedEventArgs e)
@@ -817,8 +817,8 @@ namespace MileZa
                 return;
             }
 
-            JieZhuanZhangMu caoZuoYuanGuanLi = new JieZhuanZhangMu();
-            caoZuoYuanGuanLi.ShowDialog();
+            JieZhuanZhangMu jieZhuanZhangMu = new JieZhuanZhangMu();
+            jieZhuanZhangMu.ShowDialog();
         }
 
         private void RibbonApplicationMenuItem_Click(object sender, RoutedEventArgs e)
