@@ -46,8 +46,7 @@ namespace MileZa
                 }
                 else
                 {
-                    List<ProductAll> Templist = new List<ProductAll>();
-                    Templist = list.Skip(i).Take(quantity).ToList<ProductAll>();
+                    List<ProductAll> Templist = list.Skip(i).Take(quantity).ToList<ProductAll>();
                     reslist.Add(Templist);
                 }
             }

@@ -100,8 +100,7 @@ namespace MileZa
             string qianZui = string.Empty;
             string zhongZui = string.Empty;
             string houZui = string.Empty;
-            SystemSet ss = new SystemSet();
-            ss = readsystemset();
+            SystemSet ss = readsystemset();
             if (ss == null)
             {
                 return;

@@ -474,9 +474,7 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
 
-            SystemSet ss = new SystemSet();
-
-            ss = readsystemset();
+            SystemSet ss = readsystemset();
 
             // readsystemset returns null on any read error or when the stored period is ahead of
             // the clock; an empty number is returned in that case.

@@ -29,8 +29,7 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
 
-            SystemSet systemSet = new SystemSet();
-            systemSet = MainClass.readsystemsetchuku();
+            SystemSet systemSet = MainClass.readsystemsetchuku();
             if (systemSet == null)
             {
                 return;
@@ -302,10 +301,9 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
 
-            SystemSet systemSet = new SystemSet();
             // Same rules as upZhangDanBianHaoChuKu, but the settings come from readsystemset and
             // the result is written through gengxinSetQZH.
-            systemSet = readsystemset();
+            SystemSet systemSet = readsystemset();
             if (systemSet == null)
             {
                 return;

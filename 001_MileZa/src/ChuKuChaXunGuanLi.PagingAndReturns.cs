@@ -45,17 +45,15 @@ namespace MileZa
                 // empty.
                 if (quantity + i > list.Count)
                 {
-                    List<ProductAllChuKu> sPush = new List<ProductAllChuKu>();
                     //ToList()是扩展方法, Skip(n)是指跳过n个元素，然后读取第n个以后的数据, Take(n)是读取前n条数据 
-                    sPush = list.Skip(i).Take(list.Count - i).ToList();
+                    List<ProductAllChuKu> sPush = list.Skip(i).Take(list.Count - i).ToList();
                     listGroup.Add(sPush);
                     break;
                 }
                 else
                 {
 
-                    List<ProductAllChuKu> sPush = new List<ProductAllChuKu>();
-                    sPush = list.Skip(i).Take(quantity).ToList();
+                    List<ProductAllChuKu> sPush = list.Skip(i).Take(quantity).ToList();
                     listGroup.Add(sPush);
 
                 }

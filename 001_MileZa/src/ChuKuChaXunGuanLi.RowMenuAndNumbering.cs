@@ -378,8 +378,7 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
 
-            SystemSet ss = new SystemSet();
-            ss = MainClass.readsystemsetchuku();
+            SystemSet ss = MainClass.readsystemsetchuku();
             if (ss == null)
             {
                 return "";

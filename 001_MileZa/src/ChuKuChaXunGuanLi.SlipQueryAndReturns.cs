@@ -377,10 +377,9 @@ namespace MileZa
             string qianzhui = string.Empty;
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
-            SystemSet systemSet = new SystemSet();
             // readsystemset returns null on a read error, an unparsable or oddly sized stored
             // period, or a clock behind that period.
-            systemSet = readsystemset();
+            SystemSet systemSet = readsystemset();
             if (systemSet == null || systemSet.ZhangDanBianHaoGeShi == null)
             {
                 return danjubianhao;

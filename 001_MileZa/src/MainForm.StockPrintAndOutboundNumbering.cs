@@ -625,8 +625,7 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
             //读账单编号规格
-            SystemSet ss = new SystemSet();
-            ss = MainClass.readsystemsetchuku();
+            SystemSet ss = MainClass.readsystemsetchuku();
             if (ss == null)
             {
                 return;
@@ -806,8 +805,7 @@ namespace MileZa
             string zhongzhui = string.Empty;
             string houzhui = string.Empty;
             //读账单编号规格
-            SystemSet ss = new SystemSet();
-            ss = MainClass.readsystemsetchuku();
+            SystemSet ss = MainClass.readsystemsetchuku();
             if (ss == null)
             {
                 return;

@@ -70,8 +70,7 @@ namespace MileZa
         /// </summary>
         public void systemset()
         {
-            SystemSet systemset = new SystemSet();
-            systemset = MainClass.readsystemset();
+            SystemSet systemset = MainClass.readsystemset();
             if (systemset == null)
             {
                 return;
@@ -91,8 +90,7 @@ namespace MileZa
                 // strings above, the same ones the numbering methods compare against.
                 cboxZHGS.Text = systemset.ZhangDanBianHaoGeShi;
             }
-            SystemSet systemsetchuku = new SystemSet();
-            systemsetchuku = MainClass.readsystemsetchuku();
+            SystemSet systemsetchuku = MainClass.readsystemsetchuku();
             if (systemsetchuku == null)
             {
                 // If the outbound settings are missing, the prefixes, decimal places and inbound
@@ -360,8 +358,7 @@ namespace MileZa
             string Qian = string.Empty;
             string Zhong = string.Empty;
             string Hou = string.Empty;
-            SystemSet systemset = new SystemSet();
-            systemset = MainClass.readsystemset();
+            SystemSet systemset = MainClass.readsystemset();
             if (systemset == null)
             {
                 return;
@@ -539,8 +536,7 @@ namespace MileZa
             string Qian = string.Empty;
             string Zhong = string.Empty;
             string Hou = string.Empty;
-            SystemSet systemset = new SystemSet();
-            systemset = MainClass.readsystemset();
+            SystemSet systemset = MainClass.readsystemset();
             if (systemset == null)
             {
                 return;

@@ -1252,12 +1252,11 @@ namespace MileZa
                         if (liebiao[i].deptName.Equals(listAll[j].ShangPinLeiBie))
                         {
 
-                            ShangPinXInXi xxx = new ShangPinXInXi();
-                            // The new object is replaced at once, so listZhiDing holds the same
+                            // This is the listAll entry itself, not a copy, so listZhiDing holds the same
                             // objects as listAll. Writing XuHao therefore renumbers the shared
                             // product. Until readShangPinXinXi rebuilds listAll, XuHao gives the
                             // position in listZhiDing and not in listAll.
-                            xxx = listAll[j];
+                            ShangPinXInXi xxx = listAll[j];
                             xxx.XuHao = jishu.ToString();
                             listZhiDing.Add(xxx);
                             jishu = jishu + 1;
@@ -2183,11 +2182,10 @@ namespace MileZa
             for (int i = 0; i < listAllCha.Count; i++)
             {
                 
-                ShangPinXInXi xxx = new ShangPinXInXi();
                 // The result holds the same objects as the source list. Renumbering XuHao from 1
                 // changes those shared products too, so the per-row checkbox index stays in step
                 // with this new view.
-                xxx = listAllCha[i];
+                ShangPinXInXi xxx = listAllCha[i];
                 xxx.XuHao = jishu.ToString();
                 listZhiDing.Add(xxx);
                 jishu = jishu + 1;
