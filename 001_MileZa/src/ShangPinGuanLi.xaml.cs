@@ -1113,26 +1113,26 @@ namespace MileZa
                             {
                                 while (rdr.Read())
                                 {
-                                    ShangPinXInXi xxx = new ShangPinXInXi();
+                                    ShangPinXInXi shangPin = new ShangPinXInXi();
 
-                                    xxx.XuanZe = false;
+                                    shangPin.XuanZe = false;
                                     // An SQL NULL reads as DBNull, whose ToString gives an empty
                                     // string, so every text field here is non-null. int.Parse(ID)
                                     // is used later for deletes.
-                                    xxx.ID = rdr["id"].ToString();
-                                    xxx.XuHao = jishu.ToString();
-                                    xxx.BianHao = rdr["bianhao"].ToString();
-                                    xxx.ShangPinMing = rdr["shangpinming"].ToString();
-                                    xxx.GuiGe = rdr["guige"].ToString();
-                                    xxx.ShangPinLeiBie = rdr["shangpinleibie"].ToString();
+                                    shangPin.ID = rdr["id"].ToString();
+                                    shangPin.XuHao = jishu.ToString();
+                                    shangPin.BianHao = rdr["bianhao"].ToString();
+                                    shangPin.ShangPinMing = rdr["shangpinming"].ToString();
+                                    shangPin.GuiGe = rdr["guige"].ToString();
+                                    shangPin.ShangPinLeiBie = rdr["shangpinleibie"].ToString();
 
-                                    xxx.DanWei = rdr["danwei"].ToString();
-                                    xxx.BeiZhu = rdr["beizhu"].ToString();
-                                    xxx.ChuKuJia = rdr["chukujia"].ToString();
-                                    xxx.XingZhi = rdr["xingzhi"].ToString();
-                                    xxx.TiaoXingMa = rdr["tiaoxingma"].ToString();
+                                    shangPin.DanWei = rdr["danwei"].ToString();
+                                    shangPin.BeiZhu = rdr["beizhu"].ToString();
+                                    shangPin.ChuKuJia = rdr["chukujia"].ToString();
+                                    shangPin.XingZhi = rdr["xingzhi"].ToString();
+                                    shangPin.TiaoXingMa = rdr["tiaoxingma"].ToString();
 
-                                    listAll.Add(xxx);
+                                    listAll.Add(shangPin);
                                     jishu = jishu + 1;
                                 }
                             }
@@ -1256,9 +1256,9 @@ namespace MileZa
                             // objects as listAll. Writing XuHao therefore renumbers the shared
                             // product. Until readShangPinXinXi rebuilds listAll, XuHao gives the
                             // position in listZhiDing and not in listAll.
-                            ShangPinXInXi xxx = listAll[j];
-                            xxx.XuHao = jishu.ToString();
-                            listZhiDing.Add(xxx);
+                            ShangPinXInXi shangPin = listAll[j];
+                            shangPin.XuHao = jishu.ToString();
+                            listZhiDing.Add(shangPin);
                             jishu = jishu + 1;
                         }
                     }
@@ -2185,9 +2185,9 @@ namespace MileZa
                 // The result holds the same objects as the source list. Renumbering XuHao from 1
                 // changes those shared products too, so the per-row checkbox index stays in step
                 // with this new view.
-                ShangPinXInXi xxx = listAllCha[i];
-                xxx.XuHao = jishu.ToString();
-                listZhiDing.Add(xxx);
+                ShangPinXInXi shangPin = listAllCha[i];
+                shangPin.XuHao = jishu.ToString();
+                listZhiDing.Add(shangPin);
                 jishu = jishu + 1;
             }
             // listAllCha is only a scratch list for one query and is emptied so that it does not
