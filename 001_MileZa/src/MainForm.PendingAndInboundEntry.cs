@@ -638,7 +638,7 @@ namespace MileZa
                             // "12.00", which matches and is stored again.
                             string ok = float.Parse(chuangkou.Substring(0, chuangkou.Length - 1)).ToString("F" + MainClass.shuLiangWeiShu);
                             productAlls[dataGridRuKu.SelectedIndex].ShuLiang = ok;
-                            int ll = ((string)ok).IndexOf(".", 0);
+                            int ll = ok.IndexOf(".", 0);
                             if (ll != -1)
                             {
                                 ((TextBox)sender).Text = ok;
@@ -697,7 +697,7 @@ namespace MileZa
                         {
                             string ok = float.Parse(chuangkou.Substring(0, chuangkou.Length - 1)).ToString("F" + MainClass.jiaGeWeiShu);
                             productAlls[dataGridRuKu.SelectedIndex].DanJia = ok;
-                            int ll = ((string)ok).IndexOf(".", 0);
+                            int ll = ok.IndexOf(".", 0);
                             if (ll != -1)
                             {
                                 ((TextBox)sender).Text = ok;
@@ -838,7 +838,7 @@ namespace MileZa
                         {
                             string ok = float.Parse(chuangkou.Substring(0, chuangkou.Length - 1)).ToString("F" + MainClass.jiaGeWeiShu);
                             productAlls[dataGridRuKu.SelectedIndex].HanShuiJia = ok;
-                            int ll = ((string)ok).IndexOf(".", 0);
+                            int ll = ok.IndexOf(".", 0);
                             if (ll != -1)
                             {
                                 ((TextBox)sender).Text = ok;
@@ -892,7 +892,7 @@ namespace MileZa
                         {
                             string ok = float.Parse(chuangkou.Substring(0, chuangkou.Length - 1)).ToString("F" + MainClass.jiaGeWeiShu);
                             productAlls[dataGridRuKu.SelectedIndex].QiTaFeiYong = ok;
-                            int ll = ((string)ok).IndexOf(".", 0);
+                            int ll = ok.IndexOf(".", 0);
                             if (ll != -1)
                             {
                                 ((TextBox)sender).Text = ok;
@@ -948,7 +948,7 @@ namespace MileZa
                         {
                             string ok = float.Parse(chuangkou.Substring(0, chuangkou.Length - 1)).ToString("F" + MainClass.jiaGeWeiShu);
                             productAlls[dataGridRuKu.SelectedIndex].ZongJinE = ok;
-                            int ll = ((string)ok).IndexOf(".", 0);
+                            int ll = ok.IndexOf(".", 0);
                             if (ll != -1)
                             {
                                 ((TextBox)sender).Text = ok;

@@ -134,7 +134,7 @@ namespace MileZa
         private void DataGrid_PreviewMouseRightButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             ItemsControl itemsControl = sender as ItemsControl;
-            System.Windows.Point point = e.GetPosition(itemsControl as System.Windows.IInputElement);
+            System.Windows.Point point = e.GetPosition(itemsControl);
             object item = MainClass.GetElementFromPoint(itemsControl, point);
             if (item != null)
             {

@@ -179,8 +179,8 @@ namespace MileZa
             else
             {
                 // get the array of byte from the single char
-                int i1 = (short)(ZW[0]);
-                int i2 = (short)(ZW[1]);
+                int i1 = ZW[0];
+                int i2 = ZW[1];
                 iCnChar = i1 * 256 + i2;
             }
             //因为汉字的拼音是按照字母顺序排序的，而且占用的两个字符的编码一直是连续的
