@@ -493,15 +493,15 @@ namespace MileZa
                 // decimals, 2.5 × 4.333 = 10.8325 becomes 10.83.
                 double benciheji = shuliangdb * hanshuijiasdb;
                 //指定小数保留位数
-                string str = "f" + MainClass.jiaGeWeiShu.ToString();
-                string str2 = benciheji.ToString(str);
-                benciheji = double.Parse(str2);
+                string geshi = "f" + MainClass.jiaGeWeiShu.ToString();
+                string bencihejistr = benciheji.ToString(geshi);
+                benciheji = double.Parse(bencihejistr);
 
                 MessageBoxResult dr = System.Windows.MessageBox.Show("退货时间: " + zhangdanshijian +
                      "\n出库单据: " + danjubianhao + "\n退货单据: " + chukudanjuhao +
                     "\n商品名称: " + shangpinmingcheng + "\n出库数量: " + shuliang +
                     "\n出库单价: " + hanshuijia + "\n退货数量: " + shuliang +
-                    "\n退货单价: " + hanshuijia + "\n总金额: " + str2 +
+                    "\n退货单价: " + hanshuijia + "\n总金额: " + bencihejistr +
                     "\n商品将被退还到 入库单据号: " + laizidanju, "确认要退货操作？", MessageBoxButton.OKCancel);
                 if (dr == MessageBoxResult.Cancel)
                 {
@@ -586,7 +586,7 @@ namespace MileZa
         /// Same return flow as morentuihuoMenu_Click, but the user enters the price and quantity,
         /// and the quantity may not exceed what was shipped.
         /// </summary>
-        public void aaa()
+        public void zhidingtuihuo()
         {
             ProductAllChuKu sm = (ProductAllChuKu)dataGrid.SelectedItem;
 
@@ -636,10 +636,10 @@ namespace MileZa
             else
             {
                 //验证输入单价格式是否正确
-                string str = "^([0-9]+|[0-9]{1," + "3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$";
+                string zhengze = "^([0-9]+|[0-9]{1," + "3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$";
                 // Accepts plain digits, or digits in comma groups of three, plus up to jiaGeWeiShu
                 // decimals. With 2 decimals, "12" and "1,234.50" pass, but "12.345" does not.
-                Regex reg = new Regex(str);
+                Regex reg = new Regex(zhengze);
                 if (!reg.IsMatch(tuihuodanjia.Trim()))
                 {
                     MessageBox.Show("输入单价格式与设定格式不符");
@@ -686,10 +686,10 @@ namespace MileZa
             else
             {
                 //验证输入数量格式是否正确
-                string str = "^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$";
+                string zhengze = "^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$";
                 // Quantity allows no group commas and up to shuLiangWeiShu decimals, so "1,000" is
                 // rejected.
-                Regex reg = new Regex(str);
+                Regex reg = new Regex(zhengze);
                 if (!reg.IsMatch(tuihuoshuliang.Trim()))
                 {
                     MessageBox.Show("输入数量格式与设定格式不符");
@@ -745,15 +745,15 @@ namespace MileZa
             {
                 double benciheji = shuliangdb2 * hanshuijiasdb;
                 //指定小数保留位数
-                string str = "f" + MainClass.jiaGeWeiShu.ToString();
-                string str2 = benciheji.ToString(str);
-                benciheji = double.Parse(str2);
+                string geshi = "f" + MainClass.jiaGeWeiShu.ToString();
+                string bencihejistr = benciheji.ToString(geshi);
+                benciheji = double.Parse(bencihejistr);
 
                 MessageBoxResult dr = System.Windows.MessageBox.Show("退货时间: " + zhangdanshijian +
                      "\n出库单据: " + danjubianhao + "\n退货单据: " + chukudanjuhao +
                     "\n商品名称: " + shangpinmingcheng + "\n出库数量: " + shuliang +
                     "\n出库单价: " + hanshuijia + "\n退货数量: " + tuihuoshuliang +
-                    "\n退货单价: " + tuihuodanjia + "\n总金额: " + str2 +
+                    "\n退货单价: " + tuihuodanjia + "\n总金额: " + bencihejistr +
                     "\n商品将被退还到 入库单据号: " + laizidanju, "确认要退货操作？", MessageBoxButton.OKCancel);
                 if (dr == MessageBoxResult.Cancel)
                 {
