@@ -113,12 +113,12 @@ namespace MileZa
             int index = 0;
             // MatchColumnIndex here counts every public member, methods included, and is never
             // read later. Values are fetched by field name instead.
-            foreach (MemberInfo item in type.GetMembers())   //属性名称是否能匹配到报表模板中的字段名，无大小写区分
+            foreach (MemberInfo member in type.GetMembers())   //属性名称是否能匹配到报表模板中的字段名，无大小写区分
             {
-                foreach (IGRField item2 in Report.DetailGrid.Recordset.Fields)
-                    if (string.Compare(item2.Name, item.Name, true) == 0)
+                foreach (IGRField field in Report.DetailGrid.Recordset.Fields)
+                    if (string.Compare(field.Name, member.Name, true) == 0)
                     {
-                        pairs[pairsCount].grField = item2;
+                        pairs[pairsCount].grField = field;
                         pairs[pairsCount].MatchColumnIndex = index;
                         pairsCount++;
                         break;
