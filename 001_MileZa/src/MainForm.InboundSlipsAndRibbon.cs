@@ -282,7 +282,7 @@ namespace MileZa
             dataGridDaiBan.ItemsSource = daiBans;
         }
 
-        private void RibbonButton_Click_1(object sender, RoutedEventArgs e)
+        private void Rbcgrk_Click(object sender, RoutedEventArgs e)
         {
             // Once the ledger is carried over, no new receipt can be started.
             if (MainClass.jieZhuanFou)
@@ -337,7 +337,7 @@ namespace MileZa
             labshenhe.Visibility = Visibility.Hidden;
         }
 
-        private void RibbonButton_Click_2(object sender, RoutedEventArgs e)
+        private void Rbsxdb_Click(object sender, RoutedEventArgs e)
         {
             if (tabControl.SelectedIndex != 0)
             {
@@ -356,7 +356,7 @@ namespace MileZa
             dataGridDaiBan.ItemsSource = daiBans;
         }
 
-        private void RibbonButton_Click_3(object sender, RoutedEventArgs e)
+        private void Rbshdb_Click(object sender, RoutedEventArgs e)
         {
             if (MainClass.jieZhuanFou)
             {
@@ -404,7 +404,7 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_4(object sender, RoutedEventArgs e)
+        private void Rbjjdb_Click(object sender, RoutedEventArgs e)
         {
             if (MainClass.jieZhuanFou)
             {
@@ -454,7 +454,7 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_5(object sender, RoutedEventArgs e)
+        private void Rbbcrkd_Click(object sender, RoutedEventArgs e)
         {
             // Saving is blocked once the ledger is carried over, before any check or database
             // access.
@@ -676,7 +676,7 @@ namespace MileZa
             upZhangDanBianHao();
         }
 
-        private void RibbonButton_Click_6(object sender, RoutedEventArgs e)
+        private void Rbrkcshang_Click(object sender, RoutedEventArgs e)
         {
             if (tabControl.SelectedIndex != 1)
             {
@@ -738,7 +738,7 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_7(object sender, RoutedEventArgs e)
+        private void Rbrkcxia_Click(object sender, RoutedEventArgs e)
         {
 
             if (tabControl.SelectedIndex != 1)
@@ -857,13 +857,13 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_8(object sender, RoutedEventArgs e)
+        private void Cxrkcx_Click(object sender, RoutedEventArgs e)
         {
             ChaXunGuanLi chaXunGuanLi = new ChaXunGuanLi("账单查询");
             chaXunGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_9(object sender, RoutedEventArgs e)
+        private void Ckkhth_Click(object sender, RoutedEventArgs e)
         {
             if (MainClass.jieZhuanFou)
             {
@@ -886,7 +886,7 @@ namespace MileZa
         }
 
         //采购退货：退货单占用入库单号，关闭后重新读取入库单号
-        private void RibbonButton_Click_37(object sender, RoutedEventArgs e)
+        private void Rkth_Click(object sender, RoutedEventArgs e)
         {
             if (MainClass.jieZhuanFou)
             {

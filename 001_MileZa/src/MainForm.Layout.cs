@@ -519,71 +519,70 @@ namespace MileZa
 
             RibbonTab daiBanTab = new RibbonTab { Header = "待办" };
             RibbonGroup daiBanGroup = AddRibbonGroup(daiBanTab, "待办事项");
-            // The handler suffix numbers do not follow the button order. Match a button to its
-            // handler by the argument, not by position.
-            rbsxdb = AddRibbonButton(daiBanGroup, "刷新待办", RibbonButton_Click_2);
-            rbshdb = AddRibbonButton(daiBanGroup, "审核", RibbonButton_Click_3);
-            rbjjdb = AddRibbonButton(daiBanGroup, "拒绝", RibbonButton_Click_4);
+            // Each handler is named after the first button field it is wired to.
+            rbsxdb = AddRibbonButton(daiBanGroup, "刷新待办", Rbsxdb_Click);
+            rbshdb = AddRibbonButton(daiBanGroup, "审核", Rbshdb_Click);
+            rbjjdb = AddRibbonButton(daiBanGroup, "拒绝", Rbjjdb_Click);
             ribbon.Items.Add(daiBanTab);
 
             RibbonTab ruKuTab = new RibbonTab { Header = "入库" };
             RibbonGroup ruKuGroup = AddRibbonGroup(ruKuTab, "入库单");
-            rbcgrk = AddRibbonButton(ruKuGroup, "采购入库", RibbonButton_Click_1);
+            rbcgrk = AddRibbonButton(ruKuGroup, "采购入库", Rbcgrk_Click);
             // This button uses the same handler as the purchase-inbound button above, so both
             // buttons do the same thing.
-            rbxzrkd = AddRibbonButton(ruKuGroup, "新增入库单", RibbonButton_Click_1);
-            rbbcrkd = AddRibbonButton(ruKuGroup, "保存入库单", RibbonButton_Click_5);
-            rbrkcshang = AddRibbonButton(ruKuGroup, "上一单", RibbonButton_Click_6);
-            rbrkcxia = AddRibbonButton(ruKuGroup, "下一单", RibbonButton_Click_7);
+            rbxzrkd = AddRibbonButton(ruKuGroup, "新增入库单", Rbcgrk_Click);
+            rbbcrkd = AddRibbonButton(ruKuGroup, "保存入库单", Rbbcrkd_Click);
+            rbrkcshang = AddRibbonButton(ruKuGroup, "上一单", Rbrkcshang_Click);
+            rbrkcxia = AddRibbonButton(ruKuGroup, "下一单", Rbrkcxia_Click);
             RibbonGroup ruKuPrintGroup = AddRibbonGroup(ruKuTab, "打印");
-            rbdyyl = AddRibbonButton(ruKuPrintGroup, "打印预览", RibbonButton_Click_11);
-            rbdy = AddRibbonButton(ruKuPrintGroup, "打印", RibbonButton_Click_12);
+            rbdyyl = AddRibbonButton(ruKuPrintGroup, "打印预览", Rbdyyl_Click);
+            rbdy = AddRibbonButton(ruKuPrintGroup, "打印", Rbdy_Click);
             RibbonGroup ruKuReturnGroup = AddRibbonGroup(ruKuTab, "退货");
-            rkth = AddRibbonButton(ruKuReturnGroup, "退货", RibbonButton_Click_37);
+            rkth = AddRibbonButton(ruKuReturnGroup, "退货", Rkth_Click);
             ribbon.Items.Add(ruKuTab);
 
             RibbonTab chuKuTab = new RibbonTab { Header = "出库" };
             RibbonGroup chuKuGroup = AddRibbonGroup(chuKuTab, "出库单");
-            ckspck = AddRibbonButton(chuKuGroup, "商品出库", RibbonButton_Click_14);
-            ckxzckd = AddRibbonButton(chuKuGroup, "新增出库单", RibbonButton_Click_13);
-            ckbcckd = AddRibbonButton(chuKuGroup, "保存出库单", RibbonButton_Click_15);
-            ckcshang = AddRibbonButton(chuKuGroup, "上一单", RibbonButton_Click_16);
-            ckcxia = AddRibbonButton(chuKuGroup, "下一单", RibbonButton_Click_17);
+            ckspck = AddRibbonButton(chuKuGroup, "商品出库", Ckspck_Click);
+            ckxzckd = AddRibbonButton(chuKuGroup, "新增出库单", Ckxzckd_Click);
+            ckbcckd = AddRibbonButton(chuKuGroup, "保存出库单", Ckbcckd_Click);
+            ckcshang = AddRibbonButton(chuKuGroup, "上一单", Ckcshang_Click);
+            ckcxia = AddRibbonButton(chuKuGroup, "下一单", Ckcxia_Click);
             RibbonGroup chuKuPrintGroup = AddRibbonGroup(chuKuTab, "打印");
-            ckdyyl = AddRibbonButton(chuKuPrintGroup, "打印预览", RibbonButton_Click_18);
-            ckdy = AddRibbonButton(chuKuPrintGroup, "打印", RibbonButton_Click_19);
+            ckdyyl = AddRibbonButton(chuKuPrintGroup, "打印预览", Ckdyyl_Click);
+            ckdy = AddRibbonButton(chuKuPrintGroup, "打印", Ckdy_Click);
             RibbonGroup chuKuReturnGroup = AddRibbonGroup(chuKuTab, "退货");
-            ckkhth = AddRibbonButton(chuKuReturnGroup, "客户退货", RibbonButton_Click_9);
+            ckkhth = AddRibbonButton(chuKuReturnGroup, "客户退货", Ckkhth_Click);
             ribbon.Items.Add(chuKuTab);
 
             RibbonTab chaXunTab = new RibbonTab { Header = "查询" };
             RibbonGroup chaXunGroup = AddRibbonGroup(chaXunTab, "查询");
-            cxrkcx = AddRibbonButton(chaXunGroup, "入库查询", RibbonButton_Click_8);
-            cxckcx = AddRibbonButton(chaXunGroup, "出库查询", RibbonButton_Click_20);
+            cxrkcx = AddRibbonButton(chaXunGroup, "入库查询", Cxrkcx_Click);
+            cxckcx = AddRibbonButton(chaXunGroup, "出库查询", Cxckcx_Click);
             ribbon.Items.Add(chaXunTab);
 
             RibbonTab sheZhiTab = new RibbonTab { Header = "设置" };
             RibbonGroup printSetGroup = AddRibbonGroup(sheZhiTab, "打印");
-            rbdysz = AddRibbonButton(printSetGroup, "打印设置", RibbonButton_Click_10);
+            rbdysz = AddRibbonButton(printSetGroup, "打印设置", Rbdysz_Click);
             RibbonGroup ruKuSetGroup = AddRibbonGroup(sheZhiTab, "入库设置");
-            szgysgl = AddRibbonButton(ruKuSetGroup, "供应商管理", RibbonButton_Click_21);
-            szckgl = AddRibbonButton(ruKuSetGroup, "仓库管理", RibbonButton_Click_22);
-            szspgl = AddRibbonButton(ruKuSetGroup, "商品管理", RibbonButton_Click_23);
-            szcplbgl = AddRibbonButton(ruKuSetGroup, "产品类别管理", RibbonButton_Click_24);
-            szcpdwgl = AddRibbonButton(ruKuSetGroup, "产品单位管理", RibbonButton_Click_25);
-            szfkdwgl = AddRibbonButton(ruKuSetGroup, "付款账户管理", RibbonButton_Click_26);
-            szzffsgl = AddRibbonButton(ruKuSetGroup, "支付方式管理", RibbonButton_Click_27);
+            szgysgl = AddRibbonButton(ruKuSetGroup, "供应商管理", Szgysgl_Click);
+            szckgl = AddRibbonButton(ruKuSetGroup, "仓库管理", Szckgl_Click);
+            szspgl = AddRibbonButton(ruKuSetGroup, "商品管理", Szspgl_Click);
+            szcplbgl = AddRibbonButton(ruKuSetGroup, "产品类别管理", Szcplbgl_Click);
+            szcpdwgl = AddRibbonButton(ruKuSetGroup, "产品单位管理", Szcpdwgl_Click);
+            szfkdwgl = AddRibbonButton(ruKuSetGroup, "付款账户管理", Szfkdwgl_Click);
+            szzffsgl = AddRibbonButton(ruKuSetGroup, "支付方式管理", Szzffsgl_Click);
             RibbonGroup chuKuSetGroup = AddRibbonGroup(sheZhiTab, "出库设置");
-            ckszkhgl = AddRibbonButton(chuKuSetGroup, "客户管理", RibbonButton_Click_28);
-            ckzffsgl = AddRibbonButton(chuKuSetGroup, "支付方式管理", RibbonButton_Click_29);
+            ckszkhgl = AddRibbonButton(chuKuSetGroup, "客户管理", Ckszkhgl_Click);
+            ckzffsgl = AddRibbonButton(chuKuSetGroup, "支付方式管理", Ckzffsgl_Click);
             RibbonGroup systemGroup = AddRibbonGroup(sheZhiTab, "系统设置");
-            xtszbmgl = AddRibbonButton(systemGroup, "部门管理", RibbonButton_Click_33);
-            xtszczygl = AddRibbonButton(systemGroup, "操作员管理", RibbonButton_Click_32);
-            xtszxtrz = AddRibbonButton(systemGroup, "系统日志", RibbonButton_Click_30);
-            xtszztgl = AddRibbonButton(systemGroup, "账套管理", RibbonButton_Click_31);
-            xtszbfhh = AddRibbonButton(systemGroup, "备份恢复", RibbonButton_Click_34);
-            xtszcshsjk = AddRibbonButton(systemGroup, "初始化数据库", RibbonButton_Click_35);
-            xtszjzxkz = AddRibbonButton(systemGroup, "选项控制", RibbonButton_Click_36);
+            xtszbmgl = AddRibbonButton(systemGroup, "部门管理", Xtszbmgl_Click);
+            xtszczygl = AddRibbonButton(systemGroup, "操作员管理", Xtszczygl_Click);
+            xtszxtrz = AddRibbonButton(systemGroup, "系统日志", Xtszxtrz_Click);
+            xtszztgl = AddRibbonButton(systemGroup, "账套管理", Xtszztgl_Click);
+            xtszbfhh = AddRibbonButton(systemGroup, "备份恢复", Xtszbfhh_Click);
+            xtszcshsjk = AddRibbonButton(systemGroup, "初始化数据库", Xtszcshsjk_Click);
+            xtszjzxkz = AddRibbonButton(systemGroup, "选项控制", Xtszjzxkz_Click);
             ribbon.Items.Add(sheZhiTab);
         }
 

@@ -19,7 +19,7 @@ namespace MileZa
         /// number, non-empty grid, required fields, then building the rows, writing them and
         /// lowering stock. The form is reset only when every row has been written.
         /// </summary>
-        private void RibbonButton_Click_15(object sender, RoutedEventArgs e)//出库保存
+        private void Ckbcckd_Click(object sender, RoutedEventArgs e)//出库保存
         {
             //已结转
             if (MainClass.jieZhuanFou)
@@ -459,7 +459,7 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_16(object sender, RoutedEventArgs e)//查询账单 上查询
+        private void Ckcshang_Click(object sender, RoutedEventArgs e)//查询账单 上查询
         {
             if (tabControl.SelectedIndex != 2)
             {
@@ -579,7 +579,7 @@ namespace MileZa
                 return model;
             }
         }
-        private void RibbonButton_Click_17(object sender, RoutedEventArgs e)//查询账单 下查询
+        private void Ckcxia_Click(object sender, RoutedEventArgs e)//查询账单 下查询
         {
             if (tabControl.SelectedIndex != 2)
             {
@@ -690,74 +690,74 @@ namespace MileZa
             GridReportHelper.FillRecordToReport(Report, productChaXunChuKu);
         }
 
-        private void RibbonButton_Click_20(object sender, RoutedEventArgs e)
+        private void Cxckcx_Click(object sender, RoutedEventArgs e)
         {
             ChuKuChaXunGuanLi chuKuChaXunGuanLi = new ChuKuChaXunGuanLi("出库查询管理");
             chuKuChaXunGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_21(object sender, RoutedEventArgs e)
+        private void Szgysgl_Click(object sender, RoutedEventArgs e)
         {
             GongHuoLianXi gongHuoLianXi = new GongHuoLianXi();
             gongHuoLianXi.ShowDialog();
         }
 
-        private void RibbonButton_Click_22(object sender, RoutedEventArgs e)
+        private void Szckgl_Click(object sender, RoutedEventArgs e)
         {
             CangKuGuanLi cangKuGuanLi = new CangKuGuanLi();
             cangKuGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_23(object sender, RoutedEventArgs e)
+        private void Szspgl_Click(object sender, RoutedEventArgs e)
         {
             ShangPinGuanLi shangPinGuanLi = new ShangPinGuanLi(0);
             shangPinGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_24(object sender, RoutedEventArgs e)
+        private void Szcplbgl_Click(object sender, RoutedEventArgs e)
         {
             AddProductLB addProductLB = new AddProductLB();
             addProductLB.ShowDialog();
         }
 
-        private void RibbonButton_Click_25(object sender, RoutedEventArgs e)
+        private void Szcpdwgl_Click(object sender, RoutedEventArgs e)
         {
             DanWeiGuanLi danWeiGuanLi = new DanWeiGuanLi();
             danWeiGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_26(object sender, RoutedEventArgs e)
+        private void Szfkdwgl_Click(object sender, RoutedEventArgs e)
         {
             FuKuanZhangHu fuKuanZhangHu = new FuKuanZhangHu();
             fuKuanZhangHu.ShowDialog();
         }
 
-        private void RibbonButton_Click_27(object sender, RoutedEventArgs e)
+        private void Szzffsgl_Click(object sender, RoutedEventArgs e)
         {
             ZhiFuFangShi zhiFuFangShi = new ZhiFuFangShi();
             zhiFuFangShi.ShowDialog();
         }
 
-        private void RibbonButton_Click_28(object sender, RoutedEventArgs e)
+        private void Ckszkhgl_Click(object sender, RoutedEventArgs e)
         {
             KeHuGuanLi keHuGuanLi = new KeHuGuanLi();
             keHuGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_29(object sender, RoutedEventArgs e)
+        private void Ckzffsgl_Click(object sender, RoutedEventArgs e)
         {
-            // This opens the same dialog as RibbonButton_Click_27.
+            // This opens the same dialog as Szzffsgl_Click.
             ZhiFuFangShi zhiFuFangShi = new ZhiFuFangShi();
             zhiFuFangShi.ShowDialog();
         }
 
-        private void RibbonButton_Click_30(object sender, RoutedEventArgs e)
+        private void Xtszxtrz_Click(object sender, RoutedEventArgs e)
         {
             XiTongRiZhi xiTongRiZhi = new XiTongRiZhi();
             xiTongRiZhi.ShowDialog();
         }
 
-        private void RibbonButton_Click_31(object sender, RoutedEventArgs e)
+        private void Xtszztgl_Click(object sender, RoutedEventArgs e)
         {
             // Account-set management is blocked once the year has been closed.
             if (MainClass.jieZhuanFou)
@@ -770,19 +770,19 @@ namespace MileZa
             zhangTaoGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_32(object sender, RoutedEventArgs e)
+        private void Xtszczygl_Click(object sender, RoutedEventArgs e)
         {
             CaoZuoYuanGuanLi caoZuoYuanGuanLi = new CaoZuoYuanGuanLi();
             caoZuoYuanGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_33(object sender, RoutedEventArgs e)
+        private void Xtszbmgl_Click(object sender, RoutedEventArgs e)
         {
             BuMenGuanLi buMenGuanLi = new BuMenGuanLi();
             buMenGuanLi.ShowDialog();
         }
 
-        private void RibbonButton_Click_34(object sender, RoutedEventArgs e)
+        private void Xtszbfhh_Click(object sender, RoutedEventArgs e)
         {
             // This dialog is blocked once the year has been closed.
             if (MainClass.jieZhuanFou)
@@ -795,7 +795,7 @@ namespace MileZa
             benFenHuanYuan.ShowDialog();
         }
 
-        private void RibbonButton_Click_35(object sender, RoutedEventArgs e)
+        private void Xtszcshsjk_Click(object sender, RoutedEventArgs e)
         {
             // This dialog is blocked once the year has been closed.
             if (MainClass.jieZhuanFou)
@@ -808,7 +808,7 @@ namespace MileZa
             chuShiHua.ShowDialog();
         }
 
-        private void RibbonButton_Click_36(object sender, RoutedEventArgs e)
+        private void Xtszjzxkz_Click(object sender, RoutedEventArgs e)
         {
             // Year-end closing cannot be run again on a set that is already closed.
             if (MainClass.jieZhuanFou)

@@ -6,22 +6,22 @@ namespace MileZa
     {
         #region 打印
         //入库单 打印预览
-        private void RibbonButton_Click_11(object sender, RoutedEventArgs e)
+        private void Rbdyyl_Click(object sender, RoutedEventArgs e)
         {
             dayinRuKu(true);
         }
         //入库单 打印
-        private void RibbonButton_Click_12(object sender, RoutedEventArgs e)
+        private void Rbdy_Click(object sender, RoutedEventArgs e)
         {
             dayinRuKu(false);
         }
         //出库单 打印预览
-        private void RibbonButton_Click_18(object sender, RoutedEventArgs e)
+        private void Ckdyyl_Click(object sender, RoutedEventArgs e)
         {
             dayinChuKu(true);
         }
         //出库单 打印
-        private void RibbonButton_Click_19(object sender, RoutedEventArgs e)
+        private void Ckdy_Click(object sender, RoutedEventArgs e)
         {
             dayinChuKu(false);
         }

@@ -92,7 +92,7 @@ namespace MileZa
             }
         }
 
-        private void RibbonButton_Click_10(object sender, RoutedEventArgs e)
+        private void Rbdysz_Click(object sender, RoutedEventArgs e)
         {
             PrintSet ps = new PrintSet();
             ps.ShowDialog();

@@ -698,7 +698,7 @@ namespace MileZa
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void RibbonButton_Click_13(object sender, RoutedEventArgs e)
+        private void Ckxzckd_Click(object sender, RoutedEventArgs e)
         {
             // No new slip may be started once jieZhuanFou is set for the account set.
             if (MainClass.jieZhuanFou)
@@ -827,9 +827,9 @@ namespace MileZa
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void RibbonButton_Click_14(object sender, RoutedEventArgs e)
+        private void Ckspck_Click(object sender, RoutedEventArgs e)
         {
-            // Same steps as RibbonButton_Click_13.
+            // Same steps as Ckxzckd_Click.
             if (MainClass.jieZhuanFou)
             {
                 System.Windows.MessageBox.Show("此账套已结转，不允许此操作");
