@@ -276,7 +276,7 @@ namespace MileZa
             datepicker2.Text = DateTime.Now.ToString();
         }
         #region 加载函数
-        private void Window_Loaded_1(object sender, RoutedEventArgs e)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             into();
         }
