@@ -209,7 +209,7 @@ namespace MileZa
                 comZZXZ.Items.Add(myPapers[i].PaperMing);
             }
         }
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void TxtChang_TextChanged(object sender, TextChangedEventArgs e)
         {
             string aa = ((TextBox)sender).Text.Trim();
 
@@ -236,9 +236,9 @@ namespace MileZa
             }
         }
         /// <summary>
-        /// Same rule as TextBox_TextChanged, applied to the width box.
+        /// Same rule as TxtChang_TextChanged, applied to the width box.
         /// </summary>
-        private void TextBox_Copy_TextChanged(object sender, TextChangedEventArgs e)
+        private void TxtKuan_TextChanged(object sender, TextChangedEventArgs e)
         {
             string aa = ((TextBox)sender).Text.Trim();
 
@@ -371,12 +371,12 @@ namespace MileZa
         /// <summary>
         /// Saves "竖" for portrait. Window_Loaded treats only this exact value as portrait.
         /// </summary>
-        private void RadioButton_Checked(object sender, RoutedEventArgs e)
+        private void Radshu_Checked(object sender, RoutedEventArgs e)
         {
             MainClass.WriteIniData("信息", "纸张方向", "竖", System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
         }
 
-        private void RadioButton_Copy_Checked(object sender, RoutedEventArgs e)
+        private void Radheng_Checked(object sender, RoutedEventArgs e)
         {
             MainClass.WriteIniData("信息", "纸张方向", "横", System.IO.Directory.GetCurrentDirectory() + "\\config.ini");
         }
