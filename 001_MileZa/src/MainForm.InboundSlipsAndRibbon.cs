@@ -324,7 +324,7 @@ namespace MileZa
 
             // This re-enables the editing controls that the previous and next buttons disable
             // while browsing.
-            groupBox3.IsEnabled = true;
+            groupBoxRuKuDan.IsEnabled = true;
             dataGridRuKu.IsEnabled = true;
             btnAddMingXi.IsEnabled = true;
             btnShanChuMingXi.IsEnabled = true;
@@ -726,7 +726,7 @@ namespace MileZa
                 {
                     chaxunZhangDanHao(shijianchuo + xuhaos);
                     //不允许修改
-                    groupBox3.IsEnabled = false;
+                    groupBoxRuKuDan.IsEnabled = false;
                     dataGridRuKu.IsEnabled = false;
                     btnAddMingXi.IsEnabled = false;
                     btnShanChuMingXi.IsEnabled = false;
@@ -794,7 +794,7 @@ namespace MileZa
                 {
                     chaxunZhangDanHao(shijianchuo + xuhaos);
                     //不允许修改
-                    groupBox3.IsEnabled = false;
+                    groupBoxRuKuDan.IsEnabled = false;
                     dataGridRuKu.IsEnabled = false;
                     btnAddMingXi.IsEnabled = false;
                     btnShanChuMingXi.IsEnabled = false;
@@ -807,7 +807,7 @@ namespace MileZa
                 {
                     chaxunZhangDanHao(shijianchuo + xuhaos);
                     //不允许修改
-                    groupBox3.IsEnabled = false;
+                    groupBoxRuKuDan.IsEnabled = false;
                     dataGridRuKu.IsEnabled = false;
                     btnAddMingXi.IsEnabled = false;
                     btnShanChuMingXi.IsEnabled = false;

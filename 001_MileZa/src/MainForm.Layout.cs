@@ -37,30 +37,30 @@ namespace MileZa
         internal Label labelDaiBan;
         internal DataGrid dataGridDaiBan;
 
-        internal GroupBox groupBox3;
-        internal Label label;
+        internal GroupBox groupBoxRuKuDan;
+        internal Label labRKGYS;
         internal TextBox txtRKGYS;
         internal Button btnGHS;
-        internal Label label_Copy;
+        internal Label labRKLXR;
         internal TextBox txtRKLXR;
         internal Button btnRKLXR;
-        internal Label label_Copy1;
+        internal Label labRKCK;
         internal Button btnRKCK;
-        internal Label label_Copy2;
+        internal Label labRKJSR;
         internal TextBox txtRKJSR;
-        internal Label label_Copy3;
+        internal Label labRKYF;
         internal TextBox txtRKYF;
-        internal Label label_Copy4;
+        internal Label labRKFKZH;
         internal TextBox txtRKFKZH;
         internal Button btnRKFKZH;
-        internal Label label_Copy5;
+        internal Label labRKZFFS;
         internal TextBox txtRKZFFS;
         internal Button btnRKZFFS;
-        internal Label label_Copy6;
+        internal Label labRKBZ;
         internal TextBox txtRKBZ;
-        internal Label label_Copy7;
+        internal Label labRuKuRiQi;
         internal TextBox txtRuKuRiQi;
-        internal Label label_Copy8;
+        internal Label labDanJuBianHao;
         internal TextBox txtDanJuBianHao;
         internal DatePicker datepicker;
         internal Label labshenhe;
@@ -78,28 +78,28 @@ namespace MileZa
         internal Button btnChaXunKuCun;
         internal Button btnChaXunShangPinXiangQing;
 
-        internal GroupBox groupBox;
-        internal Label label_Copy9;
+        internal GroupBox groupBoxChuKuDan;
+        internal Label labCKRiQi;
         internal TextBox txtCKRiQi;
-        internal Label label_Copy10;
+        internal Label labDanJuBianHaoChuKu;
         internal TextBox txtDanJuBianHaoChuKu;
         internal DatePicker datepickerCK;
-        internal Label label_Copy11;
+        internal Label labCKKHM;
         internal TextBox txtCKKHM;
         internal Button btnKH;
-        internal Label label_Copy12;
+        internal Label labCKDH;
         internal TextBox txtCKDH;
         internal Button btnKHDH;
-        internal Label label_Copy13;
+        internal Label labCKCK;
         internal TextBox txtCKCK;
-        internal Label label_Copy14;
+        internal Label labCKJSR;
         internal TextBox txtCKJSR;
-        internal Label label_Copy15;
+        internal Label labCKHJJE;
         internal TextBox txtCKHJJE;
-        internal Label label_Copy17;
+        internal Label labCKZFFS;
         internal TextBox txtCKZFFS;
         internal Button btnCKZFFS;
-        internal Label label_Copy18;
+        internal Label labCKBZ;
         internal TextBox txtCKBZ;
         internal Label labshenheCK;
         internal Label rukudayinfouCK;
@@ -111,28 +111,28 @@ namespace MileZa
         internal Button btnCChaXunShangPinXiangQing;
         internal DataGrid dataGridChuKu;
 
-        internal GroupBox groupBox4;
-        internal Label label1;
-        internal Label label2;
+        internal GroupBox groupBoxXiaoShuWeiShu;
+        internal Label labShuLiangWeiShu;
+        internal Label labJiaGeWeiShu;
         internal TextBox txtShuLiangWeiShu;
         internal TextBox txtJiaGeWeiShu;
         internal Button btnXGXSWS;
-        internal GroupBox groupBox4_Copy;
-        internal Label label4;
+        internal GroupBox groupBoxRuKuDanHao;
+        internal Label labQZ;
         internal TextBox txtQZ;
         internal Button btnSZQZ;
         internal ComboBox cboxZHGS;
-        internal GroupBox groupBox4_Copy1;
-        internal Label label3;
+        internal GroupBox groupBoxChuKuDanHao;
+        internal Label labCKQZ;
         internal TextBox txtCKQZ;
         internal Button btnSZQZ1;
         internal ComboBox cboxCKBHGS;
-        internal GroupBox groupBox4_Copy2;
-        internal Label label5;
-        internal Label label6;
-        internal Label label7;
-        internal Label label8;
-        internal Label label9;
+        internal GroupBox groupBoxQiYeXinXi;
+        internal Label labqiyeming;
+        internal Label labdianhua;
+        internal Label labdizhi;
+        internal Label labRKDJSM;
+        internal Label labCKDJSM;
         internal TextBox txtqiyeming;
         internal TextBox txtdianhua;
         internal TextBox txtdizhi;
@@ -243,36 +243,36 @@ namespace MileZa
 
         private UIElement BuildRuKuPage()
         {
-            groupBox3 = new GroupBox { Header = "入库单" };
-            label = new Label { Content = "供应商" };
+            groupBoxRuKuDan = new GroupBox { Header = "入库单" };
+            labRKGYS = new Label { Content = "供应商" };
             txtRKGYS = new TextBox { Width = 120 };
             btnGHS = new Button { Content = "..." };
             btnGHS.Click += BtnGHS_Click;
-            label_Copy = new Label { Content = "联系人" };
+            labRKLXR = new Label { Content = "联系人" };
             txtRKLXR = new TextBox { Width = 120 };
             btnRKLXR = new Button { Content = "..." };
             btnRKLXR.Click += BtnRKLXR_Click;
-            label_Copy1 = new Label { Content = "入库仓库" };
+            labRKCK = new Label { Content = "入库仓库" };
             btnRKCK = new Button { Content = "..." };
             btnRKCK.Click += BtnRKCK_Click;
-            label_Copy2 = new Label { Content = "经手人" };
+            labRKJSR = new Label { Content = "经手人" };
             txtRKJSR = new TextBox { Width = 120 };
-            label_Copy3 = new Label { Content = "本次应付" };
+            labRKYF = new Label { Content = "本次应付" };
             txtRKYF = new TextBox { Width = 120 };
-            label_Copy4 = new Label { Content = "付款账户" };
+            labRKFKZH = new Label { Content = "付款账户" };
             txtRKFKZH = new TextBox { Width = 120 };
             btnRKFKZH = new Button { Content = "..." };
             btnRKFKZH.Click += BtnRKFKZH_Click;
-            label_Copy5 = new Label { Content = "支付方式" };
+            labRKZFFS = new Label { Content = "支付方式" };
             txtRKZFFS = new TextBox { Width = 120 };
             btnRKZFFS = new Button { Content = "..." };
             btnRKZFFS.Click += BtnRKZFFS_Click;
-            label_Copy6 = new Label { Content = "备注" };
+            labRKBZ = new Label { Content = "备注" };
             txtRKBZ = new TextBox { Width = 240 };
-            label_Copy7 = new Label { Content = "入库日期" };
+            labRuKuRiQi = new Label { Content = "入库日期" };
             txtRuKuRiQi = new TextBox { Width = 120 };
             txtRuKuRiQi.TextChanged += TxtRuKuRiQi_TextChanged;
-            label_Copy8 = new Label { Content = "单据编号" };
+            labDanJuBianHao = new Label { Content = "单据编号" };
             txtDanJuBianHao = new TextBox { Width = 120 };
             datepicker = new DatePicker();
             datepicker.CalendarClosed += Datepicker_CalendarClosed;
@@ -284,20 +284,20 @@ namespace MileZa
             // The WrapPanel shows fields in the order they are added here, not the order they were
             // created. Payment method comes before payment account.
             WrapPanel fields = new WrapPanel();
-            fields.Children.Add(CreateField(label_Copy7, txtRuKuRiQi, datepicker));
-            fields.Children.Add(CreateField(label_Copy8, txtDanJuBianHao));
-            fields.Children.Add(CreateField(label, txtRKGYS, btnGHS));
-            fields.Children.Add(CreateField(label_Copy, txtRKLXR, btnRKLXR));
-            fields.Children.Add(CreateField(label_Copy1, txtRKCK, btnRKCK));
-            fields.Children.Add(CreateField(label_Copy2, txtRKJSR));
-            fields.Children.Add(CreateField(label_Copy3, txtRKYF));
-            fields.Children.Add(CreateField(label_Copy5, txtRKZFFS, btnRKZFFS));
-            fields.Children.Add(CreateField(label_Copy4, txtRKFKZH, btnRKFKZH));
-            fields.Children.Add(CreateField(label_Copy6, txtRKBZ));
+            fields.Children.Add(CreateField(labRuKuRiQi, txtRuKuRiQi, datepicker));
+            fields.Children.Add(CreateField(labDanJuBianHao, txtDanJuBianHao));
+            fields.Children.Add(CreateField(labRKGYS, txtRKGYS, btnGHS));
+            fields.Children.Add(CreateField(labRKLXR, txtRKLXR, btnRKLXR));
+            fields.Children.Add(CreateField(labRKCK, txtRKCK, btnRKCK));
+            fields.Children.Add(CreateField(labRKJSR, txtRKJSR));
+            fields.Children.Add(CreateField(labRKYF, txtRKYF));
+            fields.Children.Add(CreateField(labRKZFFS, txtRKZFFS, btnRKZFFS));
+            fields.Children.Add(CreateField(labRKFKZH, txtRKFKZH, btnRKFKZH));
+            fields.Children.Add(CreateField(labRKBZ, txtRKBZ));
             // The review-state and print-state labels are created without content, so this pair
             // shows nothing until it is filled in.
             fields.Children.Add(CreateField(labshenhe, rukudayinfou));
-            groupBox3.Content = fields;
+            groupBoxRuKuDan.Content = fields;
 
             // Columns are not generated, so only the eight columns added below appear. A row
             // property without a column here is not shown.
@@ -337,9 +337,9 @@ namespace MileZa
             DockPanel page = new DockPanel();
             // Both docked to Top in child order, so the header sits above the toolbar. The grid is
             // added last and fills the remaining height, because LastChildFill defaults to true.
-            DockPanel.SetDock(groupBox3, Dock.Top);
+            DockPanel.SetDock(groupBoxRuKuDan, Dock.Top);
             DockPanel.SetDock(toolBar, Dock.Top);
-            page.Children.Add(groupBox3);
+            page.Children.Add(groupBoxRuKuDan);
             page.Children.Add(toolBar);
             page.Children.Add(dataGridRuKu);
             return page;
@@ -351,51 +351,51 @@ namespace MileZa
         /// </summary>
         private UIElement BuildChuKuPage()
         {
-            groupBox = new GroupBox { Header = "出库单" };
-            label_Copy9 = new Label { Content = "出库日期" };
+            groupBoxChuKuDan = new GroupBox { Header = "出库单" };
+            labCKRiQi = new Label { Content = "出库日期" };
             txtCKRiQi = new TextBox { Width = 120 };
             // TextChanged fires on every change to the text, including text set from code.
             txtCKRiQi.TextChanged += TxtCKRiQi_TextChanged;
-            label_Copy10 = new Label { Content = "单据编号" };
+            labDanJuBianHaoChuKu = new Label { Content = "单据编号" };
             txtDanJuBianHaoChuKu = new TextBox { Width = 120 };
             datepickerCK = new DatePicker();
             datepickerCK.CalendarClosed += DatepickerCK_CalendarClosed;
             datepickerCK.CalendarOpened += DatepickerCK_CalendarOpened;
-            label_Copy11 = new Label { Content = "客户名" };
+            labCKKHM = new Label { Content = "客户名" };
             txtCKKHM = new TextBox { Width = 120 };
             btnKH = new Button { Content = "..." };
             btnKH.Click += BtnKH_Click;
-            label_Copy12 = new Label { Content = "电话" };
+            labCKDH = new Label { Content = "电话" };
             txtCKDH = new TextBox { Width = 120 };
             btnKHDH = new Button { Content = "..." };
             btnKHDH.Click += BtnKHDH_Click;
-            label_Copy13 = new Label { Content = "出库仓库" };
+            labCKCK = new Label { Content = "出库仓库" };
             txtCKCK = new TextBox { Width = 120 };
-            label_Copy14 = new Label { Content = "经手人" };
+            labCKJSR = new Label { Content = "经手人" };
             txtCKJSR = new TextBox { Width = 120 };
-            label_Copy15 = new Label { Content = "合计金额" };
+            labCKHJJE = new Label { Content = "合计金额" };
             txtCKHJJE = new TextBox { Width = 120 };
-            label_Copy17 = new Label { Content = "支付方式" };
+            labCKZFFS = new Label { Content = "支付方式" };
             txtCKZFFS = new TextBox { Width = 120 };
             btnCKZFFS = new Button { Content = "..." };
             btnCKZFFS.Click += BtnCKZFFS_Click;
-            label_Copy18 = new Label { Content = "备注" };
+            labCKBZ = new Label { Content = "备注" };
             txtCKBZ = new TextBox { Width = 240 };
             labshenheCK = new Label();
             rukudayinfouCK = new Label();
 
             WrapPanel fields = new WrapPanel();
-            fields.Children.Add(CreateField(label_Copy9, txtCKRiQi, datepickerCK));
-            fields.Children.Add(CreateField(label_Copy10, txtDanJuBianHaoChuKu));
-            fields.Children.Add(CreateField(label_Copy11, txtCKKHM, btnKH));
-            fields.Children.Add(CreateField(label_Copy12, txtCKDH, btnKHDH));
-            fields.Children.Add(CreateField(label_Copy13, txtCKCK));
-            fields.Children.Add(CreateField(label_Copy14, txtCKJSR));
-            fields.Children.Add(CreateField(label_Copy15, txtCKHJJE));
-            fields.Children.Add(CreateField(label_Copy17, txtCKZFFS, btnCKZFFS));
-            fields.Children.Add(CreateField(label_Copy18, txtCKBZ));
+            fields.Children.Add(CreateField(labCKRiQi, txtCKRiQi, datepickerCK));
+            fields.Children.Add(CreateField(labDanJuBianHaoChuKu, txtDanJuBianHaoChuKu));
+            fields.Children.Add(CreateField(labCKKHM, txtCKKHM, btnKH));
+            fields.Children.Add(CreateField(labCKDH, txtCKDH, btnKHDH));
+            fields.Children.Add(CreateField(labCKCK, txtCKCK));
+            fields.Children.Add(CreateField(labCKJSR, txtCKJSR));
+            fields.Children.Add(CreateField(labCKHJJE, txtCKHJJE));
+            fields.Children.Add(CreateField(labCKZFFS, txtCKZFFS, btnCKZFFS));
+            fields.Children.Add(CreateField(labCKBZ, txtCKBZ));
             fields.Children.Add(CreateField(labshenheCK, rukudayinfouCK));
-            groupBox.Content = fields;
+            groupBoxChuKuDan.Content = fields;
 
             toolBarChuKu = new ToolBar();
             btnCAddMingXi = new Button { Content = "添加明细" };
@@ -428,9 +428,9 @@ namespace MileZa
             DockPanel page = new DockPanel();
             // Same docking rule as the inbound page: header, then toolbar, then the grid filling
             // the rest.
-            DockPanel.SetDock(groupBox, Dock.Top);
+            DockPanel.SetDock(groupBoxChuKuDan, Dock.Top);
             DockPanel.SetDock(toolBarChuKu, Dock.Top);
-            page.Children.Add(groupBox);
+            page.Children.Add(groupBoxChuKuDan);
             page.Children.Add(toolBarChuKu);
             page.Children.Add(dataGridChuKu);
             return page;
@@ -438,9 +438,9 @@ namespace MileZa
 
         private UIElement BuildSheZhiPage()
         {
-            groupBox4 = new GroupBox { Header = "小数位数" };
-            label1 = new Label { Content = "数量小数位数" };
-            label2 = new Label { Content = "价格小数位数" };
+            groupBoxXiaoShuWeiShu = new GroupBox { Header = "小数位数" };
+            labShuLiangWeiShu = new Label { Content = "数量小数位数" };
+            labJiaGeWeiShu = new Label { Content = "价格小数位数" };
             txtShuLiangWeiShu = new TextBox { Width = 60 };
             // TextChanged fires on each keystroke, so the handler sees partial input, such as an
             // empty box while the old digit is being replaced.
@@ -450,33 +450,33 @@ namespace MileZa
             btnXGXSWS = new Button { Content = "修改" };
             btnXGXSWS.Click += BtnXGXSWS_Click;
             StackPanel xiaoShu = new StackPanel();
-            xiaoShu.Children.Add(CreateField(label1, txtShuLiangWeiShu));
-            xiaoShu.Children.Add(CreateField(label2, txtJiaGeWeiShu));
+            xiaoShu.Children.Add(CreateField(labShuLiangWeiShu, txtShuLiangWeiShu));
+            xiaoShu.Children.Add(CreateField(labJiaGeWeiShu, txtJiaGeWeiShu));
             xiaoShu.Children.Add(CreateField(btnXGXSWS));
-            groupBox4.Content = xiaoShu;
+            groupBoxXiaoShuWeiShu.Content = xiaoShu;
 
-            groupBox4_Copy = new GroupBox { Header = "入库单号" };
-            label4 = new Label { Content = "单号前缀" };
+            groupBoxRuKuDanHao = new GroupBox { Header = "入库单号" };
+            labQZ = new Label { Content = "单号前缀" };
             txtQZ = new TextBox { Width = 120 };
             cboxZHGS = new ComboBox { Width = 160 };
             btnSZQZ = new Button { Content = "设置" };
             btnSZQZ.Click += BtnSZQZ_Click;
-            groupBox4_Copy.Content = CreateField(label4, txtQZ, cboxZHGS, btnSZQZ);
+            groupBoxRuKuDanHao.Content = CreateField(labQZ, txtQZ, cboxZHGS, btnSZQZ);
 
-            groupBox4_Copy1 = new GroupBox { Header = "出库单号" };
-            label3 = new Label { Content = "单号前缀" };
+            groupBoxChuKuDanHao = new GroupBox { Header = "出库单号" };
+            labCKQZ = new Label { Content = "单号前缀" };
             txtCKQZ = new TextBox { Width = 120 };
             cboxCKBHGS = new ComboBox { Width = 160 };
             btnSZQZ1 = new Button { Content = "设置" };
             btnSZQZ1.Click += BtnSZQZ_Click;
-            groupBox4_Copy1.Content = CreateField(label3, txtCKQZ, cboxCKBHGS, btnSZQZ1);
+            groupBoxChuKuDanHao.Content = CreateField(labCKQZ, txtCKQZ, cboxCKBHGS, btnSZQZ1);
 
-            groupBox4_Copy2 = new GroupBox { Header = "企业信息" };
-            label5 = new Label { Content = "企业名称" };
-            label6 = new Label { Content = "电话" };
-            label7 = new Label { Content = "地址" };
-            label8 = new Label { Content = "入库单据说明" };
-            label9 = new Label { Content = "出库单据说明" };
+            groupBoxQiYeXinXi = new GroupBox { Header = "企业信息" };
+            labqiyeming = new Label { Content = "企业名称" };
+            labdianhua = new Label { Content = "电话" };
+            labdizhi = new Label { Content = "地址" };
+            labRKDJSM = new Label { Content = "入库单据说明" };
+            labCKDJSM = new Label { Content = "出库单据说明" };
             txtqiyeming = new TextBox { Width = 240 };
             txtdianhua = new TextBox { Width = 240 };
             txtdizhi = new TextBox { Width = 240 };
@@ -485,19 +485,19 @@ namespace MileZa
             btnSZQYM = new Button { Content = "设置" };
             btnSZQYM.Click += BtnSZQYM_Click;
             StackPanel qiYe = new StackPanel();
-            qiYe.Children.Add(CreateField(label5, txtqiyeming));
-            qiYe.Children.Add(CreateField(label6, txtdianhua));
-            qiYe.Children.Add(CreateField(label7, txtdizhi));
-            qiYe.Children.Add(CreateField(label8, txtRKDJSM));
-            qiYe.Children.Add(CreateField(label9, txtCKDJSM));
+            qiYe.Children.Add(CreateField(labqiyeming, txtqiyeming));
+            qiYe.Children.Add(CreateField(labdianhua, txtdianhua));
+            qiYe.Children.Add(CreateField(labdizhi, txtdizhi));
+            qiYe.Children.Add(CreateField(labRKDJSM, txtRKDJSM));
+            qiYe.Children.Add(CreateField(labCKDJSM, txtCKDJSM));
             qiYe.Children.Add(CreateField(btnSZQYM));
-            groupBox4_Copy2.Content = qiYe;
+            groupBoxQiYeXinXi.Content = qiYe;
 
             StackPanel page = new StackPanel();
-            page.Children.Add(groupBox4);
-            page.Children.Add(groupBox4_Copy);
-            page.Children.Add(groupBox4_Copy1);
-            page.Children.Add(groupBox4_Copy2);
+            page.Children.Add(groupBoxXiaoShuWeiShu);
+            page.Children.Add(groupBoxRuKuDanHao);
+            page.Children.Add(groupBoxChuKuDanHao);
+            page.Children.Add(groupBoxQiYeXinXi);
             // The four groups are stacked vertically. The ScrollViewer keeps the lower groups
             // reachable when the window is shorter than the stack.
             return new ScrollViewer { Content = page };

@@ -514,7 +514,7 @@ namespace MileZa
                     chaxunZhangDanHaoChuKu(qian + hou);
                     // A slip loaded here is read-only until the editing controls are enabled
                     // again.
-                    groupBox.IsEnabled = false;
+                    groupBoxChuKuDan.IsEnabled = false;
                     dataGridChuKu.IsEnabled = false;
                     btnCAddMingXi.IsEnabled = false;
                     btnCShanChuMingXi.IsEnabled = false;
@@ -635,7 +635,7 @@ namespace MileZa
                     if (MainClass.dengLu.UserName.Equals(MainClass.softAdmin))
                     {
                         chaxunZhangDanHaoChuKu(qian + hou);
-                        groupBox.IsEnabled = false;
+                        groupBoxChuKuDan.IsEnabled = false;
                         dataGridChuKu.IsEnabled = false;
                         btnCAddMingXi.IsEnabled = false;
                         btnCShanChuMingXi.IsEnabled = false;
@@ -649,7 +649,7 @@ namespace MileZa
                         if (MainClass.dengLu.UserName.Equals(model.JingShouRen))
                         {
                             chaxunZhangDanHaoChuKu(qian + hou);
-                            groupBox.IsEnabled = false;
+                            groupBoxChuKuDan.IsEnabled = false;
                             dataGridChuKu.IsEnabled = false;
                             btnCAddMingXi.IsEnabled = false;
                             btnCShanChuMingXi.IsEnabled = false;

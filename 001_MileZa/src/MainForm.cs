@@ -736,7 +736,7 @@ namespace MileZa
             this.txtCKZFFS.Text = "";
             this.txtCKBZ.Text = "";
             readZhangDanBianHaoChuKu();
-            this.groupBox.IsEnabled = true;
+            this.groupBoxChuKuDan.IsEnabled = true;
             this.dataGridChuKu.IsEnabled = true;
             this.btnCAddMingXi.IsEnabled = true;
             this.btnCShanChuMingXi.IsEnabled = true;
@@ -860,7 +860,7 @@ namespace MileZa
             this.txtCKZFFS.Text = "";
             this.txtCKBZ.Text = "";
             readZhangDanBianHaoChuKu();
-            this.groupBox.IsEnabled = true;
+            this.groupBoxChuKuDan.IsEnabled = true;
             this.dataGridChuKu.IsEnabled = true;
             this.btnCAddMingXi.IsEnabled = true;
             this.btnCShanChuMingXi.IsEnabled = true;
