@@ -72,11 +72,11 @@ namespace LogoMaker.DESKTOP.Views.Controls
                 this.SetCursor(e.GetPosition(this));
             // Candidate new position: the current position plus this event's mouse delta. Example:
             // a delta of (5, -2) from (100, 40) gives (105, 38).
-            double num1 = e.GetPosition(null).X - this._sourcePoint.X + this._layerItem.Position.X;
-            double num2 = e.GetPosition(null).Y - this._sourcePoint.Y + this._layerItem.Position.Y;
+            double newLeft = e.GetPosition(null).X - this._sourcePoint.X + this._layerItem.Position.X;
+            double newTop = e.GetPosition(null).Y - this._sourcePoint.Y + this._layerItem.Position.Y;
             if (!e.Handled && this._opreation == CanvasItemControl.OperationType.DragDrop && (this._layerItem.IsEnabled && e.LeftButton == MouseButtonState.Pressed) && (this._visualParent.IsSelected && this.IsMouseCaptured))
             {
-                this._layerItem.SetPosition(num1, num2);
+                this._layerItem.SetPosition(newLeft, newTop);
                 e.Handled = true;
             }
             else if (!e.Handled && this._opreation == CanvasItemControl.OperationType.Resize && (this._layerItem.IsEnabled && e.LeftButton == MouseButtonState.Pressed) && (this._visualParent.IsSelected && this.IsMouseCaptured))
@@ -97,13 +97,13 @@ namespace LogoMaker.DESKTOP.Views.Controls
                         // right edge stays put. Example: width 10, delta 5 gives 5, so X moves by
                         // 5 + 5 - 7 = 3.
                         tempWidth = this._layerItem.Width - tempWidth;
-                        num1 = (tempWidth < this._minValue) ? num1 + tempWidth - this._minValue : num1;
+                        newLeft = (tempWidth < this._minValue) ? newLeft + tempWidth - this._minValue : newLeft;
                         break;
                     case CanvasItemControl.MousePosition.Top:
                         useResize.VerticalResize = true;
                         useLocation.Top = true;
                         tempHeight = this._layerItem.Height - tempHeight;
-                        num2 = (tempHeight < this._minValue) ? num2 + tempHeight - this._minValue : num2;
+                        newTop = (tempHeight < this._minValue) ? newTop + tempHeight - this._minValue : newTop;
                         break;
                     case CanvasItemControl.MousePosition.Right:
                         useResize.HorizontalResize = true;
@@ -120,8 +120,8 @@ namespace LogoMaker.DESKTOP.Views.Controls
                         useLocation.Top = true;
                         tempWidth = this._layerItem.Width - tempWidth;
                         tempHeight = this._layerItem.Height - tempHeight;
-                        num1 = (tempWidth < this._minValue) ? num1 + tempWidth - this._minValue : num1;
-                        num2 = (tempHeight < this._minValue) ? num2 + tempHeight - this._minValue : num2;
+                        newLeft = (tempWidth < this._minValue) ? newLeft + tempWidth - this._minValue : newLeft;
+                        newTop = (tempHeight < this._minValue) ? newTop + tempHeight - this._minValue : newTop;
                         break;
                     case CanvasItemControl.MousePosition.RightTop:
                         useResize.HorizontalResize = true;
@@ -129,7 +129,7 @@ namespace LogoMaker.DESKTOP.Views.Controls
                         useLocation.Top = true;
                         tempWidth = this._layerItem.Width + tempWidth;
                         tempHeight = this._layerItem.Height - tempHeight;
-                        num2 = (tempHeight < this._minValue) ? num2 + tempHeight - this._minValue : num2;
+                        newTop = (tempHeight < this._minValue) ? newTop + tempHeight - this._minValue : newTop;
                         break;
                     case CanvasItemControl.MousePosition.LeftBottom:
                         useResize.HorizontalResize = true;
@@ -137,7 +137,7 @@ namespace LogoMaker.DESKTOP.Views.Controls
                         useLocation.Left = true;
                         tempWidth = this._layerItem.Width - tempWidth;
                         tempHeight = this._layerItem.Height + tempHeight;
-                        num1 = (tempWidth < this._minValue) ? num1 + tempWidth - this._minValue : num1;
+                        newLeft = (tempWidth < this._minValue) ? newLeft + tempWidth - this._minValue : newLeft;
                         break;
                     case CanvasItemControl.MousePosition.RightBottom:
                         useResize.HorizontalResize = true;
@@ -148,7 +148,7 @@ namespace LogoMaker.DESKTOP.Views.Controls
                 }
                 // NaN marks an axis whose position must not change. Only left and top edges move
                 // the origin.
-                this._layerItem.SetPosition(useLocation.Left ? num1 : double.NaN, useLocation.Top ? num2 : double.NaN);
+                this._layerItem.SetPosition(useLocation.Left ? newLeft : double.NaN, useLocation.Top ? newTop : double.NaN);
                 if (useResize.HorizontalResize)
                     this._layerItem.Width =  tempWidth < this._minValue ? this._minValue : tempWidth;
                 if (useResize.VerticalResize)
