@@ -264,13 +264,13 @@ namespace LogoMaker.DESKTOP.ViewModels.ControlViewModels
                     // canvas: image at (325, 200), text at (325, 350). Negative image coordinates
                     // are clamped to 0.
                     var (imgposX, imgposY) = (_cpvm.CanvasWidth / 2 - 75, _cpvm.CanvasHeight / 2);
-                    var imgyyy = imgposY - 100;
-                    Point imgPosition = new Point(imgposX < 0 ? 0 : imgposX, imgyyy < 0 ? 0 : imgyyy);
-                    var XXX = imgyyy + 150;
+                    var tempImgPositionY = imgposY - 100;
+                    Point imgPosition = new Point(imgposX < 0 ? 0 : imgposX, tempImgPositionY < 0 ? 0 : tempImgPositionY);
+                    var tempTextPositionY = tempImgPositionY + 150;
                     // The text's Y comes from the unclamped image Y. If text plus 30 would pass
                     // the canvas bottom, the text goes to the top instead. For a height of 100:
-                    // image at Y 0, XXX is 100, 130 exceeds 100, so the text sits at Y 0.
-                    Point txtPosition = new Point(imgPosition.X, (XXX + 30) > _cpvm.CanvasHeight ? 0 : XXX);
+                    // image at Y 0, tempTextPositionY is 100, 130 exceeds 100, so the text sits at Y 0.
+                    Point txtPosition = new Point(imgPosition.X, (tempTextPositionY + 30) > _cpvm.CanvasHeight ? 0 : tempTextPositionY);
                     Application.Current.Dispatcher.Invoke(() => {
                         // Clears the canvas before the template's text and image are added, so the
                         // new layers are not mixed with old ones.

@@ -73,10 +73,10 @@ namespace LogoMaker.DESKTOP.ViewModels.ControlViewModels
         private void MaterialClickedEvent(string item)
         {
             var (imgposX, imgposY) = (_cpvm.CanvasWidth / 2 - 75, _cpvm.CanvasHeight / 2);
-            var imgyyy = imgposY - 100;
-            Point imgPosition = new Point(imgposX < 0 ? 0 : imgposX, imgyyy < 0 ? 0 : imgyyy);
-            var XXX = imgyyy + 150;
-            Point txtPosition = new Point(imgPosition.X, (XXX + 30) > _cpvm.CanvasHeight ? 0 : XXX);
+            var tempImgPositionY = imgposY - 100;
+            Point imgPosition = new Point(imgposX < 0 ? 0 : imgposX, tempImgPositionY < 0 ? 0 : tempImgPositionY);
+            var tempTextPositionY = tempImgPositionY + 150;
+            Point txtPosition = new Point(imgPosition.X, (tempTextPositionY + 30) > _cpvm.CanvasHeight ? 0 : tempTextPositionY);
             Application.Current.Dispatcher.Invoke(() =>
             {
                 _cpvm.Cleanup();
