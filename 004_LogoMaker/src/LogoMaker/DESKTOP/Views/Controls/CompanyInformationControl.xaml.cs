@@ -19,12 +19,12 @@ namespace LogoMaker.DESKTOP.Views.Controls
         }
 
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void LinkButton_Click(object sender, RoutedEventArgs e)
         {
-            var b = sender as Button;
+            var button = sender as Button;
             // Tag holds a prefix such as a URI scheme and Content holds the rest. If both are
             // empty the target is blank and nothing launches.
-            var target = $"{b.Tag}{b.Content}";
+            var target = $"{button.Tag}{button.Content}";
             if (string.IsNullOrWhiteSpace(target))
             {
                 return;
@@ -43,7 +43,7 @@ namespace LogoMaker.DESKTOP.Views.Controls
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ComplaintButton_Click(object sender, RoutedEventArgs e)
         {
             ParametersModel.Instance.Showcomplaint();
         }
