@@ -54,9 +54,6 @@ namespace LogoMaker.DESKTOP.Views.Pages
             var delItem = vm.CurrentLayerItem;
             //删除
             adorner.LayerItemDelete(delItem);
-            // Clearing the locals has no effect on the registered instances.
-            vm = null;
-            adorner = null;
         }
         /// <summary>
         /// 处理ViewModel发送给View的消息
