@@ -113,10 +113,10 @@ namespace UpdateTool
                 Program.WriteLog(Program.BaseDirectory, "ErrLog", string.Format("找不到文件：'{0}'", zipFilePath));
                 return;
             }
-            using (ZipInputStream s = new ZipInputStream(File.OpenRead(zipFilePath)))
+            using (ZipInputStream zipStream = new ZipInputStream(File.OpenRead(zipFilePath)))
             {
                 ZipEntry theEntry;
-                while ((theEntry = s.GetNextEntry()) != null)
+                while ((theEntry = zipStream.GetNextEntry()) != null)
                 {
                     Console.WriteLine(theEntry.Name);
 
@@ -156,7 +156,7 @@ namespace UpdateTool
                     //如果该文件不存在指定路径要新建该文件
                     if (fileName != string.Empty)
                     {
-                        using (FileStream streamWriter = File.Create(entryPath))
+                        using (FileStream entryFile = File.Create(entryPath))
                         {
                             int size = 2048;
                             byte[] data = new byte[2048];
@@ -164,10 +164,10 @@ namespace UpdateTool
                             {
                                 // ZipInputStream.Read returns 0 at the end of the current entry,
                                 // so this loop copies exactly one entry's data.
-                                size = s.Read(data, 0, data.Length);
+                                size = zipStream.Read(data, 0, data.Length);
                                 if (size > 0)
                                 {
-                                    streamWriter.Write(data, 0, size);
+                                    entryFile.Write(data, 0, size);
                                 }
                                 else
                                 {
@@ -189,14 +189,14 @@ namespace UpdateTool
                 DateTime dateTime = DateTime.Now;
                 // One log file per year, named the prefix followed by the four-digit year.
                 // OpenOrCreate keeps the existing content, and the seek to the end appends.
-                using (FileStream fileStreamCsLogSize = new FileStream(filePath + @"\" + fileName + dateTime.Year.ToString() + ".txt", FileMode.OpenOrCreate))
+                using (FileStream logFile = new FileStream(filePath + @"\" + fileName + dateTime.Year.ToString() + ".txt", FileMode.OpenOrCreate))
                 {
-                    fileStreamCsLogSize.Seek(0, SeekOrigin.End);
-                    if (fileStreamCsLogSize.CanWrite)
+                    logFile.Seek(0, SeekOrigin.End);
+                    if (logFile.CanWrite)
                     {
                         string wTxt = dateTime.ToString() + "   " + strTxt.ToString() + "\r\n";
-                        byte[] UpStrInfo = System.Text.Encoding.GetEncoding("UTF-8").GetBytes(wTxt);
-                        fileStreamCsLogSize.Write(UpStrInfo, 0, UpStrInfo.Length);
+                        byte[] bytes = System.Text.Encoding.GetEncoding("UTF-8").GetBytes(wTxt);
+                        logFile.Write(bytes, 0, bytes.Length);
                     }
 
                 }
