@@ -131,9 +131,9 @@ namespace PosterProduction.Models
                         // The brush colour is used opaque; each pixel's alpha comes from its
                         // stored value.
                         var newColor = newBrush.SolidColorBrush2DrawingColor(255);
-                        foreach (var (item1, item2, item3) in ColorPositions)
+                        foreach (var (x, y, a) in ColorPositions)
                         {
-                            _bitmap.SetPixel(item1, item2, Color.FromArgb(item3, newColor));
+                            _bitmap.SetPixel(x, y, Color.FromArgb(a, newColor));
                         }
                         // The setter releases the old image's stream and notifies bindings.
                         BitmapImage = ImageHandler.Bitmap2BitmapImage(_bitmap);
