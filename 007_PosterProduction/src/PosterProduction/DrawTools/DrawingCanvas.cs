@@ -275,8 +275,8 @@ namespace PosterProduction.DrawTools
                     {
                         var newPoint = RotateHelper.PointRotateCenter(SelectDrawTool.PointCenter, point, -SelectDrawTool.Angle);
                         var oldPoint = RotateHelper.PointRotateCenter(SelectDrawTool.PointCenter, pBefore, -SelectDrawTool.Angle);
-                        pBefore1 = oldPoint;//测试点
-                        pBefore2 = pBefore;//测试点
+                        pBeforeUnrotated = oldPoint;//测试点
+                        pBeforeOnCanvas = pBefore;//测试点
                         offsetX = newPoint.X - oldPoint.X;
                         offsetY = newPoint.Y - oldPoint.Y;
                     }
@@ -585,7 +585,7 @@ namespace PosterProduction.DrawTools
         /// </summary>
         public void Revoke()
         {
-            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => ScrambledEquals(x, workingDrawTools.Clone()));
+            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRevokeDrawTools.IndexOf(list);
             if (index > 0)
             {
@@ -612,7 +612,7 @@ namespace PosterProduction.DrawTools
         /// </summary>
         public void Restore()
         {
-            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => ScrambledEquals(x, workingDrawTools.Clone()));
+            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRevokeDrawTools.IndexOf(list);
             if (index < this.historyRevokeDrawTools.Count - 1)
             {
@@ -634,9 +634,9 @@ namespace PosterProduction.DrawTools
         /// Two-list variant. The current state is pushed onto historyRestoreDrawTools, and the
         /// matched snapshot is removed from the undo list.
         /// </summary>
-        public void Revoke1()
+        public void RevokeIntoRestoreHistory()
         {
-            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => ScrambledEquals(x, workingDrawTools.Clone()));
+            List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRevokeDrawTools.IndexOf(list);
             if (index > 0)
             {
@@ -656,9 +656,9 @@ namespace PosterProduction.DrawTools
             Focus();
         }
 
-        public void Restore1()
+        public void RestoreFromRestoreHistory()
         {
-            List<IDrawTool> list = this.historyRestoreDrawTools.FirstOrDefault(x => ScrambledEquals(x, workingDrawTools.Clone()));
+            List<IDrawTool> list = this.historyRestoreDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRestoreDrawTools.IndexOf(list);
             if (this.historyRestoreDrawTools.Count > 0)
             {
@@ -691,7 +691,7 @@ namespace PosterProduction.DrawTools
         /// Compares item by item in order using Equals, so the same elements in a different order
         /// count as different.
         /// </summary>
-        public static bool ScrambledEquals(List<IDrawTool> list1, List<IDrawTool> list2)
+        public static bool EqualsInOrder(List<IDrawTool> list1, List<IDrawTool> list2)
         {
             if (list1.Count != list2.Count)
                 return false;

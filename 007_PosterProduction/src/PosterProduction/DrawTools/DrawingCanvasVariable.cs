@@ -19,9 +19,9 @@ namespace PosterProduction.DrawTools
         private int originalAngle = 0;
         public Point pBefore;
         //测试用点
-        public Point pBefore1;
+        public Point pBeforeUnrotated;
         //测试用点
-        public Point pBefore2;
+        public Point pBeforeOnCanvas;
         /// <summary>
         /// Setting the same cursor again does nothing. While handleCursor is true the value is only
         /// stored and the displayed Cursor does not change.
