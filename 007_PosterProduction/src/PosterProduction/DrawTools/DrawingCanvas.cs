@@ -60,7 +60,7 @@ namespace PosterProduction.DrawTools
         /// Shares the TextElement font size property, and Inherits passes the value to descendants
         /// that have no local value of their own.
         /// </summary>
-        public static readonly DependencyProperty FontSizeProperty = System.Windows.Documents.TextElement.FontSizeProperty.AddOwner(typeof(DrawingCanvas), new FrameworkPropertyMetadata((double)12.0, FrameworkPropertyMetadataOptions.Inherits));
+        public static readonly DependencyProperty FontSizeProperty = System.Windows.Documents.TextElement.FontSizeProperty.AddOwner(typeof(DrawingCanvas), new FrameworkPropertyMetadata(12.0, FrameworkPropertyMetadataOptions.Inherits));
 
         /// <summary>
         /// Shares the viewer's Zoom property and inherits it, so a canvas placed inside a viewer

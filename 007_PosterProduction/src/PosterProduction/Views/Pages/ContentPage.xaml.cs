@@ -207,7 +207,7 @@ namespace PosterProduction.Views.Pages
 				if (drawCanvas.SelectDrawTool is TextDrawTool)
 				{
 					var colorPicker = sender as HandyControl.Controls.ColorPicker;
-					(drawCanvas.SelectDrawTool as TextDrawTool).ForeColor =(SolidColorBrush) colorPicker.SelectedBrush;
+					(drawCanvas.SelectDrawTool as TextDrawTool).ForeColor = colorPicker.SelectedBrush;
 					drawCanvas.SelectDrawTool.Selected();
 					// Colour changes are saved to history immediately, while size and angle edits
 					// are saved only when the field loses focus.
