@@ -36,7 +36,7 @@ namespace RemoveWatermark.Views
         /// <summary>
         /// Opens the login popup that HideLoginPopu_Click closes.
         /// </summary>
-        private void x1_Click(object sender, RoutedEventArgs e)
+        private void ButtonNickname_OnClick(object sender, RoutedEventArgs e)
         {
             this.LoginPopupConfig.IsOpen = true;
         }
