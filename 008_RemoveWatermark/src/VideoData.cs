@@ -79,7 +79,7 @@ namespace RemoveWatermark
         int h;
         TimeSpan stratTime;
         TimeSpan endTime;
-        bool isEmpty;
+        bool hasStrokes;
         public int X
         {
             get => x;
@@ -110,10 +110,10 @@ namespace RemoveWatermark
             get => endTime;
             set => SetProperty(ref endTime, value);
         }
-        public bool IsEmpty
+        public bool HasStrokes
         {
-            get => isEmpty;
-            set => SetProperty(ref isEmpty, value);
+            get => hasStrokes;
+            set => SetProperty(ref hasStrokes, value);
         }
         /// <summary>
         /// Strokes are not stored in LiteDB. Only the collection created in the constructor is
@@ -125,14 +125,14 @@ namespace RemoveWatermark
 
         public VideoLogo()
         {
-            // Subscribed here so that every stroke added or removed updates IsEmpty.
+            // Subscribed here so that every stroke added or removed updates HasStrokes.
             Strokes.StrokesChanged += Strokes_StrokesChanged;
         }
 
 
         private void Strokes_StrokesChanged(object sender, System.Windows.Ink.StrokeCollectionChangedEventArgs e)
         {
-            IsEmpty = Strokes.Count > 0;
+            HasStrokes = Strokes.Count > 0;
         }
 
         /// <summary>

@@ -60,9 +60,9 @@ namespace RemoveWatermark.ViewModels
                   
                 });
 
-            // The add command is enabled by the value of Logo.IsEmpty, tracked through the Logo
+            // The add command is enabled by the value of Logo.HasStrokes, tracked through the Logo
             // property so a replaced Logo is followed too.
-            var cmd0 = this.WhenAny(o => o.Logo.IsEmpty, o => o.Value);
+            var cmd0 = this.WhenAny(o => o.Logo.HasStrokes, o => o.Value);
             AddVideoLogoCmd = ReactiveCommand.Create(AddVideoLogo, cmd0);
         }
 
