@@ -62,8 +62,8 @@ namespace RemoveWatermark.ViewModels
 
             // The add command is enabled by the value of Logo.HasStrokes, tracked through the Logo
             // property so a replaced Logo is followed too.
-            var cmd0 = this.WhenAny(o => o.Logo.HasStrokes, o => o.Value);
-            AddVideoLogoCmd = ReactiveCommand.Create(AddVideoLogo, cmd0);
+            var canAdd = this.WhenAny(o => o.Logo.HasStrokes, o => o.Value);
+            AddVideoLogoCmd = ReactiveCommand.Create(AddVideoLogo, canAdd);
         }
 
         public Action CloseAction { get; set; }
