@@ -420,7 +420,7 @@ namespace RemoveWatermark.ViewModels
                             // It stamps a single dot of DrawSize diameter centred on the cursor.
                             if (points.Count == 0)
                             {
-                                var r = (int)(DrawSize / 2);
+                                var r = DrawSize / 2;
                                 RectangleF rect = new RectangleF(p1.X - r, p1.Y - r, this.DrawSize, this.DrawSize);
                                 graphics.FillEllipse(new SolidBrush(System.Drawing.Color.Red), rect);
                             }
