@@ -47,7 +47,7 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 		var iw = ImgGrid.ActualWidth;
 		var ih = ImgGrid.ActualHeight;
 		var rect0 = new RectangleF(0, 0, (float)iw, (float)ih);
-		var rect1 = new RectangleF(0, 0, (float)ViewModel.CurImgdata!.W, (float)ViewModel.CurImgdata.H);
+		var rect1 = new RectangleF(0, 0, ViewModel.CurImgdata!.W, ViewModel.CurImgdata.H);
 		float zoom;
 		// Image smaller than the grid on both sides is scaled up by one side's ratio. Grid 800x600
 		// with image 400x400 gives height ratio 1.5.
