@@ -748,17 +748,17 @@ namespace RemoveWatermark.ViewModels
         void RemoveImage(ObjectId id)
         {
             int ind = 0;
-            bool flag = false;
+            bool wasCurrent = false;
             var img = Imgdatas.FirstOrDefault(o => o.Id == id);
             if (img != null)
             {
-                flag = CurImgdata?.Id == img.Id;
+                wasCurrent = CurImgdata?.Id == img.Id;
                 ind = Imgdatas.IndexOf(img);
                 Imgdatas.Remove(img);
                 img.Clear();
                 Directory.Delete(img.ProjectDir, true);
             }
-            if (flag)
+            if (wasCurrent)
             {
                 if (ind > 0)
                 {
