@@ -46,40 +46,40 @@ public partial class ImageView : UserControl, IViewFor<ImageViewModel>, IActivat
 		ViewModel.CurImgdata.Y = 0;
 		var iw = ImgGrid.ActualWidth;
 		var ih = ImgGrid.ActualHeight;
-		var rect0 = new RectangleF(0, 0, (float)iw, (float)ih);
-		var rect1 = new RectangleF(0, 0, ViewModel.CurImgdata!.W, ViewModel.CurImgdata.H);
+		var gridRect = new RectangleF(0, 0, (float)iw, (float)ih);
+		var imageRect = new RectangleF(0, 0, ViewModel.CurImgdata!.W, ViewModel.CurImgdata.H);
 		float zoom;
 		// Image smaller than the grid on both sides is scaled up by one side's ratio. Grid 800x600
 		// with image 400x400 gives height ratio 1.5.
-		if (rect1.Width < rect0.Width && rect1.Height < rect0.Height)
+		if (imageRect.Width < gridRect.Width && imageRect.Height < gridRect.Height)
 		{
-			if (rect0.Width / rect1.Width > rect0.Height / rect1.Height)
+			if (gridRect.Width / imageRect.Width > gridRect.Height / imageRect.Height)
 			{
-				zoom = rect0.Height / rect1.Height;
+				zoom = gridRect.Height / imageRect.Height;
 			}
 			else
 			{
-				zoom = rect0.Width / rect1.Width;
+				zoom = gridRect.Width / imageRect.Width;
 			}
 		}
-		else if (rect1.Width > rect0.Width && rect1.Height > rect0.Height)
+		else if (imageRect.Width > gridRect.Width && imageRect.Height > gridRect.Height)
 		{
-			if (rect1.Width / rect0.Width > rect1.Height / rect0.Height)
+			if (imageRect.Width / gridRect.Width > imageRect.Height / gridRect.Height)
 			{
-				zoom = rect0.Width / rect1.Width;
+				zoom = gridRect.Width / imageRect.Width;
 			}
 			else
 			{
-				zoom = rect0.Height / rect1.Height;
+				zoom = gridRect.Height / imageRect.Height;
 			}
 		}
-		else if (rect1.Width > rect0.Width)
+		else if (imageRect.Width > gridRect.Width)
 		{
-			zoom = rect0.Width / rect1.Width;
+			zoom = gridRect.Width / imageRect.Width;
 		}
 		else
 		{
-			zoom = rect0.Height / rect1.Height;
+			zoom = gridRect.Height / imageRect.Height;
 		}
 		ViewModel.CurImgdata.Zoom = zoom;
 	}
