@@ -41,8 +41,8 @@ namespace RemoveWatermark.Util
             }
             if (string.IsNullOrEmpty(Instance.CustomPath))
             {
-                var path1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                Instance.CustomPath = System.IO.Path.Combine(path1, "RemoveWatermark");
+                var documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                Instance.CustomPath = System.IO.Path.Combine(documentsPath, "RemoveWatermark");
             }
         }
 
