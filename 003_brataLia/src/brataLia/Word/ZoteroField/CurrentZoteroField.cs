@@ -28,7 +28,7 @@ namespace brataLia.Word.ZoteroField
         }
 
         /// <summary>只给叙述式引用里的年份上色（样式 innerzoteroCitation）</summary>
-        private void Setcolor2(Range range, string styleName)
+        private void SetYearColor(Range range, string styleName)
         {
             Setcolor(range, styleName);
         }

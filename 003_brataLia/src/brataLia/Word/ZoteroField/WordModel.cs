@@ -220,7 +220,7 @@ namespace brataLia.Word.ZoteroField
                 foreach (Match m in YearSurfixs)
                 {
                     Range rng = doc.Range(range.Start + m.Index + 1, range.Start + m.Index + m.Length - 1);
-                    Setcolor2(rng, "innerzoteroCitation");
+                    SetYearColor(rng, "innerzoteroCitation");
                 }
 
                 if (YearSurfixs.Count == 0) //没匹配到
