@@ -124,7 +124,7 @@ namespace brataLia.Word
                         rot.GetObject(moniker, out object obj);
                         if (obj == null) continue;
 
-                        dynamic dyn = (dynamic)obj;
+                        dynamic dyn = obj;
                         // Set only when a document is returned, so the finally block releases the
                         // object in every other case, including the continue for zero documents.
                         bool handed = false;
