@@ -1041,15 +1041,15 @@ return {{
 
                                 // A DOI match wins over a title match. An item that matches
                                 // neither keeps its URIs unchanged.
-                                if (!string.IsNullOrEmpty(DOI) && DOIsFromZotero != null && DOIsFromZotero.TryGetValue(DOI, out var u1))
+                                if (!string.IsNullOrEmpty(DOI) && DOIsFromZotero != null && DOIsFromZotero.TryGetValue(DOI, out var doiUri))
                                 {
                                     // 优先：DOI 命中
-                                    uri = u1;
+                                    uri = doiUri;
                                 }
-                                else if (!string.IsNullOrEmpty(title) && titlesFromZotero != null && titlesFromZotero.TryGetValue(title, out var u2))
+                                else if (!string.IsNullOrEmpty(title) && titlesFromZotero != null && titlesFromZotero.TryGetValue(title, out var titleUri))
                                 {
                                     // 次选：标题兜底
-                                    uri = u2;
+                                    uri = titleUri;
                                 }
 
                                 if (!string.IsNullOrEmpty(uri))

@@ -49,11 +49,11 @@ namespace brataLia.Word
                     return viaRot;
                 }
             }
-            catch (Exception ex2)
+            catch (Exception rotEx)
             {
                 // A ROT failure is only logged, so the caller sees the exception from the first
                 // attempt.
-                AppLog.Exception(ex2, "枚举ROT实例");
+                AppLog.Exception(rotEx, "枚举ROT实例");
             }
 
             string multiInstanceHint =

@@ -236,8 +236,8 @@ return Result;";
         {
             if (Settings.Default.ProcessName.IsNullOrEmpty() || Settings.Default.ClassName.IsNullOrEmpty())
             {
-                var w1 = new PrefsWindow(1);
-                w1.ShowDialog();
+                var prefsWindow = new PrefsWindow(1);
+                prefsWindow.ShowDialog();
             }
 
             var ann = GetCurrentAnnotation(winTitle);
