@@ -18,10 +18,6 @@ namespace MileZa
         /// by the edit menu and cleared after the update.
         /// </summary>
         string xiugaiStr = string.Empty;
-        /// <summary>
-        /// Set by xiuGaiZH: true only when the last update ran without error.
-        /// </summary>
-        private bool xiugaiChengGong = false;
         public FuKuanZhangHu()
         {
             InitializeComponent();
@@ -117,8 +113,7 @@ namespace MileZa
                 {
                     // The WHERE matches the old number held in xiugaiStr, so the account number
                     // itself can be changed.
-                    xiuGaiZH(txtZhangHao.Text.Trim(), txtBeiZhu.Text.Trim());
-                    if (!xiugaiChengGong)
+                    if (!xiuGaiZH(txtZhangHao.Text.Trim(), txtBeiZhu.Text.Trim()))
                     {
                         MessageBox.Show("修改失败");
                         return;
@@ -204,10 +199,10 @@ namespace MileZa
             }
             return false;
         }
-        public void xiuGaiZH(string zhanghao, string beizhu)
+        public bool xiuGaiZH(string zhanghao, string beizhu)
         {
-            // Finds the row to change by the field xiugaiStr, not by a parameter.
-            xiugaiChengGong = false;
+            // Finds the row to change by the field xiugaiStr, not by a parameter. True only when
+            // the update ran without error.
             try
             {
                 using (var conn = new Npgsql.NpgsqlConnection(MainClass.connString))
@@ -222,8 +217,8 @@ namespace MileZa
                             cmd.Parameters.AddWithValue("@beizhu", beizhu);
                             cmd.Parameters.AddWithValue("@xiugaiStr", xiugaiStr);
                             cmd.ExecuteReader();
-                            xiugaiChengGong = true;
                             readzhanghuxinxi();
+                            return true;
                         }
                     }
                     catch 
@@ -238,6 +233,7 @@ namespace MileZa
 
 
             }
+            return false;
         }
         /// <summary>
         /// 添加右击列表名

@@ -186,8 +186,7 @@ namespace MileZa
                 // here and put back because upRuKu reads it from the box. xiugaiTmp still holds
                 // the old name at that point, so both updates match the same old name.
                 string xinMingCheng = txtCangKu.Text;
-                xiuGaiCK();
-                bool chengGong = !xinMingCheng.Trim().Equals("") && txtCangKu.Text.Equals("");
+                bool chengGong = xiuGaiCK();
                 readCangKu();
                 txtCangKu.Text = xinMingCheng;
                 // This must run after the warehouse table is renamed. It rewrites the stock-in
@@ -202,20 +201,21 @@ namespace MileZa
 
         /// <summary>
         /// Renames rows whose name equals xiugaiTmp to the trimmed text-box value. The log entry
-        /// and the text-box clearing happen only after the update runs without throwing.
+        /// and the text-box clearing happen only after the update runs without throwing, and
+        /// only then is true returned.
         /// </summary>
-        public void xiuGaiCK()
+        public bool xiuGaiCK()
         {
             if (txtCangKu.Text.Trim().Equals(""))
             {
                 MessageBox.Show("请输入要修改的仓库名称");
                 txtCangKu.Focus();
-                return;
+                return false;
             }
             // No row was chosen through the context menu, so there is nothing to rename.
             if (xiugaiTmp.Equals(""))
             {
-                return;
+                return false;
             }
 
             try
@@ -236,10 +236,11 @@ namespace MileZa
                                 txtCangKu.Text = "";
                             }
                         }
+                        return true;
                     }
                     catch
                     {
-                        return;
+                        return false;
                     }
                 }
 
@@ -248,6 +249,7 @@ namespace MileZa
             {
 
             }
+            return false;
         }
 
         /// <summary>
