@@ -630,7 +630,7 @@ namespace MileZa
                 // The price must be plain digits or comma-grouped thousands, with up to
                 // jiaGeWeiShu fraction digits. When jiaGeWeiShu is 2, "12", "1,234.56" and "3.5"
                 // match, but "12.345" and "-3" do not.
-                Regex rg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex rg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 if (!rg1.IsMatch(GetString0.Trim()))
                 {
                     MessageBox.Show("输入单价格式与设定格式不符");
@@ -663,7 +663,7 @@ namespace MileZa
                 // The quantity must be digits with up to shuLiangWeiShu fraction digits. No
                 // thousands grouping or sign is accepted, so a negative quantity cannot reach the
                 // stock check.
-                Regex rg1 = new Regex(@"^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
+                Regex rg1 = new Regex(@"^[0-9]+(\.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
                 if (!rg1.IsMatch(GetString1.Trim()))
                 {
                     MessageBox.Show("输入数量格式与设定格式不符");

@@ -636,7 +636,7 @@ namespace MileZa
             else
             {
                 //验证输入单价格式是否正确
-                string zhengze = "^([0-9]+|[0-9]{1," + "3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$";
+                string zhengze = "^([0-9]+|[0-9]{1," + "3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$";
                 // Accepts plain digits, or digits in comma groups of three, plus up to jiaGeWeiShu
                 // decimals. With 2 decimals, "12" and "1,234.50" pass, but "12.345" does not.
                 Regex reg = new Regex(zhengze);
@@ -686,7 +686,7 @@ namespace MileZa
             else
             {
                 //验证输入数量格式是否正确
-                string zhengze = "^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$";
+                string zhengze = "^[0-9]+(\\.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$";
                 // Quantity allows no group commas and up to shuLiangWeiShu decimals, so "1,000" is
                 // rejected.
                 Regex reg = new Regex(zhengze);

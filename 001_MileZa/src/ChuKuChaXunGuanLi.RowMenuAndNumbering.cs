@@ -102,7 +102,7 @@ namespace MileZa
             if (!inputchjantuihuoshuliang.Trim().Equals(""))
             {
                 //定义正则表达式   
-                Regex shuzi = new Regex("^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
+                Regex shuzi = new Regex("^[0-9]+(\\.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
                 //通过正则表达式对输入的文本框内容进行效验   
                 if (!shuzi.IsMatch(inputchjantuihuoshuliang.Trim()))
                 {

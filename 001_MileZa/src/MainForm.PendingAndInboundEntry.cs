@@ -611,7 +611,7 @@ namespace MileZa
             // then drops the keystroke.
             try
             {
-                Regex regex = new Regex("^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");//判断输入格式是否符合规则  
+                Regex regex = new Regex("^[0-9]+(\\.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");//判断输入格式是否符合规则  
                 if (regex.IsMatch(chuangkou))
                 {
                     if (chuangkou.Equals("0"))
@@ -677,7 +677,7 @@ namespace MileZa
             {
                 // Besides plain digits, the pattern accepts comma-grouped integers such as
                 // 1,234.56. The grid shows prices in N format, and an edit starts from that text.
-                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
+                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
                 if (regex.IsMatch(chuangkou))
                 {
                     if (chuangkou.Equals("0"))
@@ -818,7 +818,7 @@ namespace MileZa
             { return; }
             try
             {
-                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
+                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
                 if (regex.IsMatch(chuangkou))
                 {
                     if (chuangkou.Equals("0"))
@@ -872,7 +872,7 @@ namespace MileZa
             { return; }
             try
             {
-                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
+                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
                 if (regex.IsMatch(chuangkou))
                 {
                     if (chuangkou.Equals("0"))
@@ -926,7 +926,7 @@ namespace MileZa
             { return; }
             try
             {
-                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
+                Regex regex = new Regex("^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");//判断输入格式是否符合规则  
                 // A typed total is stored as is and upJiSuan is not called, so no other field is
                 // back-computed. The next change to quantity, price, discount, rate or fees in
                 // that row recomputes and overwrites it.

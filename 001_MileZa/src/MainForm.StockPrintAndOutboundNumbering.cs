@@ -1130,7 +1130,7 @@ namespace MileZa
             try
             {
                 //只允许录入正整数和小数
-                Regex regex = new Regex("^[0-9]+(.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
+                Regex regex = new Regex("^[0-9]+(\\.[0-9]{0," + MainClass.shuLiangWeiShu + "})?$");
                 // With shuLiangWeiShu "2", the inputs "12", "12.5" and "12." pass and "12.345"
                 // does not. The {0,n} count is what lets a trailing point through while typing.
                 if (regex.IsMatch(nowtext))

@@ -33,7 +33,7 @@ namespace MileZa
                 // The pattern accepts plain digits or comma-grouped thousands, with up to
                 // jiaGeWeiShu decimals. With "2", "1,234.5" and "12." match but "12.345" does not.
                 // float.Parse accepts the commas as group separators.
-                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 if (reg1.IsMatch(textboxText))
                 {
                     if (textboxText.Equals("0"))
@@ -211,7 +211,7 @@ namespace MileZa
             {
                 // Same validation and trailing-dot handling as DanJiaChuKuChanged. Code 5 derives
                 // DanJia from this value.
-                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 if (reg1.IsMatch(textBoxText))
                 {
                     if (textBoxText.Equals("0"))
@@ -274,7 +274,7 @@ namespace MileZa
             try
             {
                 // Same validation as DanJiaChuKuChanged; code 6 only rebuilds the line total.
-                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 if (reg1.IsMatch(textBoxText))
                 {
                     if (textBoxText.Equals("0"))
@@ -337,7 +337,7 @@ namespace MileZa
             try
             {
                 // Same validation as DanJiaChuKuChanged.
-                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
+                Regex reg1 = new Regex(@"^([0-9]+|[0-9]{1,3}(,[0-9]{3})*)(\.[0-9]{0," + MainClass.jiaGeWeiShu + "})?$");
                 if (reg1.IsMatch(textBoxText))
                 {
                     if (textBoxText.Equals("0"))
