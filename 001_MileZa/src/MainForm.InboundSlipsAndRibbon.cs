@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Npgsql;
+using System.Transactions;
 using System.Windows.Automation;
 using Microsoft.VisualBasic;
 using System.Net.NetworkInformation;
@@ -638,15 +639,22 @@ namespace MileZa
                 return;
             }
             bool cunzai = false;
-            // Each row is inserted by a separate upRuKuDan call on its own connection. The loop
-            // stops at the first false, and the method then returns without a message and without
-            // resetting the form.
-            for (int i = 0; i < products.Count; i++)
+            // Each row is inserted by a separate upRuKuDan call on its own connection, all in one
+            // transaction. The loop stops at the first false, which upRuKuDan has shown; the rows
+            // inserted before it are rolled back, and the method returns without resetting the form.
+            using (TransactionScope shiwu = new TransactionScope())
             {
-                cunzai = upRuKuDan(products[i]);
-                if (cunzai==false)
+                for (int i = 0; i < products.Count; i++)
                 {
-                    break;
+                    cunzai = upRuKuDan(products[i]);
+                    if (cunzai==false)
+                    {
+                        break;
+                    }
+                }
+                if (cunzai)
+                {
+                    shiwu.Complete();
                 }
             }
             if (cunzai == false)

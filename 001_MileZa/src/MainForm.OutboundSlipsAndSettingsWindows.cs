@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Npgsql;
+using System.Transactions;
 using System.Windows.Controls.Ribbon;
 using Microsoft.Win32;
 
@@ -200,32 +201,44 @@ namespace MileZa
 
             //保存商品
             bool b2 = false;
-            // Rows are written in list order, header first. The first failure stops the loop, and
-            // rows written before it stay in the table.
-            for (int j = 0; j < productAllListChuKu.Count; j++)
+            // Rows are written in list order, header first, in one transaction. The first failed
+            // row or stock update stops the loop, and the rows and stock written before it are
+            // rolled back.
+            using (TransactionScope shiwu = new TransactionScope())
             {
-                b2 = upChuKuDan(productAllListChuKu[j]);
-                if (!b2)
+                for (int j = 0; j < productAllListChuKu.Count; j++)
                 {
-                    break;
-                }
-                else
-                {
-                    // Index 0 is the header row, so only item rows reduce stock. New stock is the
-                    // item's KuCun minus the quantity shipped: KuCun "50" and ShuLiang "12" pass
-                    // "38". double.Parse throws if either is not a number.
-                    if (j > 0)
+                    b2 = upChuKuDan(productAllListChuKu[j]);
+                    if (!b2)
                     {
-                        // This log entry starts with XiangXiBeiZhu, which is always "" here. So
-                        // the text is "time=user=商品出库=unit price=quantity" plus a newline.
-                        string bei = productAllListChuKu[j].XiangXiBeiZhu + DateTime.Now.ToString() + "=" + MainClass.dengLu.UserName + "=商品出库=" + productAllListChuKu[j].DanJia + "=" + productAllListChuKu[j].ShuLiang + "\n";
-                        double k1 = double.Parse(productAllListChuKu[j].KuCun);
-                        double k2 = double.Parse(productAllListChuKu[j].ShuLiang);
-                        double k = k1 - k2;
-                        // The source slip number and its line number pick out the stock row that
-                        // gengxinkucun updates. A header row never gets here.
-                        gengxinkucun(productAllListChuKu[j].LaiZiDanJu, productAllListChuKu[j].LaiZiDanJuXuHao, k.ToString(), bei);
+                        break;
                     }
+                    else
+                    {
+                        // Index 0 is the header row, so only item rows reduce stock. New stock is the
+                        // item's KuCun minus the quantity shipped: KuCun "50" and ShuLiang "12" pass
+                        // "38". double.Parse throws if either is not a number.
+                        if (j > 0)
+                        {
+                            // This log entry starts with XiangXiBeiZhu, which is always "" here. So
+                            // the text is "time=user=商品出库=unit price=quantity" plus a newline.
+                            string bei = productAllListChuKu[j].XiangXiBeiZhu + DateTime.Now.ToString() + "=" + MainClass.dengLu.UserName + "=商品出库=" + productAllListChuKu[j].DanJia + "=" + productAllListChuKu[j].ShuLiang + "\n";
+                            double k1 = double.Parse(productAllListChuKu[j].KuCun);
+                            double k2 = double.Parse(productAllListChuKu[j].ShuLiang);
+                            double k = k1 - k2;
+                            // The source slip number and its line number pick out the stock row that
+                            // gengxinkucun updates. A header row never gets here.
+                            b2 = gengxinkucun(productAllListChuKu[j].LaiZiDanJu, productAllListChuKu[j].LaiZiDanJuXuHao, k.ToString(), bei);
+                            if (!b2)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                }
+                if (b2)
+                {
+                    shiwu.Complete();
                 }
             }
             // After a failure the form keeps its entries and the number counter is not stored, so

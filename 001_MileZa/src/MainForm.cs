@@ -953,9 +953,9 @@ namespace MileZa
         /// <param name="danjubianhao">出库单编号</param>
         /// <param name="danjuxuhao">出库单行编号</param>
         /// <param name="shengyushuliang">从当前单据获得的剩余数量</param>
-        public void gengxinkucun(string danjubianhao,string danjuxuhao,string shengyushuliang,string xiangxibeizhu)
+        public bool gengxinkucun(string danjubianhao,string danjuxuhao,string shengyushuliang,string xiangxibeizhu)
         {
-            // This returns nothing; an error is reported to the user in a message box.
+            // This returns whether the update ran; an error is reported to the user in a message box.
             try
             {
                 using (NpgsqlConnection conn = new NpgsqlConnection(MainClass.connString))
@@ -978,18 +978,19 @@ namespace MileZa
                                 ;
                             }
                         }
-                        return;
+                        return true;
                     }
                     catch (Exception ex)
                     {
                         System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
-                        return;
+                        return false;
                     }
                 }
             }
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show("库存更新失败：" + ex.Message);
+                return false;
             }
         }
         #endregion
