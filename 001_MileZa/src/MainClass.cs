@@ -317,9 +317,9 @@ namespace MileZa
             return bit == 16 ? sb.ToString().Substring(8, 16) : sb.ToString();
         }
         /// <summary>
-        /// 执行命令行并等待结束
+        /// 执行命令行并等待结束，返回退出码
         /// </summary>
-        public static void RunCmd(string cmdline)
+        public static int RunCmd(string cmdline)
         {
             ProcessStartInfo psi = new ProcessStartInfo("cmd.exe", "/c \"" + cmdline + "\"");
             psi.UseShellExecute = false;
@@ -327,6 +327,7 @@ namespace MileZa
             using (Process p = Process.Start(psi))
             {
                 p.WaitForExit();
+                return p.ExitCode;
             }
         }
         /// <summary>

@@ -77,7 +77,10 @@ namespace MileZa
                 MessageBox.Show("已存在相同的账套或账套编号，不能重复创建");
                 return;
             }
-            JieZhuanZhangMu.tianjiazhangtao(zhangtao, bianhao);
+            if (!JieZhuanZhangMu.tianjiazhangtao(zhangtao, bianhao))
+            {
+                return;
+            }
             try
             {
                 MainClass.jianLiZhangTao(bianhao);

@@ -68,12 +68,14 @@ namespace MileZa
                         return;
                     }
                     string bianhao = GetSpellCode(xinzhangtao.Trim());
-                    tianjiazhangtao(xinzhangtao.Trim(), bianhao);
-                    MainClass.jiezhuan(drv.ZhangTaoBianHao, bianhao);
+                    if (tianjiazhangtao(xinzhangtao.Trim(), bianhao))
+                    {
+                        MainClass.jiezhuan(drv.ZhangTaoBianHao, bianhao);
+                    }
                 }
             }
         }
-        public static void tianjiazhangtao(string zhangtaomingcheng, string zhangtaobianhao)
+        public static bool tianjiazhangtao(string zhangtaomingcheng, string zhangtaobianhao)
         {
             try
             {
@@ -94,7 +96,7 @@ namespace MileZa
                             {
                                 //判断是否已存在
                                 System.Windows.MessageBox.Show("已存在相同的账套或账套编号，不能重复创建");
-                                return;
+                                return false;
                             }
                         }
                     }
@@ -110,21 +112,27 @@ namespace MileZa
                             using (var oDataReader = cmd.ExecuteReader())
                             {
                                 //注，postgres是数据库用户，此处owner就写成postgres
-                                MainClass.RunCmd(System.Windows.Forms.Application.StartupPath + "\\pgsql\\bin\\createdb.exe --owner \"postgres\" --username \"postgres\" --no-password \"" + zhangtaobianhao + "\"");
+                                if (MainClass.RunCmd(System.Windows.Forms.Application.StartupPath + "\\pgsql\\bin\\createdb.exe --owner \"postgres\" --username \"postgres\" --no-password \"" + zhangtaobianhao + "\"") != 0)
+                                {
+                                    System.Windows.MessageBox.Show("新的账套数据库创建失败");
+                                    return false;
+                                }
 
                                 System.Threading.Thread.Sleep(100);
                                 System.Windows.MessageBox.Show("新的账套数据库已创建完毕，点击 确定 导入相关数据");
                             }
                         }
+                        return true;
                     }
                     catch
                     {
-                        return;
+                        return false;
                     }
                 }
             }
             catch
             {
+                return false;
             }
         }
         public static bool check(string str)
