@@ -315,10 +315,10 @@ namespace MileZa
                     // is checked for duplicates and saved.
                     if (iscunzai(textxinx) == false)
                     {
-                        // Only the category row is renamed. Products store their category as text,
-                        // so a product that still holds the old name no longer matches this node
-                        // or its descendants.
+                        // Products store their category as text, so they are renamed with the
+                        // category row and read again to keep matching this node.
                         xiugaiLeiBie(stp.deptName.ToString(), textxinx);
+                        readShangPinXinXi();
                         departmentModels.Clear();
                         departmentModels = getTrees(0, getDepts());
                         departmentTree.ItemsSource = departmentModels;
@@ -593,7 +593,8 @@ namespace MileZa
                 using (NpgsqlConnection con = new NpgsqlConnection(MainClass.connString))
                 {
                     con.Open();
-                    string stm = "UPDATE " + MainClass.softShangPinMingTree + " SET shangpinming=@newshangpinming WHERE shangpinming =@shangpinming;";
+                    string stm = "UPDATE " + MainClass.softShangPinMingTree + " SET shangpinming=@newshangpinming WHERE shangpinming =@shangpinming;" +
+                        "UPDATE " + MainClass.softaddProduct + " SET shangpinleibie=@newshangpinming WHERE shangpinleibie=@shangpinming;";
                     try
                     {
                         using (NpgsqlCommand cmd = new NpgsqlCommand(stm, con))
