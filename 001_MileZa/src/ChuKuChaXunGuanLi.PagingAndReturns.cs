@@ -375,6 +375,42 @@ namespace MileZa
         }
 
         /// <summary>
+        /// 已退货数量：Sums the quantities of the return rows saved against one delivery line, found
+        /// by the delivery document and the inbound line it came from. Returns are stored with a
+        /// negative quantity, so the sum is given back positive. NaN when reading or parsing throws.
+        /// </summary>
+        public double chaxunyituishuliang(string chukudanju, string danjubianhao, string danjuxuhao)
+        {
+            double ss = 0;
+            try
+            {
+                using (NpgsqlConnection connection = new NpgsqlConnection(MainClass.connString))
+                {
+                    connection.Open();
+                    string sql = "SELECT shuliang FROM " + MainClass.softChuKuTable + " WHERE danjuxuhao='0' and danjubeizhu=@danjubeizhu and laizidanju=@laizidanju and laizidanjuxuhao=@laizidanjuxuhao;";
+                    using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
+                    {
+                        command.Parameters.AddWithValue("@danjubeizhu", chukudanju);
+                        command.Parameters.AddWithValue("@laizidanju", danjubianhao);
+                        command.Parameters.AddWithValue("@laizidanjuxuhao", danjuxuhao);
+                        using (NpgsqlDataReader dr = command.ExecuteReader())
+                        {
+                            while (dr.Read())
+                            {
+                                ss -= double.Parse(dr["shuliang"].ToString());
+                            }
+                        }
+                    }
+                }
+                return ss;
+            }
+            catch
+            {
+                return double.NaN;
+            }
+        }
+
+        /// <summary>
         /// Replaces any context menu already set on the grid with the four entries below.
         /// </summary>
         public void tianjiaMenu()
@@ -470,6 +506,20 @@ namespace MileZa
             if (hanshuijiasdb <= 0)
             {
                 MessageBox.Show("退货价格不能小于0");
+                return;
+            }
+
+            // Earlier returns against this line count too, so the whole quantity can be returned
+            // only while none has been.
+            double yituishuliang = chaxunyituishuliang(danjubianhao, laizidanju, laizidanjuxuhao);
+            if (double.IsNaN(yituishuliang))
+            {
+                MessageBox.Show("已退货数量读取有误，操作失败");
+                return;
+            }
+            if (yituishuliang > 0)
+            {
+                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
                 return;
             }
 
@@ -730,6 +780,20 @@ namespace MileZa
             if (shuliangdb2 > double.Parse(shuliang))
             {
                 MessageBox.Show("输入的退货数量大于出库数量，无法进行操作");
+                return;
+            }
+
+            // Earlier returns against this line count too, so together they stay within the
+            // shipped quantity.
+            double yituishuliang = chaxunyituishuliang(danjubianhao, laizidanju, laizidanjuxuhao);
+            if (double.IsNaN(yituishuliang))
+            {
+                MessageBox.Show("已退货数量读取有误，操作失败");
+                return;
+            }
+            if (shuliangdb2 + yituishuliang > double.Parse(shuliang))
+            {
+                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
                 return;
             }
 
