@@ -232,13 +232,14 @@ namespace UpdateTool
 
                     try
                     {
-                        // Existing files are overwritten, and a failed file is logged while the
-                        // copy carries on with the rest.
+                        // Existing files are overwritten. A failed file is logged and ends the
+                        // copy, so the update is not reported done and the package is kept.
                         File.Copy(file, srcfileName, true);
                     }
                     catch (Exception exc)
                     {
                         Program.WriteLog(Program.BaseDirectory, "ErrLog", "移动文件过程出现异常:" + exc.ToString());
+                        throw;
                     }
                 }
             }
