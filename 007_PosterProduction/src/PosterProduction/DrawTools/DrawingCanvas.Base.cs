@@ -143,7 +143,7 @@ namespace PosterProduction.DrawTools
         public DrawingVisual GetVisual(Point point)
         {
             HitTestResult hitResult = VisualTreeHelper.HitTest(this, point);
-            return hitResult.VisualHit as DrawingVisual;
+            return hitResult?.VisualHit as DrawingVisual;
         }
 
         /// <summary>
@@ -225,16 +225,21 @@ namespace PosterProduction.DrawTools
         /// <typeparam name="T"></typeparam>
         /// <param name="obj"></param>
         /// <returns></returns>
-        public static T DeepCopyByReflect<T>(T obj)
+        public static T DeepCopyByReflect<T>(T obj, Dictionary<object, object> copies = null)
         {
             //如果是字符串或值类型则直接返回
             if (obj is string || obj.GetType().IsValueType) return obj;
 
+            //已复制过的对象直接返回其副本，环状引用不会无限递归
+            copies ??= new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (copies.TryGetValue(obj, out object copy)) return (T)copy;
             object retval = Activator.CreateInstance(obj.GetType());
-            FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            copies[obj] = retval;
+            //静态字段属于类型，不随对象复制
+            FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (FieldInfo field in fields)
             {
-                try { field.SetValue(retval, DeepCopyByReflect(field.GetValue(obj))); }
+                try { field.SetValue(retval, DeepCopyByReflect(field.GetValue(obj), copies)); }
                 catch { }
             }
             return (T)retval;

@@ -607,14 +607,13 @@ namespace PosterProduction.DrawTools
         }
 
         /// <summary>
-        /// Uses the same lookup as Revoke. With no match, the index is -1, so the oldest snapshot
-        /// is loaded.
+        /// Uses the same lookup as Revoke. With no match, the index is -1 and nothing changes.
         /// </summary>
         public void Restore()
         {
             List<IDrawTool> list = this.historyRevokeDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRevokeDrawTools.IndexOf(list);
-            if (index < this.historyRevokeDrawTools.Count - 1)
+            if (index > -1 && index < this.historyRevokeDrawTools.Count - 1)
             {
                 this.Clear();
                 this.workingDrawTools = this.historyRevokeDrawTools[index + 1].Clone();
@@ -660,7 +659,8 @@ namespace PosterProduction.DrawTools
         {
             List<IDrawTool> list = this.historyRestoreDrawTools.FirstOrDefault(x => EqualsInOrder(x, workingDrawTools.Clone()));
             int index = this.historyRestoreDrawTools.IndexOf(list);
-            if (this.historyRestoreDrawTools.Count > 0)
+            // When the current state is the only entry left, there is nothing older to restore.
+            if (this.historyRestoreDrawTools.Count > 0 && !(index == 0 && this.historyRestoreDrawTools.Last() == list))
             {
                 this.Clear();
 
