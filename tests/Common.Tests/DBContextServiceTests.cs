@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Common.Sqlite.Service.Shared;
 using Common.Sqlite.Service.Shared.Enums;
 using Common.Sqlite.Service.Shared.Models;
@@ -20,8 +21,9 @@ namespace Common.Tests
         }
 
         [Fact]
-        public void SavedUserProductIsReadBackFromANewDatabase()
+        public async Task SavedUserProductIsReadBackFromANewDatabase()
         {
+            await DBContextService.Instance.MigrateAsync();    // as the main window does when it loads
             var product = new UserProduct { FileName = "logo", AbsoluteDirectory = "/out/logo.png", Base64 = "iVBORw0KGgo=" };
             DBContextService.Instance.UserProduct.Add(product);
             DBContextService.Instance.SaveChanges();

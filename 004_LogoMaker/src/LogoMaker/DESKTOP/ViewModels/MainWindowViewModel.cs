@@ -113,11 +113,10 @@ namespace LogoMaker.DESKTOP.ViewModels
         /// <summary>
         /// 页面加载完成事件处理
         /// </summary>
-        private void LoadedEvent()
+        private async void LoadedEvent()
         {
-            // The migration task is not awaited, so navigation proceeds while the database may
-            // still be migrating.
-            DBContextService.Instance.MigrateAsync();
+            // Navigation waits until the database is migrated.
+            await DBContextService.Instance.MigrateAsync();
 
             _frameNavigateHandler.NavigateTo("IndexPage");
 

@@ -2,6 +2,7 @@ using Common.Sqlite.Service.Shared.Models;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Common.Sqlite.Service.Shared
 {
@@ -33,7 +34,7 @@ namespace Common.Sqlite.Service.Shared
         /// <summary>
         /// There are no migrations: the tables are made from the model when the file has none.
         /// </summary>
-        public async void MigrateAsync()
+        public async Task MigrateAsync()
         {
             await Instance.Database.EnsureCreatedAsync();
         }
