@@ -743,7 +743,7 @@ namespace RemoveWatermark.ViewModels
         public ReactiveCommand<ObjectId, Unit> RemoveImageCmd { get; }
         /// <summary>
         /// Removes the item and deletes its project folder. If it was the current image, the
-        /// selection moves to the previous item, or to the first one that remains.
+        /// selection moves to the previous item, or to the first one that remains, or to none.
         /// </summary>
         void RemoveImage(ObjectId id)
         {
@@ -771,6 +771,10 @@ namespace RemoveWatermark.ViewModels
                 else if (Imgdatas.Count > 0 && ind == Imgdatas.Count - 1)
                 {
                     CurImgdata = Imgdatas[Imgdatas.Count - 1];
+                }
+                else
+                {
+                    CurImgdata = null;
                 }
             }
         }
@@ -1071,7 +1075,17 @@ namespace RemoveWatermark.ViewModels
                         // current before the work on it starts.
                         await Task.Delay(500);
 
-                        Inpaint(item, Config.Instance.OutDir(item.FileName));
+                        var result = Inpaint(item, Config.Instance.OutDir(item.FileName));
+                        // The first failed image ends the batch and is reported.
+                        if (!string.IsNullOrEmpty(result))
+                        {
+                            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                vm.DUIType = DUIType.Err;
+                                Growl.Error(result, "gm");
+                            });
+                            return;
+                        }
                         vm.Num += 1;
                     }
                     System.Windows.Application.Current.Dispatcher.Invoke(() =>
@@ -1143,7 +1157,7 @@ namespace RemoveWatermark.ViewModels
                             }
                             else
                             {
-                                System.Windows.Application.Current.Dispatcher.Invoke(() => imgdata.State = true);
+                                System.Windows.Application.Current.Dispatcher.Invoke(() => imgdata.State = false);
                                 return "图片保存失败";
                             }
                         }
@@ -1154,7 +1168,7 @@ namespace RemoveWatermark.ViewModels
             }
             catch (Exception ex)
             {
-                System.Windows.Application.Current.Dispatcher.Invoke(() => imgdata.State = true);
+                System.Windows.Application.Current.Dispatcher.Invoke(() => imgdata.State = false);
                 return ex.Message ?? "";
             }
 

@@ -244,8 +244,8 @@ namespace RemoveWatermark.ViewModels
                 var exts = fileNames.Select(s => Path.GetExtension(s).ToLowerInvariant()).ToList();
                 var media = new string[] { ".mp4", ".avi" };
                 // The extensions in exts are already extensions, so Path.GetExtension(x) returns
-                // them unchanged. The drop goes ahead if at least one file is .mp4 or .avi. Every
-                // dropped file is still opened in the loop below.
+                // them unchanged. The drop goes ahead if at least one file is .mp4 or .avi, and
+                // only those files are opened in the loop below.
                 if (exts.Count(x => !string.IsNullOrEmpty(x) && media.Contains(Path.GetExtension(x))) == 0)
                 {
                     Growl.Error("无法加载文件，由于格式无效，无法加载该文件。", "gm");
@@ -254,12 +254,11 @@ namespace RemoveWatermark.ViewModels
                 // Init is set before loading begins, so the view can leave its empty state.
                 Init = true;
 
-                // StartNew with an async lambda returns a Task<Task>. Awaiting it waits only until
-                // the first await inside, not until every file is loaded. Exceptions raised after
-                // that point do not reach the catch below.
+                // StartNew with an async lambda returns a Task<Task>. Unwrap waits until every
+                // file is loaded, so an exception while loading reaches the catch below.
                 await Task.Factory.StartNew(async () =>
                 {
-                    foreach (var filename in fileNames)
+                    foreach (var filename in fileNames.Where(f => media.Contains(Path.GetExtension(f).ToLowerInvariant())))
                     {
                         var file = new FileInfo(filename);
                         VideoData idata;
@@ -315,7 +314,7 @@ namespace RemoveWatermark.ViewModels
                             idata.RaisePropertyChanged(nameof(idata.BgImg));
                         }
                     }
-                });
+                }).Unwrap();
             }
             catch (Exception ex)
             {
@@ -654,8 +653,8 @@ namespace RemoveWatermark.ViewModels
 
         /// <summary>
         /// Runs ffmpeg synchronously. It returns an empty string on success and the exception
-        /// message on failure, which the callers report; failures are not rethrown. State is set
-        /// to true in both cases.
+        /// message on failure, which the callers report; failures are not rethrown. State is true
+        /// only on success.
         /// </summary>
         private string Inpaint(VideoData vdata, string outdir)
         {
@@ -697,7 +696,7 @@ namespace RemoveWatermark.ViewModels
             }
             catch (Exception e)
             {
-                Application.Current.Dispatcher.Invoke(() => { return vdata.State = true; });
+                Application.Current.Dispatcher.Invoke(() => { return vdata.State = false; });
                 return e.Message ?? "";
             }
             return string.Empty;
