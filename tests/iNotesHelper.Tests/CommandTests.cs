@@ -80,8 +80,9 @@ namespace iNotesHelper.Tests
                 string known = "{\"citationItems\":[{\"uris\":[],\"itemData\":{\"id\":1,\"title\":\"Deep learning\",\"DOI\":\"10.1038/nature14539\"}}]}";
                 string unknown = "{\"citationItems\":[{\"uris\":[],\"itemData\":{\"id\":2,\"title\":\"A new paper\",\"DOI\":\"10.9/new\",\"author\":[{\"family\":\"Roe\",\"given\":\"Ann\"}],\"issued\":{\"date-parts\":[[2021]]}}}]}";
                 string broken = "{\"citationItems\":[{\"uris\":[";
+                string untitled = "{\"citationItems\":[{\"uris\":[],\"itemData\":{\"id\":3,\"DOI\":\"10.1000/origin.1882\"}}]}";
                 WordApplication word = WordApplication.Start("x\r");
-                foreach (string json in new[] { unknown, broken, known })
+                foreach (string json in new[] { untitled, unknown, broken, known })
                 {
                     object type = WdFieldType.wdFieldAddin, text = "ZOTERO_ITEM CSL_CITATION " + json, keep = false;
                     word.Document.Fields.Add(word.Document.Range(0, 0), ref type, ref text, ref keep);
@@ -89,9 +90,10 @@ namespace iNotesHelper.Tests
 
                 Hosts.Send("{\"CMD\":\"REFERENCEEXTRACTOR\"}");
 
-                var uris = new[] { 1, 3 }.Select(i => new CurrentZoteroField(word.Document.Fields[i], true).GetURIs().Single()).ToList();
+                var uris = new[] { 1, 3, 4 }.Select(i => new CurrentZoteroField(word.Document.Fields[i], true).GetURIs().Single()).ToList();
                 Assert.Equal(Uri(zotero, "Deep learning"), uris[0]);
                 Assert.Equal(Uri(zotero, "A new paper"), uris[1]);
+                Assert.Equal(Uri(zotero, "On the Origin of Species"), uris[2]);    // found by its DOI alone
                 Assert.EndsWith(broken, word.Document.Fields[2].Code.Text.Trim());
                 Assert.Equal("\"Roe\"", zotero.Run("return Zotero.URI.getURIItem(" + Newtonsoft.Json.JsonConvert.SerializeObject(uris[1]) + ").then(i => i._creators[0].lastName);"));
             }

@@ -994,13 +994,14 @@ for (let item of items) {{
     s.addCondition('recursive', 'true');
     s.addCondition('joinMode', 'any');
     if (DOI) s.addCondition('DOI', 'is', DOI.trim());
-    s.addCondition('title', 'contains', title.trim());
+    if (title) s.addCondition('title', 'contains', title.trim());
 
-    var ids = await s.search();
+    //没有DOI也没有标题的条目检索不到，直接添加
+    var ids = (DOI || title) ? await s.search() : [];
     if (ids.length > 0) {{
         let item = Zotero.Items.get(ids[0]);
 
-        updateTitleItems[title.toUpperCase()] = Zotero.URI.getItemURI(item);
+        if (title) updateTitleItems[title.toUpperCase()] = Zotero.URI.getItemURI(item);
         if (DOI) updateDOIItems[DOI] = Zotero.URI.getItemURI(item);
     }} else {{
         unFoundItems.push(item);
