@@ -375,13 +375,14 @@ namespace MileZa
         }
 
         /// <summary>
-        /// 已退货数量：Sums the quantities of the return rows saved against one delivery line, found
-        /// by the delivery document and the inbound line it came from. Returns are stored with a
-        /// negative quantity, so the sum is given back positive. NaN when reading or parsing throws.
+        /// 检查退货数量：Sums the return rows saved against the delivery line, found by its delivery
+        /// document and the inbound line it came from (returns are stored with a negative
+        /// quantity), and answers whether this return together with them stays within the shipped
+        /// quantity. A failed read or a return past that limit is shown and gives false.
         /// </summary>
-        public double chaxunyituishuliang(string chukudanju, string danjubianhao, string danjuxuhao)
+        public bool jianchatuihuoshuliang(ProductAllChuKu sm, double tuihuoshuliang)
         {
-            double ss = 0;
+            double yituishuliang = 0;
             try
             {
                 using (NpgsqlConnection connection = new NpgsqlConnection(MainClass.connString))
@@ -390,24 +391,30 @@ namespace MileZa
                     string sql = "SELECT shuliang FROM " + MainClass.softChuKuTable + " WHERE danjuxuhao='0' and danjubeizhu=@danjubeizhu and laizidanju=@laizidanju and laizidanjuxuhao=@laizidanjuxuhao;";
                     using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
                     {
-                        command.Parameters.AddWithValue("@danjubeizhu", chukudanju);
-                        command.Parameters.AddWithValue("@laizidanju", danjubianhao);
-                        command.Parameters.AddWithValue("@laizidanjuxuhao", danjuxuhao);
+                        command.Parameters.AddWithValue("@danjubeizhu", sm.DanJuBianHao);
+                        command.Parameters.AddWithValue("@laizidanju", sm.LaiZiDanJu);
+                        command.Parameters.AddWithValue("@laizidanjuxuhao", sm.LaiZiDanJuXuHao);
                         using (NpgsqlDataReader dr = command.ExecuteReader())
                         {
                             while (dr.Read())
                             {
-                                ss -= double.Parse(dr["shuliang"].ToString());
+                                yituishuliang -= double.Parse(dr["shuliang"].ToString());
                             }
                         }
                     }
                 }
-                return ss;
             }
             catch
             {
-                return double.NaN;
+                MessageBox.Show("已退货数量读取有误，操作失败");
+                return false;
             }
+            if (tuihuoshuliang + yituishuliang > double.Parse(sm.ShuLiang))
+            {
+                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
+                return false;
+            }
+            return true;
         }
 
         /// <summary>
@@ -511,15 +518,8 @@ namespace MileZa
 
             // Earlier returns against this line count too, so the whole quantity can be returned
             // only while none has been.
-            double yituishuliang = chaxunyituishuliang(danjubianhao, laizidanju, laizidanjuxuhao);
-            if (double.IsNaN(yituishuliang))
+            if (!jianchatuihuoshuliang(sm, shuliangdb))
             {
-                MessageBox.Show("已退货数量读取有误，操作失败");
-                return;
-            }
-            if (yituishuliang > 0)
-            {
-                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
                 return;
             }
 
@@ -785,15 +785,8 @@ namespace MileZa
 
             // Earlier returns against this line count too, so together they stay within the
             // shipped quantity.
-            double yituishuliang = chaxunyituishuliang(danjubianhao, laizidanju, laizidanjuxuhao);
-            if (double.IsNaN(yituishuliang))
+            if (!jianchatuihuoshuliang(sm, shuliangdb2))
             {
-                MessageBox.Show("已退货数量读取有误，操作失败");
-                return;
-            }
-            if (shuliangdb2 + yituishuliang > double.Parse(shuliang))
-            {
-                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
                 return;
             }
 

@@ -148,15 +148,8 @@ namespace MileZa
 
             // Earlier returns against this line count too, so together they stay within the
             // delivered quantity.
-            double yituishuliang = chaxunyituishuliang(danjubianhao, laizidanju, laizidanjuxuhao);
-            if (double.IsNaN(yituishuliang))
+            if (!jianchatuihuoshuliang(sp, tuihuoshuliang))
             {
-                MessageBox.Show("已退货数量读取有误，操作失败");
-                return;
-            }
-            if (tuihuoshuliang + yituishuliang > double.Parse(shuliang))
-            {
-                MessageBox.Show("退货数量大于未退货数量，无法进行操作");
                 return;
             }
 
