@@ -70,6 +70,8 @@ namespace Unosquare.FFME
 
         public Task Stop() => Run(MediaPlaybackState.Stop, player.Stop);
 
+        public Task Close() => Run(MediaPlaybackState.Close, () => { player.Close(); IsOpen = false; });
+
         public Task Seek(TimeSpan position)
         {
             Dispatcher.Invoke(() => player.Position = position);

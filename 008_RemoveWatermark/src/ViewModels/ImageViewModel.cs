@@ -189,9 +189,13 @@ namespace RemoveWatermark.ViewModels
                 DropUpload(x);
             });
 
+            // Each image is removed as RemoveImage does, so its project folder goes with it.
             ClearCmd = ReactiveCommand.Create(() =>
             {
-                Imgdatas.Clear();
+                foreach (var img in Imgdatas.ToList())
+                {
+                    RemoveImage(img.Id);
+                }
             });
             RemoveImageCmd = ReactiveCommand.Create<ObjectId>(x =>
             {

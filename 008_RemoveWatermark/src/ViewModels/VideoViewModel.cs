@@ -77,7 +77,17 @@ namespace RemoveWatermark.ViewModels
         {
             DragEnterCmd = ReactiveCommand.Create<DragEventArgs>(e => { e.Effects = e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None; });
             DropUploadCmd = ReactiveCommand.CreateFromTask<DragEventArgs>(x => DropUploadAsync(x));
-            ClearCmd = ReactiveCommand.Create(() => Imgdatas.Clear());
+            // Clearing removes each clip as RemoveVideo does, with its player and temp folder, then
+            // leaves no current clip and returns the view to its empty state.
+            ClearCmd = ReactiveCommand.Create(() =>
+            {
+                foreach (var v in Imgdatas.ToList())
+                {
+                    RemoveVideo(v.Id);
+                }
+                CurImgdata = null;
+                Init = false;
+            });
             RemoveVideoCmd = ReactiveCommand.Create<ObjectId>(x => { RemoveVideo(x); });
 
             AddVideoCmd = ReactiveCommand.CreateFromTask(() => AddVideoAsync());
@@ -214,8 +224,8 @@ namespace RemoveWatermark.ViewModels
 
         public ReactiveCommand<ObjectId, System.Reactive.Unit> RemoveVideoCmd { get; }
         /// <summary>
-        /// Removing a clip also deletes its temp folder, including shot.png, and detaches its
-        /// player from the host grid.
+        /// Removing a clip also deletes its temp folder, including shot.png, and closes and detaches
+        /// its player from the host grid.
         /// </summary>
         private void RemoveVideo(ObjectId id)
         {
@@ -225,6 +235,7 @@ namespace RemoveWatermark.ViewModels
             {
                 Imgdatas.Remove(idata);
                 Directory.Delete(idata.ProjectDir, true);
+                idata.MediaElement.Close();
                 MediaCont.Children.Remove(idata.MediaElement);
             }
         }
